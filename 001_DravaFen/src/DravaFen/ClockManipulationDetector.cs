@@ -1,0 +1,9 @@
+namespace DravaFen
+{
+    /// <summary>
+    /// Declared here with no members.
+    /// </summary>
+    internal class ClockManipulationDetector
+    {
+    }
+}

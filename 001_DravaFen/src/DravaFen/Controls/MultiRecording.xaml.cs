@@ -1,0 +1,9 @@
+using SymeBex.SubCUI.Commands;
+using System.Windows.Controls;
+
+namespace DravaFen.Controls
+{
+    public partial class MultiRecording : UserControl
+    {
+    }
+}

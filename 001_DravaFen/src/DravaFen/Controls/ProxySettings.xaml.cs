@@ -1,0 +1,12 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace DravaFen.Controls
+{
+    /// <summary>
+    /// Interaction logic for ProxySettings.xaml
+    /// </summary>
+    public partial class ProxySettings : UserControl
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System.Windows.Controls;
+
+namespace DravaFen.Features.AudioInput
+{
+	
+    public partial class AudioInput : UserControl
+    {
+	}
+}

@@ -1,0 +1,24 @@
+using System.Reflection;
+using System.Timers;
+using System.Windows;
+using ProtectionRuntime;
+using FastEndpoints;
+using FastEndpoints.Security;
+using SoldeNia.Core.Desktop.Communicators;
+using SoldeNia.Core.Desktop.IOC;
+using SoldeNia.Core.Desktop.Models;
+using SoldeNia.Standard.Event;
+using DravaFen.API;
+using DravaFen.Modeling;
+using DravaFen.ViewModels;
+
+namespace DravaFen.Features.Data
+{
+	[Obfuscation(Exclude = true)]
+	public class NamedTCPCommunicator : SoldeNiaObservableTCPClient
+	{
+		private string name;
+
+		public string Name => name;
+	}
+}

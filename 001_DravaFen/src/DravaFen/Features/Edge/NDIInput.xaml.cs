@@ -1,0 +1,12 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace DravaFen.Features.Edge
+{
+    /// <summary>
+    /// Interaction logic for NDIInput.xaml
+    /// </summary>
+    public partial class NDIInput : UserControl
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace DravaFen.Features.Edge
+{
+    public partial class NDIOutput : UserControl
+    {
+    }
+}

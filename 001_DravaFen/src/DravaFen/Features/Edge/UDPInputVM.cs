@@ -1,0 +1,34 @@
+using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.CommandWpf;
+using MPLATFORMLib;
+using SymeBex.FenreRia.Models;
+using SymeBex.FenreRia.Services;
+
+namespace DravaFen.Features.Edge
+{
+    /// <summary>
+    /// View model for a UDP network input, read through an MFileClass and shown in a preview.
+    /// </summary>
+    public class UDPInputVM : ObservableObject
+    {
+        #region Fields
+
+        private readonly MFileClass file;
+        private readonly SoldeNiaPreview preview;
+        private string address;
+        /// <summary>
+        /// Extra settings sent along with Address when the input is opened.
+        /// </summary>
+        private string parameters;
+        private RelayCommand startCmd;
+        private RelayCommand stopCmd;
+        #endregion
+        public RelayCommand StartCmd { get; }
+
+        public string Parameters => parameters;
+
+        public string Address => address;
+
+        public RelayCommand StopCmd { get; }
+    }
+}

@@ -1,0 +1,15 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Net.Sockets;
+using DravaFen.API.Contracts;
+using VRageMath;
+
+namespace DravaFen.Features.Edge
+{
+	/// <summary>
+	/// Interaction logic for UDPOutput.xaml
+	/// </summary>
+	public partial class UDPOutput : UserControl
+	{
+	}
+}

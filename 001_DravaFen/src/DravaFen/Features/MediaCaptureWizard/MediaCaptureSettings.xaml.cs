@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace DravaFen.Features.MediaCaptureWizard
+{
+    public partial class MediaCaptureSettings : UserControl
+    {
+    }
+}

@@ -1,0 +1,37 @@
+using System.Text.Json.Serialization;
+using SoldeNia.Core.Desktop.CrossPlatform.Utilities;
+using SoldeNia.Standard.Enum;
+using SymeBex.DVR.Models;
+using Common = SoldeNia.Standard.Common.Common;
+
+namespace DravaFen.Features.Output
+{
+	/// <summary>
+	/// Output of SoldeNia Inspector System stream via SRT transport.
+	/// </summary>
+	public class InspectorSRTOutput
+	{
+		// private readonly
+		private readonly IEncoder srt;
+
+		// private
+		private string address;
+		/// <summary>
+		/// Exposed read-only through IsStarted, so only this class changes the started state.
+		/// </summary>
+		private bool isStarted;
+		private ITransport transport;
+		/// <summary>
+		/// Returns the address string as the output configuration.
+		/// </summary>
+		private string DVROutputConfig() => Address;
+
+		/// <summary>
+		/// Kept out of JSON because the value is fixed for this class and needs no saving.
+		/// </summary>
+		[JsonIgnore] 
+		public TransmissionTypes TransmissionType => TransmissionTypes.Inspector;
+		public bool IsStarted => isStarted;
+		public string Address => address;
+	}
+}

@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace DravaFen.Features.Output
+{
+    public partial class StreamOutputView : UserControl
+    {
+    }
+}

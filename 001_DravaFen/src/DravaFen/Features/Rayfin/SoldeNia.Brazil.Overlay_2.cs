@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using GalaSoft.MvvmLight.CommandWpf;
+using GalaSoft.MvvmLight;
+using SymeBex.Interfaces;
+using System.Runtime.CompilerServices;
+
+namespace DravaFen.Features.Rayfin
+{
+	/// <summary>
+	/// Drives white balance on every Rayfin at once. Each Up, Down and Update command applies to
+	/// the whole collection rather than to a single camera.
+	/// </summary>
+	public class MultiWhiteBalanceVM
+	{
+
+		private readonly IEnumerable<RayfinService> rayfins;
+
+		private bool isActive;
+
+		private RelayCommand bDownCmd;
+
+		private RelayCommand bUpCmd;
+
+		private RelayCommand gDownCmd;
+
+		private RelayCommand gUpCmd;
+
+		private RelayCommand rDownCmd;
+
+		private RelayCommand rUpCmd;
+
+		private RelayCommand toggleWhiteBalanceCmd;
+
+		/// <summary>
+		/// The Update commands take an absolute channel value from the view, while the Up and Down
+		/// commands step it.
+		/// </summary>
+		private RelayCommand<int> updateBCmd;
+
+		private RelayCommand<int> updateGCmd;
+
+		private RelayCommand<int> updateRCmd;
+
+		public RelayCommand<int> UpdateGCmd => updateGCmd;
+
+		public RelayCommand ToggleWhiteBalanceCmd => toggleWhiteBalanceCmd;
+
+		public RelayCommand<int> UpdateRCmd => updateRCmd;
+
+		public RelayCommand RDownCmd => rDownCmd;
+
+		public RelayCommand GDownCmd => gDownCmd;
+
+		public RelayCommand<int> UpdateBCmd => updateBCmd;
+
+		public RelayCommand BDownCmd => bDownCmd;
+
+		public RelayCommand RUpCmd => rUpCmd;
+
+		public RelayCommand GUpCmd => gUpCmd;
+
+		public RelayCommand BUpCmd => bUpCmd;
+	}
+}

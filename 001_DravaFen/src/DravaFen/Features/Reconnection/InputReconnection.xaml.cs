@@ -1,0 +1,12 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace DravaFen.Features.Reconnection
+{
+    /// <summary>
+    /// Interaction logic for InputReconnection.xaml
+    /// </summary>
+    public partial class InputReconnection : UserControl
+    {
+    }
+}

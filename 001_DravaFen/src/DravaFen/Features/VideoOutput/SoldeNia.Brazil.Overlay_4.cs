@@ -1,0 +1,8 @@
+using System.Windows.Data;
+
+namespace DravaFen.Features.VideoOutput
+{
+	internal partial class VideoFormatConverter : IValueConverter
+	{
+	}
+}

@@ -1,0 +1,13 @@
+using MPLATFORMLib;
+using DravaFen.ViewModels;
+
+namespace DravaFen.Features.VideoSync;
+
+public class VideoMixer
+{
+	/// <summary>
+	/// The MPlatform mixer object; only a getter is shown, so it is never replaced through this
+	/// property.
+	/// </summary>
+	public MMixerClass Mixer { get; }
+}

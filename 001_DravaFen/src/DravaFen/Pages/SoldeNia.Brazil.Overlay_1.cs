@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace DravaFen.Pages
+{
+	public partial class SingleChannelMode : UserControl
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace DravaFen.Services
+{
+    public class OverlaySettingsService
+    {
+    }
+}

@@ -1,0 +1,284 @@
+using GalaSoft.MvvmLight;
+using SoldeNia.Core.Desktop;
+using SoldeNia.Core.Desktop.IOC;
+using SoldeNia.Core.Desktop.Services;
+using SoldeNia.Standard.Inspections.Services;
+using DravaFen.Features;
+using DravaFen.Features.AudioInput;
+using DravaFen.Features.Data;
+using DravaFen.Features.Edge;
+using DravaFen.Features.Hub;
+using DravaFen.Features.Inspector;
+using DravaFen.Features.MSAL;
+using DravaFen.Features.Rayfin;
+using DravaFen.Features.SettingsWindow;
+using DravaFen.Navigation;
+using DravaFen.Services;
+using DravaFen.ViewModels;
+using SymeBex;
+using SymeBex.DVR.Models;
+using SymeBex.DVR.ViewModels;
+using SymeBex.Services;
+using SymeBex.FenreRia.Models;
+using SymeBex.FenreRia.Services;
+using SymeBex.SubCUI.Services;
+using SymeBex.SubCUI.ViewModels;
+using SymeBex.ViewModels;
+using System;
+using System.Collections.Generic;
+
+namespace DravaFen
+{
+    /// <summary>
+    /// An IoC Container for DVR Overlay's Viewmodels.
+    /// </summary>
+    public partial class ViewModelLocator : ObservableObject
+    {
+        private readonly SimpleIoc ioc;
+        private DravaFen.Services.AccessCodeService? accessCodeServicemyVar;
+        private List<(IEncoder, SoldeNiaPreview)> clipEncoders;
+        private DataIOCollectionVM dataIOCollectionVM;
+        /// <summary>
+        /// Each entry pairs an encoder with its preview and a callback taking a string.
+        /// clipEncoders holds the same pairs without the callback.
+        /// </summary>
+        private List<(IEncoder, SoldeNiaPreview, Action<string>)> encoders;
+        private bool hasStartedLogginIn;
+        private DataRelayService inputRelay;
+        private InspectionRecordingService inspectionRecordingService;
+        private InspectorService inspectorService;
+        private bool isInitializing;
+
+        private SymeBex.FenreRia.Services.ActivationService? activationService;
+        private SymeBex.DVR.ViewModels.SoldeNiaRecordingVM? anomaly;
+        private AudioInputVM? audioInputVM;
+        private InspectorAudioService? audioService;
+        private ClientHubConnectionService? clientHubConnectionService;
+        private DataLoggingService? dataLoggingService;
+        private DataRelayService? dataOutput;
+        private DataRoutingService? dataRoutingService;
+        private DataRoutingVM? dataRoutingVM;
+        private DataSelectionVM? dataSelectionVM;
+        private DataWizardService? dataWizardService;
+        private SoldeNia.Standard.Inspections.Services.InspectionFilePickingService? dialogFilePickingService;
+        private SoldeNia.Inspector.WPF.ViewModels.DivePlanVM? divePlanVM;
+        private EdgeServerModel? edgeServerModel;
+        private EdgeServerVM? edgeServerVM;
+        private SoldeNia.Inspector.WPF.UI.ViewModels.EventsVM? eventsVM;
+        private SoldeNia.Standard.Inspections.Services.FolderPickingService? folderPickingService;
+        private GlobalSettingsVM? globalSettings;
+        private SoldeNia.Core.Desktop.Services.LastReceivedService? lastReceivedService;
+        private MultiInputReconnectionService? multiInputReconnectionService;
+        private MultiRayfinControlVM? multiRayfinControlVM;
+        private MultiWhiteBalanceVM? multiWhiteBalanceVM;
+        private MultiRecordingService? multiRecordingService;
+        private SoldeNia.Core.Desktop.Services.TransitionerService overlaysTransitioner;
+
+        private PriorityVideoService? priorityVideoService;
+        private SymeBex.FenreRia.Services.ProgressService? progressService;
+        private SymeBex.FenreRia.ViewModels.ProxyVM? proxyVM;
+        private TimedSettingsService? settingsService;
+        private SettingsWindowService? settingsWindowService;
+        private StreamLogInService? streamLoginService;
+        private StreamTransitionerService? streamTransitionerService;
+        private SoldeNia.Core.Desktop.Services.ValidationService? validationService;
+        private DravaFen.Features.Rayfin.DirectoryVM? directoryVM;
+        public string Version { get; private set; }
+        public string DisplayVersion { get; private set; }
+
+        public DravaFen.Services.UpdateService UpdateService { get; private set; }
+        /// <summary>
+        /// This property has the same type as UpdateService but is kept as a separate property, so
+        /// the two can hold different instances.
+        /// </summary>
+        public DravaFen.Services.UpdateService CloudRayfinService { get; private set; }
+        public DravaFen.Features.Hub.ClientHubConnectionService? ClientHubConnectionService { get { return clientHubConnectionService; } }
+        public DravaFen.Features.Inspector.InspectionRecordingService? InspectionRecordingService { get { return inspectionRecordingService; } }
+
+        public DravaFen.Services.AccessCodeService? AccessCodeService
+        {
+            get => accessCodeServicemyVar;
+        }
+
+        public EnvironmentService EnvironmentService { get; private set; }
+
+        public SymeBex.FenreRia.Services.ProgressService? ProgressService { get { return progressService; } }
+
+        public MultiRecordingService? MultiRecordingService { get { return multiRecordingService; } }
+
+        public SoldeNia.Core.Desktop.Services.TransitionerService OverlaysTransitioner
+        {
+            get => overlaysTransitioner;
+        }
+        public SettingsWindowService? SettingsWindowService { get { return settingsWindowService; } }
+
+        /// <summary>
+        /// This is read-only from outside the class; the backing flag changes only inside the
+        /// locator.
+        /// </summary>
+        public bool IsInitializing
+        {
+            get => isInitializing;
+        }
+
+        public DataSelectionVM? DataSelectionVM { get { return dataSelectionVM; } }
+
+        public AudioInputVM? AudioInputVM { get { return audioInputVM; } }
+
+        public int NumberOfChannels { get; private set; }
+
+        public List<RTSPConnectionService> RTSPConnectionServices { get; }
+
+        public SymeBex.FenreRia.ViewModels.RayfinDetectionService? RayfinDetectionService { get; private set; }
+
+        public SymeBex.FenreRia.ViewModels.OnvifCameraService? OnvifCameraService { get; private set; }
+
+        public SoldeNia.Inspector.WPF.UI.ViewModels.SnackbarVM? SnackbarVM { get; private set; }
+
+        /// <summary>
+        /// All setup is delegated to Init. The nullable properties return whatever their backing
+        /// fields hold, so they stay null until something assigns those fields.
+        /// </summary>
+        public ViewModelLocator()
+        {
+            this.Init();
+        }
+
+        public GlobalSettingsVM? GlobalSettingsVM { get { return globalSettings; } }
+        public SymeBex.ViewModels.DataIOCollectionVM? DataIOCollectionVM { get { return dataIOCollectionVM; } }
+
+        public SoldeNia.Inspector.WPF.ViewModels.DivePlanVM? DivePlanVM { get { return divePlanVM; } }
+
+        public SymeBex.FenreRia.Services.ActivationService? ActivationService { get { return activationService; } }
+
+        public bool IsConnectedToHub { get; private set; }
+
+        public SymeBex.SubCUI.Services.DataWizardService? DataWizardService { get { return dataWizardService; } }
+
+        public DataLoggingService? DataLoggingService { get { return dataLoggingService; } }
+
+        /// <summary>
+        /// This is a get-only auto property. It is separate from the proxyVM field, so assigning
+        /// that field never changes what this returns.
+        /// </summary>
+        public SymeBex.FenreRia.ViewModels.ProxyVM ProxyVM { get; }
+
+        public EdgeServerVM? EdgeServerVM { get { return edgeServerVM; } }
+
+        public MultiRayfinControlVM? MultiRayfinControlVM { get { return multiRayfinControlVM; } }
+
+        public MultiWhiteBalanceVM? MultiWhiteBalanceVM { get { return multiWhiteBalanceVM; } }
+        public SoldeNia.Core.Features.MAPI.MAPIService? ManagementService { get; private set; }
+        public bool AllowEdgeStreaming { get; private set; }
+        /// <summary>
+        /// This exposes the inputRelay field, not dataOutput, even though both fields share the
+        /// DataRelayService type.
+        /// </summary>
+        public DataRelayService? DataRelayService { get { return inputRelay; } }
+
+        public SoldeNia.Core.Desktop.Services.LastReceivedService? LastReceivedService { get { return lastReceivedService; } }
+
+        public SoldeNia.Inspector.WPF.UI.ViewModels.EventsVM? EventsVM { get { return eventsVM; } }
+
+        public SoldeNia.Standard.Inspections.Services.InspectionFilePickingService? DialogFilePickingService { get { return dialogFilePickingService; } }
+        public DataRoutingVM? DataRoutingVM { get { return dataRoutingVM; } }
+
+        public DataRoutingService? DataRoutingService { get { return dataRoutingService; } }
+
+        public SoldeNia.Standard.Inspections.Services.FolderPickingService? FolderPickingService { get { return folderPickingService; } }
+
+        /// <summary>
+        /// This is read-only from outside the class; only the locator itself sets the backing flag.
+        /// </summary>
+        public bool HasStartedLoggingIn { get => hasStartedLogginIn; }
+
+        /// <summary>
+        /// Only the main navigation view model is unregistered here. Every other service and view
+        /// model held by the locator stays alive.
+        /// </summary>
+        public void Cleanup()
+        {
+            // Clean up if needed
+            ioc.Unregister<MainViewNavigationVM>();
+        }
+        public DravaFen.Features.Rayfin.DirectoryVM? DirectoryVM { get { return directoryVM; } }
+
+        #region Client Connection Management
+
+        /// <summary>
+        /// This mirrors IsConnectedToHub and adds no check of its own.
+        /// </summary>
+        private bool IsHubConnected() => IsConnectedToHub;
+
+        #endregion Hub Client Connection Management
+
+        public DravaFen.Services.StreamLogInService? StreamLoginService
+        {
+            get => streamLoginService;
+        }
+
+        public PriorityVideoService? PriorityVideoService { get { return priorityVideoService; } }
+
+        public StreamTransitionerService? StreamTransitionerService { get { return streamTransitionerService; } }
+
+        public SoldeNia.Core.Desktop.Services.ValidationService? ValidationService
+        {
+            get => validationService;
+        }
+
+        #region Developer Initiated Recording
+
+        /// <summary>
+        /// This switches the overlay area to the loading screen with its default configuration.
+        /// </summary>
+        public void KeepStreamAlive()
+        {
+            OverlaysTransitioner.TransitionToViewModel(typeof(Features.Loading.LoadingScreenVM), Features.Loading.LoadingScreenConfiguration.DefaultSettings());
+        }
+
+        public void EndOverlayRecording()
+        {
+            // Reading the settings object, clearing Record and saving all run inside one
+            // dispatcher call. This means Save always persists the cleared flag and not an earlier
+            // state.
+            GlobalDispatcher.Instance.Invoke(() => {
+                var globalVM = TransitionGlobalSettingsReturnPreviousObject();
+                globalVM.Record = false;
+                globalVM.Save();
+            });
+        }
+
+        /// <summary>
+        /// Unlike EndOverlayRecording and UpdateGlobalSettings, this runs on the caller's thread
+        /// and does not call Save. It only raises the SnapShot flag on the settings object.
+        /// </summary>
+        public void OverlaySnapShot()
+        {
+            TransitionGlobalSettingsReturnPreviousObject().SnapShot = true;
+        }
+
+        /// <summary>
+        /// The caller's action runs before Save inside the same dispatcher call, so every change it
+        /// makes is persisted together. If the action throws, Save is never reached.
+        /// </summary>
+        public void UpdateGlobalSettings(Action<GlobalSettingsVM> up)
+        {
+            GlobalDispatcher.Instance.Invoke(() => {
+                var globalSettingsVM = TransitionGlobalSettingsReturnPreviousObject();
+                up(globalSettingsVM);
+                globalSettingsVM.Save();
+            });
+        }
+
+        #endregion Developer Initiated Recording
+
+        #region Microsoft Account and plugin management
+
+        private SignInVM signInVM;
+        public SignInVM SignInVM { get { return signInVM; } }
+
+        public MultiInputReconnectionService? MultiInputReconnectionService { get { return multiInputReconnectionService; } }
+
+        #endregion
+    }
+}

@@ -1,0 +1,121 @@
+using ProtectionRuntime;
+
+namespace ProtectionRuntime {
+	public struct ObjectReference2 : IBinaryRecord {
+		private FlatBufferTable table;
+
+		/// <summary>
+		/// Starts a table with two fields and writes the offset and short into slots 0 and 1 before
+		/// finishing.
+		/// </summary>
+		public static Handle<ObjectReference2> Create( BufferBuilder a, uint b, ushort c ) {
+			a.pvgrunutua( 2 );
+			WriteOffset( a, b );
+			WriteShort( a, c );
+			return Wrap( a );
+		}
+
+		public void Init( int a, ByteBuffer b ) {
+			table = new FlatBufferTable( a, b );
+		}
+
+		public static void WriteOffset( BufferBuilder a, uint b ) {
+			a.cttgencxoj( 0, b, 0U );
+		}
+
+		public void Write( RuntimeOptions a ) {
+			// Fields that are missing from the table are read back as 0.
+			a.SetTimeout( ReadOffset( ) );
+			a.SetPriority( ReadShortField( ) );
+		}
+
+		public ushort ReadShortField( ) {
+			// Vtable offset 6 maps to slot 1, which holds the short field; an offset of 0 means
+			// the field is absent.
+			int b = table.GetVtableOffset( 6 );
+			if( b != 0 ) {
+				return table.GetBuffer( ).jxkprazzcp( b + table.GetPosition( ) );
+			}
+			return 0;
+		}
+
+		/// <summary>
+		/// Overwrites the value in place and returns false when the field was not written, since
+		/// there is no slot to change.
+		/// </summary>
+		public bool TryWriteOffset( uint a ) {
+			int b = table.GetVtableOffset( 4 );
+			if( b != 0 ) {
+				table.GetBuffer( ).fybgardyee( b + table.GetPosition( ), a );
+				return true;
+			}
+			return false;
+		}
+
+		public uint ReadOffset( ) {
+			int b = table.GetVtableOffset( 4 );
+			if( b != 0 ) {
+				return table.GetBuffer( ).xlntxjbmgz( b + table.GetPosition( ) );
+			}
+			return 0U;
+		}
+
+		public static void WriteShort( BufferBuilder a, ushort b ) {
+			a.eziwghiymj( 1, b, 0 );
+		}
+
+		public static Handle<ObjectReference2> Wrap( BufferBuilder a ) {
+			return new Handle<ObjectReference2>( a.gvwqpwwjay( ) );
+		}
+
+		public RuntimeOptions ToBuffer( ) {
+			RuntimeOptions options = new RuntimeOptions();
+			Write( options );
+			return options;
+		}
+
+		public static Handle<ObjectReference2> CreateFromBuffer( BufferBuilder a, RuntimeOptions options ) {
+			// A null options object gives a default handle instead of writing a table.
+			if( options == null ) {
+				return default;
+			}
+			return Create( a, options.GetTimeout( ), options.GetPriority( ) );
+		}
+
+		public static void WriteNullMarker( BufferBuilder a ) {
+			a.pvgrunutua( 2 );
+		}
+
+		public ByteBuffer GetTable( ) {
+			return table.GetBuffer();
+		}
+
+		public bool TryWriteShortField( ushort a ) {
+			int b = table.GetVtableOffset( 6 );
+			if( b != 0 ) {
+				table.GetBuffer( ).ymrylqunqs( b + table.GetPosition( ), a );
+				return true;
+			}
+			return false;
+		}
+
+		public static void EnsureNativeLoaded( ) {
+			SizeConstants.Initialize();
+		}
+
+		public ObjectReference2 WithTable( int a, ByteBuffer b ) {
+			Init( a, b );
+			return this;
+		}
+
+		public static ObjectReference2 FromTable( ByteBuffer a ) {
+			return FromTableAt( a, default );
+		}
+
+		public static ObjectReference2 FromTableAt( ByteBuffer a, ObjectReference2 d2 ) {
+			// The root offset stored at the buffer position is added to that position to find the
+			// table start.
+			return d2.WithTable( a.flmkbzqxfm( a.czgxshmzii( ) ) + a.czgxshmzii( ), a );
+		}
+	}
+}

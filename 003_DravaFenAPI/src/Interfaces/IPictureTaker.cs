@@ -1,0 +1,10 @@
+using System.Threading.Tasks;
+
+namespace DravaFen.API.Interfaces
+{
+    public interface IPictureTaker
+    {
+        string GetFileExtension();
+        Task TakePicture(string path);
+    }
+}

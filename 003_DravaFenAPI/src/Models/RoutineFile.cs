@@ -1,0 +1,7 @@
+namespace DravaFen.API.Models
+{
+    public class RoutineFile
+    {
+        public string Filename { get; set; }
+    }
+}
