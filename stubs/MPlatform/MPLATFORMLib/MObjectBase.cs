@@ -9,7 +9,7 @@ namespace MPLATFORMLib
     public abstract class MObjectBase : IMObject, IMFormat, IMPlugins
     {
         private readonly ConcurrentDictionary<string, string> props = new ConcurrentDictionary<string, string>();
-        private readonly ConcurrentDictionary<eMFormatType, (M_VID_PROPS props, string name)> videoFormats = new ConcurrentDictionary<eMFormatType, (M_VID_PROPS, string)>();
+        private readonly ConcurrentDictionary<eMFormatType, M_VID_PROPS> videoFormats = new ConcurrentDictionary<eMFormatType, M_VID_PROPS>();
         private readonly ConcurrentDictionary<eMFormatType, M_AUD_PROPS> audioFormats = new ConcurrentDictionary<eMFormatType, M_AUD_PROPS>();
         private readonly List<object> plugins = new List<object>();
         private string name = string.Empty;
@@ -58,15 +58,14 @@ namespace MPLATFORMLib
         /// </summary>
         public void FormatVideoGet(eMFormatType eType, out M_VID_PROPS pVidProps, out int pnIndex, out string pbsName)
         {
-            videoFormats.TryGetValue(eType, out var format);
-            pVidProps = format.props;
+            videoFormats.TryGetValue(eType, out pVidProps);
             pnIndex = -1;
-            pbsName = format.name ?? string.Empty;
+            pbsName = string.Empty;
         }
 
         public void FormatVideoSet(eMFormatType eType, ref M_VID_PROPS pVidProps)
         {
-            videoFormats[eType] = (pVidProps, string.Empty);
+            videoFormats[eType] = pVidProps;
         }
 
         public void FormatAudioSet(eMFormatType eType, ref M_AUD_PROPS pAudProps)
@@ -143,9 +142,9 @@ namespace MPLATFORMLib
         {
             foreach (var type in new[] { eMFormatType.eMFT_Convert, eMFormatType.eMFT_Output, eMFormatType.eMFT_Input })
             {
-                if (videoFormats.TryGetValue(type, out var format) && !format.props.Equals(default(M_VID_PROPS)))
+                if (videoFormats.TryGetValue(type, out var format) && !format.Equals(default(M_VID_PROPS)))
                 {
-                    return format.props;
+                    return format;
                 }
             }
             return default;
