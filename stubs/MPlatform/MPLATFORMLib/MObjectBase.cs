@@ -22,7 +22,7 @@ namespace MPLATFORMLib
         public event OnEventSafeHandler OnEventSafe;
 
         /// <summary>
-        /// Returns S_OK (0); a failing call throws a COMException.
+        /// Returns S_OK (0).
         /// </summary>
         public int ObjectNameSet(string bsName)
         {
