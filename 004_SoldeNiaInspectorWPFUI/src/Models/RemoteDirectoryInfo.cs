@@ -51,10 +51,13 @@ namespace SoldeNia.Inspector.WPF.UI.Models
         {
             // trim separators on both sides
             var name = Name.Trim('\\').Trim('/');
+            string path;
             if (Parent == null)
-                return (Root.Trim('\\').Trim('/') + "\\" + name).Trim('\\');
+                path = (Root.Trim('\\').Trim('/') + "\\" + name).Trim('\\');
             else
-                return (Parent.GetFullPath() + "\\" + name).Trim('\\');
+                path = (Parent.GetFullPath().TrimEnd('\\') + "\\" + name).Trim('\\');
+            // a drive keeps its root separator: "C:" alone is the current folder on that drive
+            return path.EndsWith(":") ? path + "\\" : path;
         }
         public void SetSubdirectories(IEnumerable<RemoteDirectoryInfo> dirs)
         {

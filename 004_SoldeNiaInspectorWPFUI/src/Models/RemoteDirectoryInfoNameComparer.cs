@@ -15,7 +15,7 @@ namespace SoldeNia.Inspector.WPF.UI.Models
 
         public int GetHashCode([DisallowNull] RemoteDirectoryInfo obj)
         {
-            return obj.GetHashCode();
+            return obj.Name?.GetHashCode() ?? 0;
         }
     }
 }

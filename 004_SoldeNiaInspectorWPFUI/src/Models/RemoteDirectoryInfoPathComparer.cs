@@ -16,7 +16,7 @@ namespace SoldeNia.Inspector.WPF.UI.Models
 
         public int GetHashCode([DisallowNull] RemoteDirectoryInfo obj)
         {
-            return obj.GetHashCode();
+            return obj.GetFullPath().GetHashCode();
         }
     }
 }

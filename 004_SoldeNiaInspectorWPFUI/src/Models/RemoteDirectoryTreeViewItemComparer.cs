@@ -16,7 +16,7 @@ namespace SoldeNia.Inspector.WPF.UI.Models
 
         public int GetHashCode([DisallowNull] RemoteDirectoryTreeViewItem obj)
         {
-            return obj.GetHashCode();
+            return obj.Directory.Name?.GetHashCode() ?? 0;
         }
     }
 }

@@ -1,4 +1,5 @@
 using MaterialDesignThemes.Wpf;
+using SoldeNia.Inspector.WPF.ViewModels;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using System.Windows.Controls;
@@ -23,6 +24,15 @@ namespace SoldeNia.Inspector.WPF.UI.Views
         {
             DirectoryTextBox.Clear();
             DirectoryTextBox.Focus();
+        }
+
+        /// <summary>
+        /// A folder picked in the tree becomes the selection, and its subfolders are loaded.
+        /// </summary>
+        private void TreeView_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            if (DataContext is DivePlanVM vm)
+                vm.SelectDirectoryCmd.Execute(e.NewValue);
         }
     }
 }

@@ -71,7 +71,7 @@ namespace SoldeNia.Inspector.WPF.ViewModels
                             // Builds the path with a forward slash; GetFullPath joins with
                             // backslashes, so the two separators can appear in one path.
                             string name = Selected.Directory.FullName + "/" + d;
-                            directoryService.CreateDirectoryAsync(name);
+                            await directoryService.CreateDirectoryAsync(name);
                             // Re-reads the children of the selection so the new folder shows up in
                             // the tree.
                             var items = await directoryService.GetDirectoriesAsync(Selected.Directory.FullName);
