@@ -1,0 +1,11 @@
+namespace SoldeNia.Standard.Enum
+{
+    public enum TransmissionTypes
+    {
+        Source,
+        Stream,
+        IP,
+        Remote,
+        Inspector,
+    }
+}

@@ -1,0 +1,7 @@
+namespace SoldeNia.Standard.Interfaces
+{
+    public interface IId
+    {
+        int Id { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace SymeBex.Enums
+{
+    public enum DeploymentEnvironments
+    {
+        PRODUCTION,
+        STAGING,
+    }
+}

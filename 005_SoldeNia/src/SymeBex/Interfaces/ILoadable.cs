@@ -1,0 +1,13 @@
+using System.Threading.Tasks;
+
+namespace SymeBex.Interfaces
+{
+    public interface ILoadable
+    {
+        Task LoadSettingsAsync();
+
+        Task LoadSettingsAsync(string path);
+
+        void SaveSettings();
+    }
+}

@@ -1,0 +1,7 @@
+namespace SymeBex.Interfaces
+{
+    public interface ILoader<TOut, TIn>
+    {
+        TOut Load(TIn source);
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace SymeBex.Interfaces
+{
+    public interface IRecordingTimer
+    {
+        event EventHandler<TimeSpan> RecordingDurationChanged;
+    }
+}

@@ -1,0 +1,9 @@
+using SymeBex.Messaging.Models;
+
+namespace SymeBex.Messaging.Interfaces
+{
+    public interface INotifiable
+    {
+        void ReceiveNotification(object sender, NotifyEventArgs e);
+    }
+}

@@ -1,0 +1,9 @@
+namespace SymeBex.Messaging.Models
+{
+    public enum MessageTypes
+    {
+        Debug,
+        Error,
+        Load,
+    }
+}
