@@ -1,0 +1,9 @@
+namespace SoldeNia.Standard.Models
+{
+    /// <summary>
+    /// A presentation its channels are grouped under.
+    /// </summary>
+    public class Presentation
+    {
+    }
+}
