@@ -63,6 +63,13 @@ namespace SoldeNia.Core.Desktop
 
         protected async Task Connect()
         {
+            if (!Communicator.IsConnected)
+            {
+                await Communicator.ConnectAsync();
+            }
+
+            IsConnected = Communicator.IsConnected;
+
             // Once connected, the retry timer is stopped.
             if (IsConnected)
             {
