@@ -1,9 +1,11 @@
 // Stand-in for the MaterialDesignThemes.Wpf library (not served by the registry): a plain WPF DialogHost. It shows
 // its Content and, while IsOpen, its DialogContent above it; OpenDialogCommand and CloseDialogCommand open and close
 // it from buttons inside it, and DialogOpened is raised each time it opens.
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Threading;
 
 namespace MaterialDesignThemes.Wpf
 {
@@ -56,11 +58,10 @@ namespace MaterialDesignThemes.Wpf
         private static void IsOpenChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var host = (DialogHost)d;
+            // Raised once the dialog content is laid out and visible, so a handler can focus it.
             if ((bool)e.NewValue)
-            {
-                host.UpdateLayout();
-                host.DialogOpened?.Invoke(host, new DialogOpenedEventArgs(host));
-            }
+                host.Dispatcher.BeginInvoke(DispatcherPriority.Input,
+                    new Action(() => host.DialogOpened?.Invoke(host, new DialogOpenedEventArgs(host))));
         }
     }
 }
