@@ -9,7 +9,7 @@ namespace SymeBex.Settings.Interfaces
     {
         void Open(string path, bool clear);
 
-        void Update<T>(string key, T value);
+        void Update(string key, object value);
 
         bool TryLoad<T>(string key, out T value);
 
