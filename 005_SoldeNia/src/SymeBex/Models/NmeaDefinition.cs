@@ -21,7 +21,6 @@ namespace SymeBex.Models
 
         public List<NmeaField> Fields { get; } = new List<NmeaField>();
 
-        [JsonConstructor]
         public NmeaDefinition(string header, IEnumerable<string> fieldNames)
         {
             this.Header = header;

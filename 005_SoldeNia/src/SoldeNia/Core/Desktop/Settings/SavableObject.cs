@@ -87,7 +87,8 @@ namespace SoldeNia.Core.Desktop.Settings
         {
             if (settings == null)
                 return;
-            SoldeNiaPropertySettings.LoadSettings(this, settings, dispatcher, (nest ? ID + "\\" : string.Empty), SettingsID.ID);
+            // Reads the keys Save writes: nesting and Prefix before the name, ID and Suffix after.
+            SoldeNiaPropertySettings.LoadSettings(this, settings, dispatcher, (nest ? ID + "\\" : string.Empty) + SettingsID.Prefix, SettingsID.ID + SettingsID.Suffix);
         }
     }
 }

@@ -69,6 +69,22 @@ namespace SoldeNia.Core.Desktop.ViewModels
             if (Definition != null)
                 repopulate = Definition.Fields.ToArray().Length != data.Length;
 
+            // A matching definition gives the fields; otherwise each value gets an unnamed field
+            // of the type its text suggests.
+            if (Definition != null && !repopulate)
+                newFields.AddRange(Definition.Fields);
+            else
+                newFields.AddRange(data.Select(d => new NmeaField(NmeaField.DefaultName, NmeaField.InferType(d))));
+
+            foreach (var field in Fields)
+                field.PropertyChanged -= NewField_PropertyChanged;
+            Fields.Clear();
+            foreach (var newField in newFields)
+            {
+                newField.PropertyChanged += NewField_PropertyChanged;
+                Fields.Add(newField);
+            }
+
             RaisePropertyChanged(nameof(Header));
             RaisePropertyChanged(nameof(Fields));
         }

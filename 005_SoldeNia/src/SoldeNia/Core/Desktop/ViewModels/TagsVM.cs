@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Text.RegularExpressions;
 using System;
-using SymeBex.Logging;
 
 namespace SoldeNia.Core.Desktop.ViewModels
 {

@@ -83,9 +83,9 @@ namespace SoldeNia.Standard.Inspections.Services
         {
             RecentInspection inspection = new RecentInspection() { Path = e };
 
-            // Paths are compared with DirectoryInfo.Equals, which is reference equality, so the
-            // same folder opened twice through new DirectoryInfo objects can be added twice.
-            if (!RecentInspections.Any(i => i.Path.Equals(inspection.Path)))
+            // Paths are compared by their full name, so a folder is listed once however it is
+            // opened.
+            if (!RecentInspections.Any(i => i.Path.FullName == inspection.Path.FullName))
             {
                 RecentInspections.Add(inspection);
                 recentProjectsCRUD.Update(inspection);
@@ -99,9 +99,8 @@ namespace SoldeNia.Standard.Inspections.Services
                 return;
             }
 
-            // Same reference comparison as above: the command must receive the DirectoryInfo held
-            // by the list item to find it.
-            RecentInspection item = RecentInspections.FirstOrDefault(i => i.Path.Equals(d));
+            // Same full-name comparison as above.
+            RecentInspection item = RecentInspections.FirstOrDefault(i => i.Path.FullName == d.FullName);
 
             if (item == null)
             {
