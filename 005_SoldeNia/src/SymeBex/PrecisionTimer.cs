@@ -1,0 +1,9 @@
+namespace SymeBex
+{
+    /// <summary>
+    /// The timer recording services time their work with.
+    /// </summary>
+    public class PrecisionTimer : System.Timers.Timer
+    {
+    }
+}
