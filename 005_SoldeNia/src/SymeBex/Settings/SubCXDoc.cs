@@ -75,7 +75,8 @@ namespace SymeBex.Settings
             lock (sync)
             {
                 var element = Find(key);
-                if (element == null || element.HasElements)
+                // An entry that never had a value (saved as null, or a parent) loads nothing.
+                if (element == null || element.HasElements || element.IsEmpty)
                     return false;
                 var converter = TypeDescriptor.GetConverter(typeof(T));
                 value = converter.CanConvertFrom(typeof(string))
