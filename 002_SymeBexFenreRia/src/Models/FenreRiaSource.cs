@@ -149,7 +149,7 @@ namespace SymeBex.FenreRia.Models
             });
         }
 
-        private IEnumerable<string> GetInputs(string inputType)
+        internal IEnumerable<string> GetInputs(string inputType)
         {
             int btCount;
             try
