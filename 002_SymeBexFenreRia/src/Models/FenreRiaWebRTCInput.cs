@@ -22,6 +22,18 @@ namespace SymeBex.FenreRia.Models
         private bool? isStarted;
         private int retryCount;
 
+        /// <summary>
+        /// Waits 5 s for a signal after a start, one more second after each start without one, up to 15 s.
+        /// </summary>
+        public FenreRiaWebRTCInput(ILogger logger)
+        {
+            this.logger = logger;
+            defaultWaitForSignal = TimeSpan.FromSeconds(5);
+            maxWaitForSignal = TimeSpan.FromSeconds(15);
+            WaitForSignal = defaultWaitForSignal;
+            OnEventSafe += FenreRiaSource_OnEventSafe;
+        }
+
         public event EventHandler Connected;
         public event EventHandler Disconnected;
         public event EventHandler HardReset;

@@ -36,7 +36,7 @@ namespace SymeBex.FenreRia.Models
 
         public async void Start(string address)
         {
-            writer.WriterNameSet(address, "format='rtmp_h264' no_buffer='true' video::codec='h264' audio::codec='mp3'" + Bitrate.ToString()+"K'");
+            writer.WriterNameSet(address, "format='rtmp_h264' no_buffer='true' video::codec='h264' audio::codec='mp3' video::bitrate='" + Bitrate.ToString()+"K'");
             // Short pause between naming the writer and starting it on the source.
             await Task.Delay(100);
             writer.ObjectStart(Source);

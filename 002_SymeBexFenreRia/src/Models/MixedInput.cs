@@ -91,6 +91,7 @@ namespace SymeBex.FenreRia.Models
             ((IMElements)element).ElementsAdd("", "video", "stream_id='videoStream' h=1 w=1 x=0 y=0 show=1 audio_gain=-100", out MElement videoElement, 0);
 
             mixer.FilePlayStart();
+            isMixed = true;
 
             IsStarted = true;
         }

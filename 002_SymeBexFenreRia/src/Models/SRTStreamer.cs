@@ -248,9 +248,12 @@ namespace SymeBex.FenreRia.Models
                     writer.PropsSet("srt:srt.oheadbw", Overhead.ToString());
                 }
 
-                // Subscribes on every start, so repeated starts on the same writer add duplicate
-                // handlers.
+                // Unsubscribes first, so repeated starts on the same writer keep a single handler.
+                writer.OnEventSafe -= Writer_OnEventSafe;
                 writer.OnEventSafe += Writer_OnEventSafe;
+                // The destination (e.g. srt://host:port) is kept as "soldenia:address".
+                PropsGet("soldenia:address", out var address);
+                writer.WriterNameSet(address, string.Empty);
                 // Kept so the reconnection timer can restart with the same plugin.
                 this.plugin = plugin;
                 writer.ObjectStart(this.plugin);

@@ -1,6 +1,5 @@
 using SoldeNia.Standard.Enum;
 using SymeBex.Interfaces;
-using SymeBex.StaticClasses;
 using SymeBex.FenreRia.Enums;
 using SymeBex.FenreRia.Helpers;
 using SymeBex.FenreRia.Interfaces;
@@ -22,6 +21,12 @@ namespace SymeBex.FenreRia.Models
         /// </summary>
         public SoldeNiaFileClass() : this(new Models.DebugLogger())
         {
+        }
+
+        public SoldeNiaFileClass(ILogger logger)
+        {
+            this.logger = logger;
+            OnEventSafe += SoldeNiaFileClass_OnEventSafe;
         }
 
         public event EventHandler Connected;

@@ -35,6 +35,20 @@ namespace SymeBex.FenreRia.Models
         public SoldeNiaWebRTCOutput(MWebRTC_PluginClass webRtc) : this(webRtc, new FileLoggingService(new System.IO.FileInfo("./log/SoldeNiaWebRTCOutput.log"), true)) { }
 
         /// <summary>
+        /// Retries a lost session every 3 seconds until logged in again; the encoder starts as the first one.
+        /// </summary>
+        public SoldeNiaWebRTCOutput(MWebRTC_PluginClass webRtc, ILogger logger)
+        {
+            this.webRtc = webRtc;
+            this.logger = logger;
+            properties = new Dictionary<string, string>();
+            encoder = Encoders.First();
+            reconnectionTimer = new Timer(TimeSpan.FromSeconds(3).TotalMilliseconds);
+            reconnectionTimer.Elapsed += ReconnectionTimer_Elapsed;
+            webRtc.OnEventSafe += WebRtc_OnEventSafe;
+        }
+
+        /// <summary>
         ///     Occurs after the <see cref="SoldeNiaWebRTCOutput" /> has connected to a remote output.
         /// </summary>
         public event EventHandler Connected;

@@ -61,6 +61,21 @@ namespace SymeBex.FenreRia.Services
         [JsonIgnore]
         public Dictionary<string, (string Protocol, string Options)> Presets { get; } = new();
 
+        /// <summary>
+        /// Applies the preset chosen in a list of the preset names: its protocol and options become
+        /// the Ethernet input's transport and parameters.
+        /// </summary>
+        [JsonIgnore]
+        public RelayCommand<SelectionChangedEventArgs> ApplyPresetCmd => applyPresetCmd ??= new RelayCommand<SelectionChangedEventArgs>(e =>
+        {
+            if (e?.AddedItems.Count > 0 && e.AddedItems[0] is string name && Presets.TryGetValue(name, out var preset) && ethernetInputVM != null)
+            {
+                SelectedPreset = name;
+                ethernetInputVM.Transport = preset.Protocol;
+                ethernetInputVM.Parameters = preset.Options;
+            }
+        });
+
         [PrimaryKey]
         public int Id { get; set; }
 

@@ -39,6 +39,7 @@ namespace SymeBex.FenreRia.Services
         #endregion Properties
 
         private readonly ConcurrentDictionary<string, FenreRiaSource> devices = new();
+        private DispatcherTimer detectionTimer;
 
         public InputDetectionService(IDispatcher dispatcher)
         {
@@ -62,12 +63,27 @@ namespace SymeBex.FenreRia.Services
         public ObservableCollection<DetectedVideoVM> Cameras { get; } = new ObservableCollection<DetectedVideoVM>();
 
         /// <summary>
-        /// The timer is created here, so each call starts another timer that polls alongside the
-        /// first.
+        /// Gives each valid capture device not yet known its own source (names containing
+        /// "magewell" are skipped), then starts the timer once, however often this is called.
         /// </summary>
         public async Task Start()
         {
-            DispatcherTimer detectionTimer = new()
+            foreach (string deviceName in new FenreRiaSource().GetCaptureDevices())
+            {
+                if (ValidCaptureDevices.Any(v => deviceName.IndexOf(v, StringComparison.OrdinalIgnoreCase) >= 0) && !deviceName.ToLower().Contains("magewell") && !devices.ContainsKey(deviceName))
+                {
+                    FenreRiaSource source = new();
+                    source.DeviceSet(Enums.DeviceTypes.Video, deviceName);
+                    devices[deviceName] = source;
+                }
+            }
+
+            if (detectionTimer is not null)
+            {
+                return;
+            }
+
+            detectionTimer = new()
             {
                 Interval = TimeSpan.FromSeconds(5)
             };

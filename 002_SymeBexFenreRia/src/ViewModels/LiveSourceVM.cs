@@ -147,7 +147,7 @@ namespace SymeBex.FenreRia.ViewModels
         public RelayCommand StartCmd => startCmd ?? (startCmd = new RelayCommand(async () =>
         {
             await StartAsync().ConfigureAwait(false);
-        }, () => !string.IsNullOrEmpty(VideoDevice) && VideoInputs.Any() ? !string.IsNullOrEmpty(VideoInput) : !VideoFormats.Any() || !string.IsNullOrEmpty(VideoFormat)));
+        }, () => !string.IsNullOrEmpty(VideoDevice) && (VideoInputs.Any() ? !string.IsNullOrEmpty(VideoInput) : !VideoFormats.Any() || !string.IsNullOrEmpty(VideoFormat))));
 
         [JsonIgnore]
         public RelayCommand<ICamera> StartVideoDeviceCmd => startVideoDeviceCmd ?? (startVideoDeviceCmd = new RelayCommand<ICamera>(async (ICamera c) =>
@@ -348,7 +348,10 @@ namespace SymeBex.FenreRia.ViewModels
             await livesource.StartAsync().ConfigureAwait(false);
             // The format is reapplied after start since the running source may not keep the one
             // set beforehand.
-            SetVideoFormat(VideoFormat);
+            if (!string.IsNullOrEmpty(VideoFormat))
+            {
+                livesource.FormatVideoSet(VideoFormat);
+            }
         }
 
         public async Task StartVideoDeviceAsync(ICamera videoDevice)

@@ -26,8 +26,8 @@ namespace SymeBex.FenreRia.ViewModels
         private bool wasPreviewing;
         private IPreviewInput previewObject;
         /// <summary>
-        /// Surface pointer that RefreshPreview re-attaches. Nothing here assigns it, so it stays
-        /// zero unless set elsewhere.
+        /// Surface pointer that RefreshPreview attaches; the preview hands it over with its
+        /// "wpf_preview" event.
         /// </summary>
         private nint pSavedSurfaceIUnk;
         private SoldeNiaImage previewSource = new SoldeNiaImage();
@@ -63,6 +63,7 @@ namespace SymeBex.FenreRia.ViewModels
                     StartPreview(input);
             }
             preview.IsStartedChanged += Preview_IsStartedChanged;
+            preview.OnEventSafe += Preview_OnEventSafe;
             this.preview.IsFrontBufferAvailableChanged += PreviewSource_IsFrontBufferAvailableChanged;
         }
         /// <summary>
@@ -223,9 +224,9 @@ namespace SymeBex.FenreRia.ViewModels
 
         public async Task<bool> TakeFramegrabAsync(string path)
         {
-            // If previewObject is not an IMObject, the cast yields null, the frame call throws
-            // inside the task, and the result is false.
-            return await TakeFramegrabAsync(path, previewObject as MPLATFORMLib.IMObject);
+            // With no input shown yet the frame call throws inside the task, and the result is
+            // false.
+            return await TakeFramegrabAsync(path, previewObject?.GetMObject());
         }
 
         public async Task<bool> TakeFramegrabAsync(string path, MPLATFORMLib.IMObject captureObject)
@@ -289,6 +290,16 @@ namespace SymeBex.FenreRia.ViewModels
             {
                 InputIsStartedChanged?.Invoke(this, IsStarted);
                 dispatcher.Invoke(() => preview.Unlock());
+            }
+        }
+
+        private void Preview_OnEventSafe(string bsChannelID, string bsEventName, string bsEventParam, object pEventObject)
+        {
+            // The event object is the preview's Direct3D surface, kept alive by the preview.
+            if (bsEventName == "wpf_preview" && pEventObject != null)
+            {
+                pSavedSurfaceIUnk = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(pEventObject);
+                dispatcher.Invoke(RefreshPreview);
             }
         }
 

@@ -6,6 +6,7 @@ using SoldeNia.Standard.Interfaces;
 using SymeBex.Attributes;
 using System;
 using System.Net;
+using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows;
 
@@ -98,7 +99,8 @@ namespace SymeBex.FenreRia.ViewModels
                 return;
             // The second WebProxy argument bypasses the proxy for local addresses. The change
             // affects only requests created after it, which is why the dialog asks for a restart.
-            WebRequest.DefaultWebProxy = new WebProxy(ProxyServerUrl, true)
+            // HttpClient reads its own default, so it gets the same proxy.
+            HttpClient.DefaultProxy = WebRequest.DefaultWebProxy = new WebProxy(ProxyServerUrl, true)
             {
                 Credentials = new NetworkCredential(ProxyUsername, ProxyPassword)
             };

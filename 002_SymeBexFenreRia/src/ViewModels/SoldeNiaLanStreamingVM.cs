@@ -21,6 +21,7 @@ namespace SymeBex.FenreRia.ViewModels
             var localHost = Dns.GetHostEntry(Dns.GetHostName());
             // Only IPv4 host addresses are listed; IPv6 entries are dropped.
             IPAddresses = new(localHost.AddressList.Where(ip => ip.AddressFamily == AddressFamily.InterNetwork));
+            SelectedAddress = IPAddresses.FirstOrDefault();
             viewAddress = vAddress;
         }
         #endregion
@@ -43,7 +44,7 @@ namespace SymeBex.FenreRia.ViewModels
             {
             }
         }));
-        public IPAddress SelectedAddress { get; }
+        public IPAddress SelectedAddress { get; set; }
         #endregion
     }
 }

@@ -10,7 +10,6 @@ using System.Text.RegularExpressions;
 using System.Windows.Media;
 using DW = System.Drawing;
 using System.Diagnostics;
-using SymeBex.Service;
 using SymeBex.Settings;
 
 namespace SymeBex.FenreRia.ViewModels
