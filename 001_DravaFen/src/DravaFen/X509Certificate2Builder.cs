@@ -1,19 +1,13 @@
 using GalaSoft.MvvmLight.Messaging;
-using SoldeNia.Core.Desktop.Constants;
 using SoldeNia.Core.Desktop.Interfaces;
 using SoldeNia.Core.Desktop.IOC;
 using SoldeNia.Core.Desktop.Models;
-using SoldeNia.Standard.Device.Settings;
 using SoldeNia.Standard.Enum;
 using DravaFen.API;
-using DravaFen.Features.BeamDev;
 using DravaFen.Features.Data;
 using DravaFen.Features.MSAL;
 using DravaFen.Features.Output;
-using DravaFen.Helpers;
 using DravaFen.Services;
-using SymeBex.Inspector.Data.Overlay;
-using SymeBex.Inspector.Helpers;
 using SymeBex.Models;
 using SymeBex.Settings;
 using SymeBex.Settings.Interfaces;
@@ -32,12 +26,9 @@ using System.Text.Json.Serialization;
 using System.Timers;
 using System.Windows.Controls;
 using Microsoft.Graph;
-using Microsoft.Graph.Models;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
-using SoldeNia.Standard.Common;
 using Timer = System.Timers.Timer;
-using Common = SoldeNia.Standard.Common.Common;
 
 namespace DravaFen
 {

@@ -5,13 +5,15 @@ using SoldeNia.Core.Desktop.Messaging.Interfaces;
 using SoldeNia.Core.Features.Client;
 using SoldeNia.Standard.Interfaces;
 using DravaFen.Features.Clients;
-using DravaFen.Features.DataSync;
 using SymeBex.Attributes;
 using SymeBex.Interfaces;
 using SymeBex.FenreRia.Interfaces;
 using SymeBex.FenreRia.ViewModels;
+using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Media;
 
 namespace DravaFen.ViewModels;
@@ -114,4 +116,25 @@ public class PresentationInputVM : ObservableObject, ISetting, IId, IPreviewInpu
 
     [JsonIgnore]
     public bool IgnoreAccessCode => ignoreAccessCode;
+
+    /// <summary>
+    /// Keeps the saved copy and takes its presentation and channel.
+    /// </summary>
+    public Task ApplySettingsAsync(object clone)
+    {
+        pClone = (PresentationInputVM)clone;
+        selectedPresentation = pClone.SelectedPresentation;
+        channel = pClone.Channel;
+        RaisePropertyChanged(nameof(SelectedPresentation));
+        RaisePropertyChanged(nameof(Channel));
+        return Task.CompletedTask;
+    }
+
+    public Task StopAsync()
+    {
+        isStarted = false;
+        RaisePropertyChanged(nameof(IsStarted));
+        IsStartedChanged?.Invoke(this, isStarted);
+        return Task.CompletedTask;
+    }
 }

@@ -1,27 +1,23 @@
 using GalaSoft.MvvmLight.CommandWpf;
 using Newtonsoft.Json;
-using SoldeNia.Core.Desktop.Messaging.Classes;
-using SoldeNia.Core.Desktop.Messaging.Extensions;
 using SoldeNia.Core.Desktop.Messaging.Interfaces;
 using SoldeNia.Core.Models;
 using SoldeNia.Standard.Attributes;
 using SoldeNia.Standard.Interfaces;
 using SoldeNia.Standard.Models;
-using DravaFen.Features.DataSync;
 using SymeBex;
 using SymeBex.Attributes;
 using SymeBex.Converters;
 using SymeBex.Interfaces;
 using SymeBex.Services;
-using SymeBex.FenreRia.Commands;
 using SymeBex.FenreRia.Interfaces;
-using SymeBex.FenreRia.Logic;
 using SymeBex.FenreRia.Services;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 
 namespace DravaFen.ViewModels;
 
@@ -213,4 +209,28 @@ public class SoldeNiaMultiStreamingVM : GalaSoft.MvvmLight.ObservableObject, ISe
 
     [JsonIgnore]
     public Boolean IsRemoteOnly => isRemoteOnly;
+
+    /// <summary>
+    /// Takes the saved stream settings from the copy read back from the settings store.
+    /// </summary>
+    public Task ApplySettingsAsync(object clone)
+    {
+        var saved = (SoldeNiaMultiStreamingVM)clone;
+        useJanus = saved.UseJanus;
+        resolution = saved.Resolution;
+        address = saved.Address;
+        selectedServer = saved.SelectedServer;
+        loginTimeout = saved.LoginTimeout;
+        audioBitrate = saved.AudioBitrate;
+        framerate = saved.FrameRate;
+        isAutoReconnect = saved.IsAutoReconnect;
+        computerName = saved.ComputerName;
+        streamOnStart = saved.StreamOnStart;
+        presentationId = saved.PresentationId;
+        isAudioEnabled = saved.IsAudioEnabled;
+        dataEmbedFrequency = saved.DataEmbedFrequency;
+        peerIP = saved.PeerIP;
+        RaisePropertyChanged(string.Empty);
+        return Task.CompletedTask;
+    }
 }

@@ -1,7 +1,7 @@
+using System.Collections.Generic;
 using System.Text.Json;
 
 using SoldeNia.Core.Models;
-using SoldeNia.Inspector.WPF.UI.Messages;
 using DravaFen.Features.Output;
 using SymeBex.Interfaces;
 using SymeBex.FenreRia.Interfaces;

@@ -1,12 +1,11 @@
+using System;
 using System.Collections.Generic;
 using SoldeNia.Core.Features.Client;
 using SoldeNia.Standard.Models;
 using DravaFen.ViewModels;
 using SymeBex;
 using SymeBex.Interfaces;
-using SymeBex.Logic;
 using SymeBex.FenreRia.Interfaces;
-using SymeBex.FenreRia.Logic;
 using SymeBex.FenreRia.Models;
 using SymeBex.FenreRia.Services;
 using SymeBex.FenreRia.ViewModels;

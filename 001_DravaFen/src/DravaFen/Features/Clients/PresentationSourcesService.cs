@@ -1,9 +1,6 @@
-using SoldeNia.Core.Eventing;
 using SoldeNia.Core.Features.Client;
 using SoldeNia.Core.Features.Identity;
 using SoldeNia.Core.Features.MAPI;
-using SoldeNia.Core.Features.Presentation;
-using SoldeNia.Core.Logging;
 using SoldeNia.Standard.Models;
 using DravaFen.Features.Channels;
 using DravaFen.Services;

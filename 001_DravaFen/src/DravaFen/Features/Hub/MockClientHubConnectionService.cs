@@ -1,6 +1,5 @@
 using GalaSoft.MvvmLight;
 using Newtonsoft.Json.Linq;
-using SoldeNia.Core.DataObjects;
 using SymeBex.FenreRia.Interfaces;
 using System;
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Concurrent;
 using System.Text.Json;
 
@@ -5,7 +6,6 @@ using EmbedIO.WebApi;
 
 using MPLATFORMLib;
 
-using SoldeNia.Core.Media;
 using SoldeNia.Core.Models;
 using DravaFen.Features.ClientIO;
 using DravaFen.Features.Clients;

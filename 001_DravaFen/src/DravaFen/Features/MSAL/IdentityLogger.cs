@@ -14,5 +14,13 @@ namespace DravaFen.Features.MSAL
 		public void Log(LogEntry entry)
 		{
 		}
+
+		/// <summary>
+		/// A level is enabled when it is at least as severe as the minimum level.
+		/// </summary>
+		public bool IsEnabled(EventLogLevel eventLogLevel)
+		{
+			return eventLogLevel <= _minLogLevel;
+		}
 	}
 }

@@ -1,0 +1,21 @@
+namespace DravaFen.Features.Reconnection {
+	public partial class InputReconnectionService {
+		/// <summary>
+		/// A dropped link starts reconnecting; a stop by the user does not.
+		/// </summary>
+		private void StartReconnection( ) {
+			if ( userStopped )
+				return;
+			SetIsReconnecting( true );
+		}
+
+		private void StopReconnection( ) {
+			SetIsReconnecting( false );
+		}
+
+		private void SetIsReconnecting( bool value ) {
+			if ( Set( nameof( IsReconnecting ), ref isReconnecting, value ) )
+				IsReconnectingChanged?.Invoke( this, value );
+		}
+	}
+}
