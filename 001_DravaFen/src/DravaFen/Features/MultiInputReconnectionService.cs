@@ -18,6 +18,28 @@ namespace DravaFen.Features {
 		private RelayCommand<bool> toggleAdditionalHelpCmd;
 
 		/// <summary>
+		/// Lists each input while it reconnects; IsReconnecting is true while any does.
+		/// </summary>
+		public MultiInputReconnectionService( IDispatcher dispatcher, System.Collections.Generic.IEnumerable<InputReconnectionService> inputReconnectionServices ) {
+			this.dispatcher = dispatcher;
+			this.inputReconnectionServices = inputReconnectionServices;
+			ReconnectingInputs = new ObservableCollection<InputReconnectionService>( );
+			foreach ( var service in inputReconnectionServices )
+				service.IsReconnectingChanged += InputReconnectionService_IsReconnectingChanged;
+		}
+
+		private void InputReconnectionService_IsReconnectingChanged( object sender, bool e ) {
+			dispatcher.Invoke( ( ) => {
+				var service = (InputReconnectionService)sender;
+				if ( e )
+					ReconnectingInputs.Add( service );
+				else
+					ReconnectingInputs.Remove( service );
+				Set( nameof( IsReconnecting ), ref isReconnecting, ReconnectingInputs.Count > 0 );
+			} );
+		}
+
+		/// <summary>
 		/// Stop stays disabled while a stop is already executing, which prevents overlapping stop
 		/// requests.
 		/// </summary>
@@ -32,7 +54,7 @@ namespace DravaFen.Features {
 
 		public bool IsReconnecting => isReconnecting;
 
-		public RelayCommand<bool> ToggleAdditionalHelpCmd { get; }
+		public RelayCommand<bool> ToggleAdditionalHelpCmd => toggleAdditionalHelpCmd ??= new RelayCommand<bool>( ToggleAdditionalHelp );
 
 		public bool IsStopExecuting => isStopExecuting;
 

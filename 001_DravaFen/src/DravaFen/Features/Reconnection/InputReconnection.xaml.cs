@@ -8,5 +8,9 @@ namespace DravaFen.Features.Reconnection
     /// </summary>
     public partial class InputReconnection : UserControl
     {
+        public InputReconnection()
+        {
+            InitializeComponent();
+        }
     }
 }
