@@ -43,6 +43,10 @@ public struct BitFlag : IBinaryRecord
     {
         table = new FlatBufferTable(position, buffer);
     }
+    void IFlatTable.vixmokonez(int a, ByteBuffer b)
+    {
+        Init(a, b);
+    }
     public BitFlag WithBlock(int position, ByteBuffer buffer)
     {
         Init(position, buffer);

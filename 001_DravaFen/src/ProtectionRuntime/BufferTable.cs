@@ -10,12 +10,12 @@ namespace ProtectionRuntime
 
 		public static void AddSlotOneOffset(BufferBuilder builder, Handle<KeyBlock> offset)
 		{
-			builder.AddOffset(1, offset.Value, 0);
+			builder.AddStruct(1, offset.Value, 0);
 		}
 
 		public static void AddSlotZeroOffset(BufferBuilder builder, Handle<EncodedBlock> offset)
 		{
-			builder.AddOffset(0, offset.Value, 0);
+			builder.AddStruct(0, offset.Value, 0);
 		}
 
 		public EncodedBlock? ReadOptionalSlotFour()
@@ -99,6 +99,11 @@ namespace ProtectionRuntime
 		public void Init(int position, ByteBuffer buffer)
 		{
 			table = new FlatBufferTable(position, buffer);
+		}
+
+		void IFlatTable.vixmokonez(int a, ByteBuffer b)
+		{
+			Init(a, b);
 		}
 
 		/// <summary>

@@ -27,6 +27,11 @@ namespace ProtectionRuntime
 			slice = new BufferSlice(position, buffer);
 		}
 
+		void IFlatTable.vixmokonez(int a, ByteBuffer b)
+		{
+			Initialize(a, b);
+		}
+
 		public VectorData ToByteBuffer()
 		{
 			VectorData data = new VectorData();
@@ -142,6 +147,11 @@ namespace ProtectionRuntime
 		public void Initialize(int position, ByteBuffer buffer)
 		{
 			table = new FlatBufferTable(position, buffer);
+		}
+
+		void IFlatTable.vixmokonez(int a, ByteBuffer b)
+		{
+			Initialize(a, b);
 		}
 
 		public ArraySegment<byte>? GetSegment()

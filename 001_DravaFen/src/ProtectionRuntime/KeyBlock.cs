@@ -34,6 +34,11 @@ namespace ProtectionRuntime
             slice = new BufferSlice(offset, buffer);
         }
 
+        void IFlatTable.vixmokonez(int a, ByteBuffer b)
+        {
+            Initialize(a, b);
+        }
+
         /// <summary>
         /// Allocates a new 64-byte array, then copies each byte across from the slice.
         /// </summary>

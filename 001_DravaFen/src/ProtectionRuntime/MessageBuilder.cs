@@ -191,6 +191,11 @@ namespace ProtectionRuntime
 			table = new FlatBufferTable(a, b);
 		}
 
+		void IFlatTable.vixmokonez(int a, ByteBuffer b)
+		{
+			Attach(a, b);
+		}
+
 		public static void WriteInt32(BufferBuilder a, int b)
 		{
 			a.StartVector(1, b, 1);

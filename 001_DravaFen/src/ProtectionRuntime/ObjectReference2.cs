@@ -19,6 +19,10 @@ namespace ProtectionRuntime {
 			table = new FlatBufferTable( a, b );
 		}
 
+		void IFlatTable.vixmokonez( int a, ByteBuffer b ) {
+			Init( a, b );
+		}
+
 		public static void WriteOffset( BufferBuilder a, uint b ) {
 			a.cttgencxoj( 0, b, 0U );
 		}

@@ -178,6 +178,10 @@ namespace ProtectionRuntime {
 			table = new FlatBufferTable( a, b );
 		}
 
+		void IFlatTable.vixmokonez( int a, ByteBuffer b ) {
+			Init( a, b );
+		}
+
 		public System.Nullable<System.ArraySegment<byte>> ReadAltBytesSegment( ) {
 			// Reads slot offset 6, the name slot, as raw bytes.
 			return table.GetByteSegment( 6 );

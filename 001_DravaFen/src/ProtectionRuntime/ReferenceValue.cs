@@ -62,6 +62,11 @@ namespace ProtectionRuntime
 			table = new FlatBufferTable(a, b);
 		}
 
+		void IFlatTable.vixmokonez(int a, ByteBuffer b)
+		{
+			Init(a, b);
+		}
+
 		public static Handle<ReferenceValue> Pack(BufferBuilder a, ReferenceObject b)
 		{
 			if (b == null)

@@ -31,6 +31,11 @@ namespace ProtectionRuntime
 			table = new FlatBufferTable(a, b);
 		}
 
+		void IFlatTable.vixmokonez(int a, ByteBuffer b)
+		{
+			Init(a, b);
+		}
+
 		public static ScalarValue GetRootAs(ByteBuffer a, ScalarValue b)
 		{
 			return b.Wrap(a.GetInt(a.Position()) + a.Position(), a);

@@ -196,6 +196,11 @@ namespace ProtectionRuntime
 			table = new FlatBufferTable(a, b);
 		}
 
+		void IFlatTable.vixmokonez(int a, ByteBuffer b)
+		{
+			Init(a, b);
+		}
+
 		public static Handle<UnionValue2> EndUnion(BufferBuilder a)
 		{
 			return new Handle<UnionValue2>(a.EndTable());

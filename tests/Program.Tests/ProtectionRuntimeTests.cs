@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ProtectionRuntime;
+using Xunit;
+
+namespace Program.Tests
+{
+    public class ProtectionRuntimeTests
+    {
+        [Fact]
+        public void ReplyBuiltWithBufferBuilderReadsBackThroughTheTables()
+        {
+            var record = new RecordBuilder();
+            record.SetMode((ArgumentKind)7);
+            record.SetLabel("label é");
+            record.SetData(new List<byte> { 1, 2, 3, 250 });
+            var context = new DispatchContext();
+            context.SetMode(DispatchMode.Stream);
+            context.SetPayload(record);
+            var reply = new ResourceHolder();
+            reply.SetPayload(context);
+
+            // A tiny first size makes the builder grow several times on the way.
+            var builder = new BufferBuilder(8);
+            builder.omhxgxauit(UnionValue2.PackUnion(builder, reply).Value);
+            UnionValue2 root = UnionValue2.GetRoot(new ByteBuffer(builder.cmcslamvny()));
+
+            Assert.Equal(DispatchMode.Stream, root.UnionType());
+            RecordBuilder back = root.Unpack().ttnyxaxkfo().GetAs<RecordBuilder>();
+            Assert.Equal((ArgumentKind)7, back.GetMode());
+            Assert.Equal("label é", back.GetLabel());
+            Assert.Equal(new byte[] { 1, 2, 3, 250 }, back.GetData());
+        }
+
+        [Fact]
+        public void LicensePayloadKeepsItsNumbersAndBytes()
+        {
+            var payload = new LicensePayload();
+            payload.SetSequence(3u);
+            payload.SetLength(0xFFFFFFF0u);
+            payload.SetPayload(new List<byte> { 9, 8, 7 });
+            payload.SetFlags(16u);
+
+            var builder = new BufferBuilder(1024);
+            builder.omhxgxauit(MessageBuilder.WriteFromBuilder(builder, payload).Value);
+            LicensePayload back = MessageBuilder.FromReader(new ByteBuffer(builder.cmcslamvny())).ToBuilder();
+
+            Assert.Equal(3u, back.GetSequence());
+            Assert.Equal(0xFFFFFFF0u, back.GetLength());
+            Assert.Equal(new byte[] { 9, 8, 7 }, back.GetPayload());
+            Assert.Equal(16u, back.GetFlags());
+        }
+
+        [Fact]
+        public void SessionStateStructsRoundTripInline()
+        {
+            var state = new SessionState();
+            state.GetConfig().InitVector(Enumerable.Range(1, 16).Select(i => (byte)i).ToArray());
+            state.GetCommand().Key(Enumerable.Range(0, 64).Select(i => (byte)(200 - i)).ToArray());
+
+            var builder = new BufferBuilder(64);
+            builder.omhxgxauit(BufferTable.Pack(builder, state).Value);
+            SessionState back = BufferTable.GetRootAs(new ByteBuffer(builder.cmcslamvny())).Unpack();
+
+            Assert.Equal(state.GetConfig().InitVector(), back.GetConfig().InitVector());
+            Assert.Equal(state.GetCommand().Key(), back.GetCommand().Key());
+        }
+
+        [Fact]
+        public void SessionRefusesWithoutTheNativeLibrary()
+        {
+            var error = Assert.Throws<Exception>(() => RuntimeSession.GetInstance());
+            Assert.Equal("Could not load cpsrt library", error.Message);
+        }
+    }
+}
