@@ -4,9 +4,9 @@ using System.Security.Cryptography.X509Certificates;
 namespace ProtectionRuntime
 {
 	/// <summary>
-	/// The root certificate every licence chain must end at (CN=Root, O=WIBU-SYSTEMS), which the
-	/// runtime carried embedded. Its data is not in this repository, so there is no root to give:
-	/// asking for it throws, and so CertificateValidator accepts no chain.
+	/// The root certificate every licence chain must end at, which the runtime carried embedded.
+	/// Its data is not in this repository, so there is no root to give: asking for it throws, and
+	/// so CertificateValidator accepts no chain.
 	/// </summary>
 	internal static class RootCertificateProvider
 	{
@@ -21,7 +21,7 @@ namespace ProtectionRuntime
 		/// <summary>
 		/// Returns the first chain element whose whole subject equals subjectName, or null.
 		/// </summary>
-		public static X509ChainElement FindBySubjectName(X509ChainElementCollection elements, string subjectName)
+		public static X509ChainElement FindBySubjectName(this X509ChainElementCollection elements, string subjectName)
 		{
 			foreach (X509ChainElement element in elements)
 			{
