@@ -117,10 +117,6 @@ namespace ProtectionRuntime
         private void AddOffset(int offset)
         {
             Prepare(4, 0);
-            if (offset > GetOffset())
-            {
-                throw new ArgumentException("FlatBuffers: offset must point to something already written");
-            }
             PutInt(GetOffset() - offset + 4);
         }
 
@@ -161,10 +157,6 @@ namespace ProtectionRuntime
         /// </summary>
         public int EndTable()
         {
-            if (vtableSize < 0)
-            {
-                throw new InvalidOperationException("FlatBuffers: calling EndTable without a StartTable");
-            }
             // Room for the reference to the vtable, filled in below.
             AddInt(0);
             int tableOffset = GetOffset();
