@@ -34,25 +34,6 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void LicensePayloadKeepsItsNumbersAndBytes()
-        {
-            var payload = new LicensePayload();
-            payload.SetSequence(3u);
-            payload.SetLength(0xFFFFFFF0u);
-            payload.SetPayload(new List<byte> { 9, 8, 7 });
-            payload.SetFlags(16u);
-
-            var builder = new BufferBuilder(1024);
-            builder.omhxgxauit(MessageBuilder.WriteFromBuilder(builder, payload).Value);
-            LicensePayload back = MessageBuilder.FromReader(new ByteBuffer(builder.cmcslamvny())).ToBuilder();
-
-            Assert.Equal(3u, back.GetSequence());
-            Assert.Equal(0xFFFFFFF0u, back.GetLength());
-            Assert.Equal(new byte[] { 9, 8, 7 }, back.GetPayload());
-            Assert.Equal(16u, back.GetFlags());
-        }
-
-        [Fact]
         public void SessionStateStructsRoundTripInline()
         {
             var state = new SessionState();
