@@ -89,6 +89,47 @@ namespace FendeTix
         private RelayCommand refreshLicenseDetailsCmd;
         #endregion Fields
 
+        public LicenseVM()
+        {
+            // The CodeMeter runtime's command line tool, and the SDK's licence programmer (64-bit install first,
+            // then the older 32-bit one).
+            CMU32 = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), "CodeMeter", "Runtime", "bin", "cmu32.exe");
+            CMBOXPGM = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), "CodeMeter", "DevKit", "bin", "cmboxpgm.exe");
+            CMBOXPGMOLD = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), "CodeMeter", "DevKit", "bin", "cmboxpgm.exe");
+            CMBOXPGM_PATH = File.Exists(CMBOXPGM) ? CMBOXPGM : CMBOXPGMOLD;
+            // Firm code of the Firm Security Box that cmboxpgm needs to sign licences.
+            FSB = "10";
+
+            Containers = new List<Container>();
+            LicenseDetails = new ObservableCollection<StringTreeViewItem>();
+            Products = new List<Product>();
+            DisplayProducts = new ObservableCollection<Product>();
+            FirmProducts = new Dictionary<Product, string>();
+            FeatureMapBitwise = new int[31];
+            racDirectory = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.DoNotVerify));
+            rauDirectory = racDirectory;
+
+            PropertyChanged += LicenseVM_PropertyChanged;
+
+            // Empty names give the dated default file names; the map starts as the channels and edge flag shown.
+            RaCFilename = string.Empty;
+            RaUFilename = string.Empty;
+            FeatureMap = FeatureMapChannels | (FeatureMapEdge ? 16 : 0);
+
+            InitializeProducts();
+            if (Directory.Exists("C:\\"))
+            {
+                SearchForOtherProducts();
+            }
+
+            IsSoldeNiaApplicationInstalled = Products.Any(p => p.IsInstalled);
+            IsSdkInstalled = File.Exists(CMBOXPGM_PATH);
+
+            ReadLicenseContainers();
+            CanAccessFSB = Containers.Any(c => codemeter.GetFirmCodes(c).Any(f => f.ToString() == FSB));
+            WindowTitle = "FendeTix " + GetType().Assembly.GetName().Version;
+        }
+
         #region Properties
 
         public bool CanAccessFSB
@@ -635,12 +676,12 @@ namespace FendeTix
             {
                 // Product code 6 is forced to one channel. Product code 2 is moved from one
                 // channel to six. Both go through the clamped FeatureMapChannels setter.
-                if (Product.ProductCode == 6)
+                if (Product?.ProductCode == 6)
                 {
                     FeatureMapChannels = 1;
                 }
 
-                if (Product.ProductCode == 2 && FeatureMapChannels == 1)
+                if (Product?.ProductCode == 2 && FeatureMapChannels == 1)
                 {
                     FeatureMapChannels = 6;
                 }
@@ -735,7 +776,7 @@ namespace FendeTix
                        $" -pmpd{MaintenancePeriod:yyyy-MM-dd}" +
                        $" -pfm{FeatureMap}" +
                        $" -pt:\"{Product?.ProductName ?? "ERROR!"}\"" +
-                       $"{(!IsTrial ? string.Empty : $" -peta{Expiration.ToString("yyyyMMMdd,hh:mm:ss", dtf)}UTC")}" +
+                       $"{(!IsTrial ? string.Empty : $" -peta{Expiration.ToUniversalTime().ToString("yyyyMMMdd,HH:mm:ss", dtf)}UTC")}" +
                        $"{(RemoveExpiry ? " -pet-" : string.Empty)}" +
                        $" -cau{locallicensestuff}";
         }
@@ -887,10 +928,9 @@ namespace FendeTix
                                             var licenseVM = new StringTreeViewItem("License");
                                             productVM.SubItems.Add(licenseVM);
 
-                                            // The "00000000" format pads the decimal value to
-                                            // eight digits, so the "0x" prefix does not make it
-                                            // hexadecimal. Example: 19 is shown as "0x00000019".
-                                            var fm = "0x" + license.GetFeatureMap().ToString("00000000");
+                                            // Eight hexadecimal digits. Example: 19 is shown as
+                                            // "0x00000013".
+                                            var fm = "0x" + license.GetFeatureMap().ToString("X8");
                                             licenseVM.SubItems.Add(new StringTreeViewItem("Feature Map: " + fm));
 
                                             var maintenavePeriodStart = license.GetMaintenancePeriodStart();
