@@ -2,6 +2,6 @@ namespace SoldeNia.Standard.Interfaces
 {
     public interface IId
     {
-        int Id { get; set; }
+        int Id { get; }
     }
 }
