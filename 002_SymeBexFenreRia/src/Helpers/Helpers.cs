@@ -43,7 +43,7 @@ namespace SymeBex.FenreRia.Helpers
 
         public static void ReleaseComObj(object comObj)
         {
-            if (comObj != null)
+            if (comObj != null && Marshal.IsComObject(comObj))
             {
                 Marshal.ReleaseComObject(comObj);
             }

@@ -27,7 +27,7 @@ namespace SymeBex.FenreRia.Services
             // Wraps the named object as a playlist item; only the playlist keeps it, so the
             // returned item's COM reference is released.
             previewPlaylist.PlaylistAdd(null, "mp://" + name, "copy", ref index, out MItem item);
-            if (item != null)
+            if (item != null && Marshal.IsComObject(item))
                 Marshal.ReleaseComObject(item);
 
             previewPlaylist.FormatVideoGet(eMFormatType.FORMAT_VIDEO_DEVICE, out M_VID_PROPS s, out _, out _);

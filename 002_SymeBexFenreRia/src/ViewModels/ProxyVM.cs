@@ -104,6 +104,14 @@ namespace SymeBex.FenreRia.ViewModels
             {
                 Credentials = new NetworkCredential(ProxyUsername, ProxyPassword)
             };
+            AskForRestart();
+        }
+
+        /// <summary>
+        /// Kept apart from Apply, so the proxy is set without loading the dialog's WPF types.
+        /// </summary>
+        private void AskForRestart()
+        {
             dialog.ShowDialog("Proxy settings have been applied.  Please restart the application so that the settings can take effect.", "SoldeNia", MessageBoxButton.OK);
         }
         #endregion
