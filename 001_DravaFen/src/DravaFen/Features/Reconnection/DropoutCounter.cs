@@ -12,6 +12,15 @@ namespace DravaFen.Features.Reconnection
 		// Private Readonly
 		private readonly FenreRiaWebRTCInput input;
 
+		/// <summary>
+		/// Each time the input disconnects counts as one dropout.
+		/// </summary>
+		public DropoutCounter(FenreRiaWebRTCInput input)
+		{
+			this.input = input;
+			this.input.Disconnected += (s, e) => Dropouts++;
+		}
+
 		// Private
 		private RelayCommand dropoutCmd;
 		/// <summary>
