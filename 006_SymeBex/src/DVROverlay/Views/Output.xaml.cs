@@ -1,4 +1,5 @@
 using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace SymeBex.DVROverlay.Views
 {
@@ -14,6 +15,16 @@ namespace SymeBex.DVROverlay.Views
         public Output()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Scrolls the ScrollViewer by the wheel's turn itself, so that a scrolling parent does not
+        /// take the wheel.
+        /// </summary>
+        private void HandlePreviewMouseWheel(object sender, MouseWheelEventArgs e)
+        {
+            ScrollViewer.ScrollToVerticalOffset(ScrollViewer.VerticalOffset - e.Delta);
+            e.Handled = true;
         }
     }
 }
