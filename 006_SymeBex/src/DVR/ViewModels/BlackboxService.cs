@@ -379,9 +379,8 @@ namespace SymeBex.DVR.ViewModels
             // Falls back to "mpeg4" when no transport exists yet to report its codec.
             var bitrate = Encoding.GetBitrate(StartedInput.GetResolution(), transport?.Codec ?? "mpeg4");
 
-            // Converts gigabytes to bits with a factor of 8000 and divides by bitrate; e.g. 100 GB
-            // at 8000 gives 100,000 seconds, about 27.8 hours, if bitrate is in kilobits per
-            // second.
+            // Converts gigabytes to megabits with a factor of 8000 and divides by the bitrate in
+            // megabits per second; e.g. 100 GB at 8 gives 100,000 seconds, about 27.8 hours.
             ApproxTimeLimit = TimeSpan.FromSeconds(GBLimit * 8000 / bitrate);
         }
 
@@ -402,9 +401,9 @@ namespace SymeBex.DVR.ViewModels
 
             try
             {
-                // The hour uses hh, a 12-hour clock, so morning and afternoon files share the same
-                // digits; the channel Id keeps channels apart.
-                Path = new FileInfo(System.IO.Path.Combine(BlackBoxDirectory.FullName, $"{DateTime.Now:yyyyMMdd-hhmmss}" + $"-bb-channel{Id}.mp4"));
+                // The hour uses HH, a 24-hour clock, so morning and afternoon files differ; the
+                // channel Id keeps channels apart.
+                Path = new FileInfo(System.IO.Path.Combine(BlackBoxDirectory.FullName, $"{DateTime.Now:yyyyMMdd-HHmmss}" + $"-bb-channel{Id}.mp4"));
                 // The path is passed as a function so the encoder can ask for the name again when
                 // it needs it.
                 transport = await encoder.StartAsync(() => Path.FullName, input.GetMObject());

@@ -5,6 +5,7 @@ using Newtonsoft.Json;
 using SoldeNia.Core.Desktop.Messaging.Interfaces;
 using SoldeNia.Standard.Attributes;
 using SoldeNia.Standard.Extensions;
+using SoldeNia.Standard.Interfaces;
 using DravaFen.API.Interfaces;
 using SymeBex.Attributes;
 using SymeBex.DVR.Converters;
@@ -31,7 +32,7 @@ namespace SymeBex.DVR.ViewModels
     /// Kept out of renaming so that JSON and reflection-based settings keep matching member names.
     /// </summary>
     [Obfuscation(Exclude = true)]
-    public class SoldeNiaRecordingVM : ObservableObject, IRecorder, IRecordingTimer
+    public class SoldeNiaRecordingVM : ObservableObject, IRecorder, IRecordingTimer, ISetting
     {
         private readonly IDialogService dialog;
         private readonly IDispatcher dispatcher;
@@ -190,8 +191,7 @@ namespace SymeBex.DVR.ViewModels
             Encoder = c.Encoder;
             if (string.IsNullOrEmpty(Encoder))
             {
-                // Encoders.Last throws if the codec list is empty.
-                Encoder = Encoders.Last();
+                Encoder = Encoders.LastOrDefault();
             }
             Bitrate = c.Bitrate;
             Resolution = c.Resolution;
@@ -200,7 +200,10 @@ namespace SymeBex.DVR.ViewModels
             return Task.CompletedTask;
         }
 
-        public string GetFilename() => Filename;
+        /// <summary>
+        /// The file the recorder writes: the full path once the folder is known, else the name.
+        /// </summary>
+        public string GetFilename() => Directory == null ? Filename + ".mp4" : GetPath();
 
         public string GetStatus() => "Good";
 
@@ -366,11 +369,10 @@ namespace SymeBex.DVR.ViewModels
                 return;
             }
 
-            // Handlers are lambdas and are never removed, so each start adds subscriptions to
-            // whichever transport it receives.
-            transport.RecordingDurationChanged += (_, e) => RecordingDuration = e;
-            transport.DiskFull += (_, e) => Writer_DiskFull(this, e);
-            transport.TransportAborted += (_, e) => Writer_RecordingFailed(this, e);
+            // StopAsync removes these again, so a restart does not add a second set.
+            transport.RecordingDurationChanged += Transport_RecordingDurationChanged;
+            transport.DiskFull += Writer_DiskFull;
+            transport.TransportAborted += Writer_RecordingFailed;
 
             RecordingState = RecordingStates.Recording;
             RecordingStarted?.Invoke(this, EventArgs.Empty);
@@ -389,6 +391,10 @@ namespace SymeBex.DVR.ViewModels
             {
                 return;
             }
+
+            transport.RecordingDurationChanged -= Transport_RecordingDurationChanged;
+            transport.DiskFull -= Writer_DiskFull;
+            transport.TransportAborted -= Writer_RecordingFailed;
 
             await transport.StopAsync();
 
@@ -409,6 +415,8 @@ namespace SymeBex.DVR.ViewModels
 
             return System.IO.Path.Combine(folder, SoldeNia.Standard.Helpers.FilesFolders.ParseFilename(filename) + ".mp4");
         }
+
+        private void Transport_RecordingDurationChanged(object sender, TimeSpan e) => RecordingDuration = e;
 
         /// <summary>
         /// async void: StopAsync runs before the dialog, so recording stops first and any exception
