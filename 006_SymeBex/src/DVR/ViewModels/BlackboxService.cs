@@ -211,9 +211,10 @@ namespace SymeBex.DVR.ViewModels
             }));
 
         /// <summary>
-        /// The black box records whichever input is started first; null when none is running.
+        /// The black box records whichever input is started first; null when none is running, and
+        /// on a settings copy, which has no inputs (its GBLimit setter asks for it).
         /// </summary>
-        private IPreviewInput StartedInput => inputs.FirstOrDefault(i => i.IsStarted == true);
+        private IPreviewInput StartedInput => inputs?.FirstOrDefault(i => i.IsStarted == true);
 
 
         public async Task ApplySettingsAsync(BlackboxService clone)
