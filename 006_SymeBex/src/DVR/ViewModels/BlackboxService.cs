@@ -29,7 +29,7 @@ namespace SymeBex.DVR.ViewModels
     /// match the members.
     /// </summary>
     [Obfuscation(Exclude = true)]
-    public class BlackboxService : ObservableObject, ISetting
+    public class BlackboxService : ObservableObject, ISetting, IId
     {
         private readonly IDialogService dialog;
         private readonly IEncoder encoder;

@@ -32,7 +32,7 @@ namespace SymeBex.DVR.ViewModels
     /// Kept out of renaming so that JSON and reflection-based settings keep matching member names.
     /// </summary>
     [Obfuscation(Exclude = true)]
-    public class SoldeNiaRecordingVM : ObservableObject, IRecorder, IRecordingTimer, ISetting
+    public class SoldeNiaRecordingVM : ObservableObject, IRecorder, IRecordingTimer, ISetting, IId
     {
         private readonly IDialogService dialog;
         private readonly IDispatcher dispatcher;
