@@ -3,8 +3,10 @@ using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Ioc;
 using Newtonsoft.Json;
 using SoldeNia.Core.Desktop.Messaging.Interfaces;
+using SoldeNia.Standard.Attributes;
 using SoldeNia.Standard.Interfaces;
 using SymeBex.Attributes;
+using SymeBex.DVR.Converters;
 using SymeBex.DVR.Features.Encoding;
 using SymeBex.DVR.Helpers;
 using SymeBex.DVR.Models;
@@ -106,6 +108,7 @@ namespace SymeBex.DVR.ViewModels
             set => Set(nameof(ApproxTimeLimit), ref approxTimeLimit, value);
         }
 
+        [PropertyConverter(typeof(StringToDirectoryInfoConverter))]
         public DirectoryInfo BlackBoxDirectory
         {
             get => blackBoxDirectory;
