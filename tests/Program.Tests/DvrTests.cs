@@ -56,10 +56,10 @@ namespace Program.Tests
         [Fact]
         public async Task BlackBoxOverSizeLimitRemovesOldestRecording()
         {
-            var oldest = Path.Combine(folder.FullName, "a-bb-channel1.mp4");
+            var oldest = Path.Combine(folder.FullName, "b-bb-channel1.mp4");
             File.WriteAllBytes(oldest, new byte[600]);
             Thread.Sleep(50);
-            var newest = Path.Combine(folder.FullName, "b-bb-channel1.mp4");
+            var newest = Path.Combine(folder.FullName, "a-bb-channel1.mp4");
             File.WriteAllBytes(newest, new byte[600]);
             var blackbox = new BlackboxService(new SoldeNiaWriter(new MWriterClass()), Array.Empty<IPreviewInput>(), 1, new FolderWatcherService(), new DialogService());
 
