@@ -1,13 +1,19 @@
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.CommandWpf;
+using GalaSoft.MvvmLight.Ioc;
 using Newtonsoft.Json;
+using SoldeNia.Standard.Attributes;
 using SoldeNia.Standard.Interfaces;
-using DravaFen.Attributes;
 using SymeBex.Attributes;
+using SymeBex.DVR.Converters;
+using SymeBex.Enums;
 using SymeBex.Interfaces;
+using SymeBex.Services;
 
 namespace DravaFen.Features.Data {
 	/// <summary>
@@ -24,12 +30,30 @@ namespace DravaFen.Features.Data {
 		private RelayCommand selectDirectoryCmd;
 
 		/// <summary>
+		/// Used when reading the setting from JSON; such an instance has no logger and logs nothing.
+		/// </summary>
+		[JsonConstructor]
+		public DataLoggingService( int id ) {
+			Id = id;
+		}
+
+		/// <summary>
+		/// Every line the relayed data sources receive goes to the log file while the channels record.
+		/// </summary>
+		[PreferredConstructor]
+		public DataLoggingService( int id, ILogger logger, MultiRecordingService multiRecordingService, DataRelayService dataRelay ) : this( id ) {
+			this.logger = logger;
+			this.multiRecordingService = multiRecordingService;
+			dataRelay.DataReceived += DataRelay_DataReceived;
+		}
+
+		/// <summary>
 		/// Commands are runtime-only and must stay out of the persisted JSON.
 		/// </summary>
 		[JsonIgnore]
-		public RelayCommand SelectDirectoryCmd { get; }
+		public RelayCommand SelectDirectoryCmd => selectDirectoryCmd ??= new RelayCommand( SelectDirectory );
 
-		public string Filename => filename;
+		public string Filename { get => filename; set => Set( nameof( Filename ), ref filename, value ); }
 
 		/// <summary>
 		/// Storage key for this setting record.
@@ -37,7 +61,8 @@ namespace DravaFen.Features.Data {
 		[PrimaryKey]
 		public int Id { get; set; }
 
-		public DirectoryInfo Directory => directory;
+		[PropertyConverter( typeof( StringToDirectoryInfoConverter ) )]
+		public DirectoryInfo Directory { get => directory; set => Set( nameof( Directory ), ref directory, value ); }
 
 		/// <summary>
 		/// Opening needs a chosen directory; until one is selected, the command stays disabled.
@@ -45,6 +70,38 @@ namespace DravaFen.Features.Data {
 		private bool CanOpen( ) => Directory != null;
 
 		[JsonIgnore]
-		public RelayCommand OpenCmd { get; }
+		public RelayCommand OpenCmd => openCmd ??= new RelayCommand( Open, CanOpen );
+
+		public Task ApplySettingsAsync( object clone ) {
+			var c = (DataLoggingService)clone;
+			Directory = c.Directory;
+			Filename = c.Filename;
+			return Task.CompletedTask;
+		}
+
+		/// <summary>
+		/// Shows the log folder.
+		/// </summary>
+		private void Open( ) {
+			Process.Start( new ProcessStartInfo( Directory.FullName ) { UseShellExecute = true } );
+		}
+
+		private void SelectDirectory( ) {
+			var folderDialog = new FolderBrowserDialog( );
+			if ( folderDialog.ShowDialog( ) == DialogResult.OK ) {
+				Directory = new DirectoryInfo( folderDialog.SelectedPath );
+			}
+		}
+
+		/// <summary>
+		/// Nothing is written outside a recording or before a folder and file name are chosen.
+		/// </summary>
+		private void DataRelay_DataReceived( object sender, string e ) {
+			if ( multiRecordingService.RecordingState != RecordingStates.Recording || Directory == null || string.IsNullOrEmpty( Filename ) ) {
+				return;
+			}
+
+			logger.LogAsync( e, new FileInfo( Path.Combine( Directory.FullName, Filename ) ) );
+		}
 	}
 }

@@ -1,9 +1,6 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using MLCHARGENLib;
-using SoldeNia.Core.Features.Playout;
-using DravaFen.Controllers;
-using DravaFen.Features.Data.Mapping;
 using DravaFen.ViewModels;
 using HubConnection = Microsoft.AspNetCore.SignalR.Client.HubConnection;
 
@@ -12,8 +9,8 @@ namespace DravaFen.Features.Data {
 		private readonly HubConnection clientHub;
 		private readonly SoldeNiaMultiStreamingVM videoStream;
 		/// <summary>
-		/// Static, so every instance shares it; it starts empty.
+		/// Kept per instance, so one channel's data does not hold back another's; it starts empty.
 		/// </summary>
-		private static string lastSent = string.Empty;
+		private string lastSent = string.Empty;
 	}
 }

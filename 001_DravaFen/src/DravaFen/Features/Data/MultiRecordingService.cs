@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.CommandWpf;
 using SymeBex;
@@ -6,7 +7,6 @@ using SymeBex.Attributes;
 using SymeBex.DVR;
 using SymeBex.DVR.ViewModels;
 using SymeBex.Enums;
-using SymeBex.Logic;
 using SymeBex.FenreRia.Interfaces;
 using Timer = SymeBex.PrecisionTimer;
 
@@ -20,6 +20,16 @@ public class MultiRecordingService : ObservableObject
     private RecordingStates recordingState;
     private RelayCommand startCmd;
     private RelayCommand stopCmd;
+
+    /// <summary>
+    /// The timer ticks every second while the channels record and adds the tick to the duration.
+    /// </summary>
+    public MultiRecordingService(IEnumerable<SoldeNiaRecordingVM> recordings)
+    {
+        this.recordings = recordings;
+        timer = new Timer { Interval = 1000 };
+        timer.Elapsed += (_, _) => SetRecordingDuration(recordingDuration + TimeSpan.FromMilliseconds(timer.Interval));
+    }
 
     /// <summary>
     /// Start is allowed only from Default, and Stop only while Recording, which keeps the two
@@ -39,4 +49,42 @@ public class MultiRecordingService : ObservableObject
     public RecordingStates RecordingState => recordingState;
 
     public TimeSpan RecordingDuration => recordingDuration;    
+
+    /// <summary>
+    /// Starts every channel's recording through its own command, so a channel that already
+    /// records is left as it is.
+    /// </summary>
+    private void Start()
+    {
+        foreach (var recording in recordings)
+        {
+            recording.StartCmd.Execute(null);
+        }
+
+        SetRecordingDuration(TimeSpan.Zero);
+        timer.Start();
+        Set(nameof(RecordingState), ref recordingState, RecordingStates.Recording);
+    }
+
+    /// <summary>
+    /// Back in Default, Start is allowed again.
+    /// </summary>
+    private void Stop()
+    {
+        timer.Stop();
+        foreach (var recording in recordings)
+        {
+            recording.StopCmd.Execute(null);
+        }
+
+        Set(nameof(RecordingState), ref recordingState, RecordingStates.Default);
+    }
+
+    private void SetRecordingDuration(TimeSpan duration)
+    {
+        if (Set(nameof(RecordingDuration), ref recordingDuration, duration))
+        {
+            RecordingDurationChanged?.Invoke(this, duration);
+        }
+    }
 }

@@ -13,12 +13,16 @@ namespace DravaFen.Features.Data
         }
 
         /// <summary>
-        /// The new modifier hides the base class Name. Code that holds this object as
-        /// SoldeNiaObservableSerial still reads the base member.
+        /// The new modifier hides the base class Name, so the setter passes the name on to the
+        /// base member as well, which code holding this object as SoldeNiaObservableSerial reads.
         /// </summary>
         public new string Name {
             get {
                 return name;
+            }
+            set {
+                name = value;
+                base.Name = value;
             }
         }
     }

@@ -2,14 +2,10 @@ using System.Reflection;
 using System.Timers;
 using System.Windows;
 using ProtectionRuntime;
-using FastEndpoints;
-using FastEndpoints.Security;
 using SoldeNia.Core.Desktop.Communicators;
 using SoldeNia.Core.Desktop.IOC;
 using SoldeNia.Core.Desktop.Models;
-using SoldeNia.Standard.Event;
 using DravaFen.API;
-using DravaFen.Modeling;
 using DravaFen.ViewModels;
 
 namespace DravaFen.Features.Data
@@ -19,6 +15,6 @@ namespace DravaFen.Features.Data
 	{
 		private string name;
 
-		public string Name => name;
+		public string Name { get => name; set => name = value; }
 	}
 }

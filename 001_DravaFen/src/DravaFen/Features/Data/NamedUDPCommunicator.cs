@@ -1,6 +1,5 @@
 using System.Reflection;
 using SoldeNia.Core.Desktop.Communicators;
-using DravaFen.DataAccessLayer.Enums;
 using SymeBex.Attributes;
 
 namespace DravaFen.Features.Data {
@@ -12,11 +11,11 @@ namespace DravaFen.Features.Data {
 		private string name;
 
 		/// <summary>
-		/// Parameterless constructor; the name field is left null.
+		/// Parameterless constructor; the name is given through Name.
 		/// </summary>
 		public NamedUDPCommunicator() {
 		}
 
-		public string Name => name;
+		public string Name { get => name; set => name = value; }
 	}
 }

@@ -2,20 +2,18 @@ using GalaSoft.MvvmLight.CommandWpf;
 using Microsoft.AspNetCore.SignalR.Client;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
-using SoldeNia.Core.Extensions;
 using DravaFen.ViewModels;
 using SymeBex.Attributes;
 using SymeBex.Communicators.DataTypes;
 using SymeBex.Communicators.Interfaces;
-using SymeBex.Conversion;
 using SymeBex.Extensions;
 using SymeBex.FenreRia.Enums;
 using SymeBex.FenreRia.Models;
-using SymeBex.Types.Enums;
 using SymeBex.ViewModels;
 using System;
 using System.Reflection;
 using System.Text.Json;
+using System.Threading.Tasks;
 
 namespace DravaFen.Features.Data
 {
@@ -35,5 +33,10 @@ namespace DravaFen.Features.Data
         /// Raised with the received text.
         /// </summary>
         public event EventHandler<string> DataReceived;
+
+        /// <summary>
+        /// Sending does nothing and finishes at once; this input only receives.
+        /// </summary>
+        public Task SendAsync(CommunicationData data) => Task.CompletedTask;
     }
 }

@@ -1,18 +1,14 @@
 using SoldeNia.Core.Desktop.Messaging;
 using SoldeNia.Core.Desktop.Messaging.Interfaces;
-using SoldeNia.Core.Helpers;
-using SymeBex.Communicators;
 using SymeBex.Communicators.DataTypes;
 using SymeBex.Communicators.Interfaces;
 using System;
-using SymeBex.Events;
 using System.Threading.Tasks;
 using GalaSoft.MvvmLight;
 using System.Net.Http.Json;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using DravaFen.Features.Edge;
-using DravaFen.Messaging;
 using static System.Net.WebRequestMethods;
 
 namespace DravaFen.Features.DataRouting;

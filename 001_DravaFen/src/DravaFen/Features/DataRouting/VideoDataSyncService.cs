@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Net.Http.Json;
 
 using MpConstants = MPLATFORMLib.mpConstants;

@@ -1,11 +1,11 @@
 using DravaFen.Models;
-using DravaFen.Serialization;
 
 using SymeBex.Communicators.DataTypes;
 using SymeBex.Communicators.Interfaces;
 
 using System;
 using System.Reflection;
+using System.Threading.Tasks;
 
 namespace DravaFen.Features.DataSync
 {
@@ -23,5 +23,20 @@ namespace DravaFen.Features.DataSync
         public override string ToString() => "Presentation Data";
 
         public event EventHandler<string>? DataReceived;
+
+        /// <summary>
+        /// Data sent in is raised through DataReceived unless it repeats the last text.
+        /// </summary>
+        public Task SendAsync(CommunicationData data)
+        {
+            var text = data.ToString();
+            if (text != lastReceived)
+            {
+                lastReceived = text;
+                DataReceived?.Invoke(this, text);
+            }
+
+            return Task.CompletedTask;
+        }
     }
 }

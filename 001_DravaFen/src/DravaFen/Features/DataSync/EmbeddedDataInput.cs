@@ -15,6 +15,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Reflection;
+using System.Threading.Tasks;
 
 namespace DravaFen.Features.DataSync
 {
@@ -69,5 +70,72 @@ namespace DravaFen.Features.DataSync
         /// Display name of this source in lists of data inputs.
         /// </summary>
         public override string ToString() => "QR Embedded Stream Input";
+
+        public Size GetResolution()
+        {
+            FormatVideoGet(eMFormatType.eMFT_Input, out M_VID_PROPS props, out _, out _);
+            return new Size(props.nWidth, props.nHeight);
+        }
+
+        /// <summary>
+        /// Plays the address on a worker thread; the events are raised from that thread.
+        /// </summary>
+        public Task StartAsync()
+        {
+            return Task.Run(() =>
+            {
+                FileNameSet(address, string.Empty);
+                FilePlayStart();
+                isStarted = true;
+                IsStartedChanged?.Invoke(this, isStarted);
+                Connected?.Invoke(this, EventArgs.Empty);
+                _ = DecodeAsync();
+            });
+        }
+
+        public Task StopAsync()
+        {
+            return Task.Run(() =>
+            {
+                FilePlayStop(0);
+                isStarted = false;
+                IsStartedChanged?.Invoke(this, isStarted);
+                Disconnected?.Invoke(this, EventArgs.Empty);
+            });
+        }
+
+        /// <summary>
+        /// Sending does nothing and finishes at once; this input only receives.
+        /// </summary>
+        public Task SendAsync(CommunicationData data) => Task.CompletedTask;
+
+        /// <summary>
+        /// While the input plays, grabs a frame every EmbeddedDataFrequency milliseconds when data
+        /// is embedded and raises DataReceived with the text of each QR code in it.
+        /// </summary>
+        private async Task DecodeAsync()
+        {
+            while (isStarted == true)
+            {
+                if (IsDataEmbedded)
+                {
+                    ObjectFrameGet(out MFrame frame, string.Empty);
+                    var file = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid()}.png");
+                    frame.FrameVideoSaveToFile(file);
+                    frame.FrameRelease();
+                    qRCodeDecoder ??= new QRCodeDecoderLibrary.QRDecoder();
+                    using (var image = new Bitmap(file))
+                    {
+                        foreach (var data in qRCodeDecoder.ImageDecoder(image) ?? Array.Empty<byte[]>())
+                        {
+                            DataReceived?.Invoke(this, QRCodeDecoderLibrary.QRDecoder.ByteArrayToStr(data));
+                        }
+                    }
+                    File.Delete(file);
+                }
+
+                await Task.Delay(embeddedDataFrequency);
+            }
+        }
     }
 }

@@ -1,33 +1,21 @@
 using SoldeNia.Core.Desktop.Interfaces;
-using SoldeNia.Core.Services.Interfaces;
-using DravaFen.Features.DataSync.Models;
-using DravaFen.Infrastructure;
 using DravaFen.Services;
-using SymeBex.BlackMagic;
 using SymeBex.Communicators.DataTypes;
 using SymeBex.Communicators.Interfaces;
-using SymeBex.Resources.Languages;
-using SymeBex.FenreRia.Factories;
 using SymeBex.FenreRia.Interfaces;
 using SymeBex.FenreRia.Models;
-using SymeBex.SubCUI.Factories;
 using System;
 using System.Linq;
-using DravaFen.Services.Interfaces;
-using PolyMedia.HDVureka.HDVSDI.Driver.Interface;
 using MPLATFORMLib;
 using SoldeNia.Standard.Enum;
 using System.IO;
 using QRCoder;
-using EmbedIO.Actions;
 using Timer = System.Timers.Timer;
 using System.Timers;
 using System.Reflection;
-using SymeBex.FenreRia.Interfaces.Enums;
-using DravaFen.Features.DataSync.Models.DataTypes;
-using WPF.JoshSmith.Extensions;
-using DravaFen.Features.DataSync.Events;
 using System.Threading;
+using System.Threading.Tasks;
+using System.Drawing;
 
 namespace DravaFen.Features.DataSync
 {
@@ -90,5 +78,42 @@ namespace DravaFen.Features.DataSync
 
         public event EventHandler<string> DataReceived;
         public event EventHandler Connected;
+
+        public Size GetResolution()
+        {
+            FormatVideoGet(eMFormatType.eMFT_Input, out M_VID_PROPS props, out _, out _);
+            return new Size(props.nWidth, props.nHeight);
+        }
+
+        /// <summary>
+        /// Plays the address on a worker thread; the events are raised from that thread.
+        /// </summary>
+        public Task StartAsync()
+        {
+            return Task.Run(() =>
+            {
+                FileNameSet(address, string.Empty);
+                FilePlayStart();
+                isStarted = true;
+                IsStartedChanged?.Invoke(this, isStarted);
+                Connected?.Invoke(this, EventArgs.Empty);
+            });
+        }
+
+        public Task StopAsync()
+        {
+            return Task.Run(() =>
+            {
+                FilePlayStop(0);
+                isStarted = false;
+                IsStartedChanged?.Invoke(this, isStarted);
+                Disconnected?.Invoke(this, EventArgs.Empty);
+            });
+        }
+
+        /// <summary>
+        /// Sending does nothing and finishes at once; this input only receives.
+        /// </summary>
+        public Task SendAsync(CommunicationData data) => Task.CompletedTask;
     }
 }
