@@ -14,7 +14,7 @@ namespace DravaFen.Features.Data
 		/// </summary>
 		public static readonly DependencyProperty IOProperty = DependencyProperty.Register("IO", typeof(string), typeof(ExistingDataInputs), new PropertyMetadata(string.Empty));
 		public static readonly DependencyProperty ShowTitleProperty = DependencyProperty.Register("ShowTitle", typeof(bool), typeof(ExistingDataInputs), new PropertyMetadata(true));
-		public bool ShowTitle { get; set; }
-		public string IO { get; set; }
+		public bool ShowTitle { get => (bool)GetValue(ShowTitleProperty); set => SetValue(ShowTitleProperty, value); }
+		public string IO { get => (string)GetValue(IOProperty); set => SetValue(IOProperty, value); }
 	}
 }
