@@ -70,7 +70,10 @@ namespace SymeBex.Overlay.ViewModels
             // When an input starts, a plugin that is that same input object is added to the
             // char-gen again.
             foreach (IPreviewInput input in inputs)
+            {
+                input.IsStartedChanged += Plugin_IsStartedChanged;
                 input.IsStartedChanged += (s, e) => { if (e == true) plugins.FirstOrDefault(pl => pl == s)?.PluginsAdd(charGen, 0); };
+            }
 
 
         }
@@ -128,7 +131,7 @@ namespace SymeBex.Overlay.ViewModels
             }
         }
         public IEnumerable<ILogData> LogDataContainer { get => Overlays; }
-        public IEnumerable<Type> OverlayTypes { get => new[] { typeof(TextVM), typeof(RecordingTimerVM), typeof(DateTimeVM), typeof(LogoVM), typeof(ShapeVM), typeof(DataVM) }; }
+        public IEnumerable<Type> OverlayTypes { get => new[] { typeof(TextVM), typeof(RecordingTimerVM), typeof(DateTimeVM), typeof(LogoVM), typeof(ShapeVM), typeof(DataVM), typeof(FileNameVM), typeof(PiPSplitVM) }; }
 
         public RelayCommand ReplicateCmd
         {
@@ -138,6 +141,7 @@ namespace SymeBex.Overlay.ViewModels
                 {
                     // Sends this feed's layout file path to the other feeds, which load it through
                     // ReceiveNotification.
+                    SaveSettings();
                     Notify?.Invoke(this, new NotifyEventArgs((settings as SubCXDoc).FileName, MessageTypes.Load, typeof(SoldeNiaOverlayVM)));
                 }));
             }
@@ -318,6 +322,7 @@ namespace SymeBex.Overlay.ViewModels
 
         public void Save(string filename)
         {
+            SaveSettings();
             string path = (settings as SubCXDoc).FileName;
             if (!File.Exists(path))
                 return;
@@ -512,7 +517,7 @@ new Dictionary<string, string>
         private async Task AddAsync(string overlayType, string id, ISettingsService settings)
         {
             // Rectangle and Ellipse are both shown by ShapeVM.
-            var stringType = overlayType == "Rectangle" || overlayType == "Ellipse" ? "Shape" : overlayType;
+            var stringType = overlayType == "RectangleVM" || overlayType == "EllipseVM" ? "ShapeVM" : overlayType;
             var type = OverlayTypes.FirstOrDefault(o => o.Name.ToString() == stringType);
             if (type != null)
                 await AddAsync(type, id, settings);

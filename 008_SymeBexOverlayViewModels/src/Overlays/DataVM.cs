@@ -21,7 +21,7 @@ namespace SymeBex.Overlay.ViewModels.Overlays
         private string selectedString;
         private RelayCommand<SelectionChangedEventArgs> selectionChangedCmd;
 
-        public DataVM(string id, ISettingsService settings, DataIOCollectionVM inputs, IDispatcher dispatcher) : base(id, settings, dispatcher)
+        public DataVM(string id, ISettingsService settings, ISettingsService matcherProperties, DataIOCollectionVM inputs, IDispatcher dispatcher) : base(id, settings, matcherProperties, dispatcher)
         {
             TextOverlay = new TextVM(id, settings, dispatcher)
             {

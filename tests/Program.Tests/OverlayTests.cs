@@ -1,0 +1,163 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using MLCHARGENLib;
+using MPLATFORMLib;
+using SoldeNia.Core.Desktop.Communicators;
+using SymeBex.FenreRia.Interfaces;
+using SymeBex.Interfaces;
+using SymeBex.Overlay.ViewModels;
+using SymeBex.Overlay.ViewModels.Overlays;
+using SymeBex.Services;
+using SymeBex.Settings;
+using SymeBex.ViewModels;
+using Xunit;
+using SimpleIoc = SoldeNia.Core.Desktop.IOC.SimpleIoc;
+
+namespace Program.Tests
+{
+    public class OverlayTests : IDisposable
+    {
+        private class InlineDispatcher : IDispatcher
+        {
+            public void Invoke(Action action) => action();
+            public T Invoke<T>(Func<T> func) => func();
+        }
+
+        private readonly string channel = Guid.NewGuid().ToString("N");
+        private readonly string template = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+        private readonly DataIOCollectionVM data = new DataIOCollectionVM(new DataRelayService(), 1, new InlineDispatcher());
+
+        public OverlayTests()
+        {
+            if (!SimpleIoc.Default.IsRegistered<IDispatcher>())
+                SimpleIoc.Default.Register<IDispatcher>(() => new InlineDispatcher());
+        }
+
+        public void Dispose()
+        {
+            foreach (var file in new[] { template, $"Settings\\{channel}A.xml", $"Settings\\{channel}B.xml", "MatcherProperties.xml" })
+                File.Delete(file);
+        }
+
+        /// <summary>A channel as the program makes one: its char-gen and its settings file.</summary>
+        private (SoldeNiaOverlayVM, CoMLCharGenClass) Channel(string name)
+        {
+            var charGen = new CoMLCharGenClass();
+            var id = channel + name;
+            var vm = new SoldeNiaOverlayVM(charGen, new SubCXDoc($"Settings\\{id}.xml", false), id, new IMPlugins[0], new IPreviewInput[0], new InlineDispatcher(), data);
+            return (vm, charGen);
+        }
+
+        private static async Task<T> AddAsync<T>(SoldeNiaOverlayVM vm)
+        {
+            var added = new TaskCompletionSource<ILogData>();
+            vm.LogAdded += (_, overlay) => added.TrySetResult(overlay);
+            while (!vm.AddCmd.CanExecute(typeof(T)))
+                await Task.Delay(10);
+            vm.AddCmd.Execute(typeof(T));
+            return (T)await added.Task.WaitAsync(TimeSpan.FromSeconds(10));
+        }
+
+        private static string Text(CoMLCharGenClass charGen, string id)
+        {
+            charGen.TextGetProps(id, out var props);
+            return props.bsTextString;
+        }
+
+        [Fact]
+        public async Task AddingATextOverlayMakesAnItemWithItsTextColourAndPosition()
+        {
+            var (vm, charGen) = Channel("A");
+
+            var text = await AddAsync<TextVM>(vm);
+
+            charGen.GetItemBaseProps(text.ID, out var desc, out var props);
+            Assert.Equal("Overlay000", text.ID);
+            Assert.Contains(">Text</text>", desc);
+            Assert.Contains("color='White'", desc);
+            Assert.Equal((text.Position.PositionX, text.Position.PositionY), (props.ptPos.x, props.ptPos.y));
+        }
+
+        [Fact]
+        public async Task ChangingAnOverlayPropertyUpdatesItsItem()
+        {
+            var (vm, charGen) = Channel("A");
+            var text = await AddAsync<TextVM>(vm);
+
+            text.TextColor = "Red";
+            text.Position.PositionX = 120;
+            text.TextOverlay = "Dive 7";
+
+            charGen.GetItemProperties(text.ID, "text::color", out var color);
+            charGen.GetItemBaseProps(text.ID, out _, out var props);
+            Assert.Equal("Red", color);
+            Assert.Equal(120, props.ptPos.x);
+            Assert.Equal("Dive 7", Text(charGen, text.ID));
+        }
+
+        [Fact]
+        public async Task ASavedSetLoadsIntoAnotherChannelWithItsProperties()
+        {
+            var (a, _) = Channel("A");
+            var text = await AddAsync<TextVM>(a);
+            text.TextOverlay = "Dive 7";
+            text.TextColor = "Red";
+            text.Position.PositionY = 60;
+            var shape = await AddAsync<ShapeVM>(a);
+            shape.ShapeKey = "Ellipse";
+            a.Save(template);
+
+            var (b, charGen) = Channel("B");
+            await b.LoadAsync(template);
+
+            Assert.Equal(new[] { typeof(TextVM), typeof(ShapeVM) }, b.Overlays.Select(o => o.GetType()));
+            var loaded = (TextVM)b.Overlays[0];
+            Assert.Equal(("Dive 7", "Red", 60), (loaded.TextOverlay, loaded.TextColor, loaded.Position.PositionY));
+            Assert.Equal("Dive 7", Text(charGen, loaded.ID));
+            charGen.GetItemBaseProps(loaded.ID, out _, out var props);
+            Assert.Equal(60, props.ptPos.y);
+            charGen.GetItemProperties(b.Overlays[1].ID, "graphics::type", out var type);
+            Assert.Equal("ellipse", type);
+        }
+
+        [Fact]
+        public async Task ADataOverlayShowsTheFieldItsCommunicatorsLineMatches()
+        {
+            int port;
+            using (var probe = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+                port = ((IPEndPoint)probe.Client.LocalEndPoint).Port;
+            var udp = new SoldeNiaObservableUDP { Address = "127.0.0.1", Port = port };
+            await udp.ConnectAsync();
+            data.Add(udp);
+            try
+            {
+                var (a, _) = Channel("A");
+                (await AddAsync<DataVM>(a)).Selected = udp;
+                a.Save(template);
+                var (b, charGen) = Channel("B");
+                await b.LoadAsync(template);
+                var overlay = (DataVM)b.Overlays.Single();
+                overlay.Matcher.HeaderToMatch = "$DEPTH";
+                overlay.Matcher.CellsToMatch = "1";
+
+                using var sender = new UdpClient();
+                foreach (var line in new[] { "$HDG,90\n", "$DEPTH,12.5,m\n" })
+                    await sender.SendAsync(Encoding.ASCII.GetBytes(line), line.Length, new IPEndPoint(IPAddress.Loopback, port));
+                for (var i = 0; i < 100 && Text(charGen, overlay.ID) != "12.5"; i++)
+                    await Task.Delay(50);
+
+                Assert.Equal("12.5", Text(charGen, overlay.ID));
+                Assert.Equal("12.5", overlay.TextOverlay.TextOverlay);
+            }
+            finally
+            {
+                await udp.DisconnectAsync();
+            }
+        }
+    }
+}
