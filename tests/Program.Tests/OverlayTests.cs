@@ -28,6 +28,12 @@ namespace Program.Tests
             public T Invoke<T>(Func<T> func) => func();
         }
 
+        private class Recorder : IFileWriter
+        {
+            public event EventHandler<string> LastWrittenFileChanged;
+            public string LastWrittenFile => "dive1.mp4";
+        }
+
         private readonly string channel = Guid.NewGuid().ToString("N");
         private readonly string template = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
         private readonly DataIOCollectionVM data = new DataIOCollectionVM(new DataRelayService(), 1, new InlineDispatcher());
@@ -36,6 +42,8 @@ namespace Program.Tests
         {
             if (!SimpleIoc.Default.IsRegistered<IDispatcher>())
                 SimpleIoc.Default.Register<IDispatcher>(() => new InlineDispatcher());
+            if (!SimpleIoc.Default.IsRegistered<IFileWriter>())
+                SimpleIoc.Default.Register<IFileWriter>(() => new Recorder());
         }
 
         public void Dispose()
@@ -110,12 +118,14 @@ namespace Program.Tests
             text.Position.PositionY = 60;
             var shape = await AddAsync<ShapeVM>(a);
             shape.ShapeKey = "Ellipse";
+            await AddAsync<FileNameVM>(a);
             a.Save(template);
+            new SubCXDoc(template, false).Update("Overlay003", null, new() { { "type", "Ellipse" } }, true);
 
             var (b, charGen) = Channel("B");
             await b.LoadAsync(template);
 
-            Assert.Equal(new[] { typeof(TextVM), typeof(ShapeVM) }, b.Overlays.Select(o => o.GetType()));
+            Assert.Equal(new[] { typeof(TextVM), typeof(ShapeVM), typeof(FileNameVM), typeof(ShapeVM) }, b.Overlays.Select(o => o.GetType()));
             var loaded = (TextVM)b.Overlays[0];
             Assert.Equal(("Dive 7", "Red", 60), (loaded.TextOverlay, loaded.TextColor, loaded.Position.PositionY));
             Assert.Equal("Dive 7", Text(charGen, loaded.ID));
@@ -123,6 +133,8 @@ namespace Program.Tests
             Assert.Equal(60, props.ptPos.y);
             charGen.GetItemProperties(b.Overlays[1].ID, "graphics::type", out var type);
             Assert.Equal("ellipse", type);
+            charGen.GetItemBaseProps(b.Overlays[2].ID, out var desc, out _);
+            Assert.Contains(">dive1.mp4</text>", desc);
         }
 
         [Fact]
