@@ -89,7 +89,10 @@ namespace DravaFen.Features.DataSync
                 isStarted = true;
                 IsStartedChanged?.Invoke(this, isStarted);
                 Connected?.Invoke(this, EventArgs.Empty);
-                _ = DecodeAsync();
+                if (IsDataEmbedded)
+                {
+                    _ = DecodeAsync();
+                }
             });
         }
 
@@ -110,29 +113,26 @@ namespace DravaFen.Features.DataSync
         public Task SendAsync(CommunicationData data) => Task.CompletedTask;
 
         /// <summary>
-        /// While the input plays, grabs a frame every EmbeddedDataFrequency milliseconds when data
-        /// is embedded and raises DataReceived with the text of each QR code in it.
+        /// While the input plays, grabs a frame every EmbeddedDataFrequency milliseconds and raises
+        /// DataReceived with the text of each QR code in it.
         /// </summary>
         private async Task DecodeAsync()
         {
             while (isStarted == true)
             {
-                if (IsDataEmbedded)
+                ObjectFrameGet(out MFrame frame, string.Empty);
+                var file = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid()}.png");
+                frame.FrameVideoSaveToFile(file);
+                frame.FrameRelease();
+                qRCodeDecoder ??= new QRCodeDecoderLibrary.QRDecoder();
+                using (var image = new Bitmap(file))
                 {
-                    ObjectFrameGet(out MFrame frame, string.Empty);
-                    var file = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid()}.png");
-                    frame.FrameVideoSaveToFile(file);
-                    frame.FrameRelease();
-                    qRCodeDecoder ??= new QRCodeDecoderLibrary.QRDecoder();
-                    using (var image = new Bitmap(file))
+                    foreach (var data in qRCodeDecoder.ImageDecoder(image) ?? Array.Empty<byte[]>())
                     {
-                        foreach (var data in qRCodeDecoder.ImageDecoder(image) ?? Array.Empty<byte[]>())
-                        {
-                            DataReceived?.Invoke(this, QRCodeDecoderLibrary.QRDecoder.ByteArrayToStr(data));
-                        }
+                        DataReceived?.Invoke(this, QRCodeDecoderLibrary.QRDecoder.ByteArrayToStr(data));
                     }
-                    File.Delete(file);
                 }
+                File.Delete(file);
 
                 await Task.Delay(embeddedDataFrequency);
             }
