@@ -4,5 +4,9 @@ namespace DravaFen.Pages
 {
     public partial class ValidationPage : UserControl
     {
+        public ValidationPage()
+        {
+            InitializeComponent();
+        }
     }
 }

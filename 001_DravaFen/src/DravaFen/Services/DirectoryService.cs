@@ -1,3 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
 using SoldeNia.Inspector.WPF.UI.Interfaces;
 using SoldeNia.Inspector.WPF.UI.ViewModels;
 
@@ -7,6 +12,24 @@ public class DirectoryService : IDirectoryService
 {
     public DirectoryService()
     {
+    }
+
+    public Task<IEnumerable<string>> GetAllDrives()
+    {
+        return Task.Run(() => (IEnumerable<string>)DriveInfo.GetDrives()
+            .Select(PathSelectors.DriveNameSelector ??= PathSelectors.Instance.SelectDriveName).ToList());
+    }
+
+    public Task<IEnumerable<string>> GetDirectoriesAsync(string path)
+    {
+        return Task.Run(() => (IEnumerable<string>)Directory.GetDirectories(path)
+            .Select(PathSelectors.DirectoryInfoFactory ??= PathSelectors.Instance.CreateDirectoryInfo)
+            .Select(PathSelectors.DirectoryNameSelector ??= PathSelectors.Instance.SelectDirectoryName).ToList());
+    }
+
+    public Task CreateDirectoryAsync(string path)
+    {
+        return Task.Run(() => Directory.CreateDirectory(path));
     }
 
     [Serializable]

@@ -12,5 +12,11 @@ namespace SymeBex.Enums
             Enum.TryParse(Environment.GetEnvironmentVariable("DEPLOYMENT_ENVIRONMENT"), true, out DeploymentEnvironments environment)
                 ? environment
                 : DeploymentEnvironments.PRODUCTION;
+
+        /// <summary>
+        /// Address of the storage that holds the update containers, taken from the UPDATE_STORAGE_ADDRESS
+        /// environment variable.
+        /// </summary>
+        public static string UpdateStorageAddress => Environment.GetEnvironmentVariable("UPDATE_STORAGE_ADDRESS");
     }
 }

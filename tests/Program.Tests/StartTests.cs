@@ -1,0 +1,110 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using DravaFen.Services;
+using SoldeNia.Core.Desktop.Services;
+using SoldeNia.Standard.Interfaces;
+using SoldeNia.Standard.Services;
+using SymeBex.Encryption;
+using Xunit;
+
+namespace Program.Tests
+{
+    public class StartTests
+    {
+        public class Choice : ISetting
+        {
+            public string Value { get; set; }
+
+            public Task ApplySettingsAsync(object clone)
+            {
+                Value = ((Choice)clone).Value;
+                return Task.CompletedTask;
+            }
+        }
+
+        [Fact]
+        public void ValidationServiceRefusesWithoutACodeMeterLicence()
+        {
+            var validation = new ValidationService(new Codemeter(), 2); // SKUService.CodemeterProductCode (SKUService itself loads WPF colours)
+
+            Assert.False(validation.Validate());
+            Assert.False(validation.IsValidated);
+            Assert.True(validation.IsValidationComplete);
+        }
+
+        [Fact]
+        public async Task SettingsSavedByTimedSettingsServiceAreRestoredIntoNewObjects()
+        {
+            var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+            var saving = new TimedSettingsService(new JsonCRUD(file), TimeSpan.FromMinutes(1));
+            saving.Add(new Choice { Value = "kept" });
+            saving.Save();
+
+            var restored = new Choice();
+            var loading = new TimedSettingsService(new JsonCRUD(file), TimeSpan.FromMinutes(1));
+            loading.Add(restored);
+            await loading.LoadAsync();
+            File.Delete(file);
+
+            Assert.Equal("kept", restored.Value);
+        }
+
+        [Fact]
+        public async Task DirectoryServiceListsSubfoldersAndCreatesOne()
+        {
+            var root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(Path.Combine(root, "Dive1"));
+            var service = new DirectoryService();
+
+            await service.CreateDirectoryAsync(Path.Combine(root, "Dive2"));
+            var names = await service.GetDirectoriesAsync(root);
+            Directory.Delete(root, true);
+
+            Assert.Equal(new[] { "Dive1", "Dive2" }, names.OrderBy(n => n));
+        }
+
+        [Fact]
+        public async Task UpdateServiceFindsANewerVersionAndDownloadsIt()
+        {
+            var tcp = new TcpListener(IPAddress.Loopback, 0);
+            tcp.Start();
+            var port = ((IPEndPoint)tcp.LocalEndpoint).Port;
+            tcp.Stop();
+            var zip = new MemoryStream();
+            using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+            using (var writer = new StreamWriter(archive.CreateEntry("DVR.exe").Open()))
+                writer.Write("2.1");
+            using var http = new HttpListener();
+            http.Prefixes.Add($"http://127.0.0.1:{port}/");
+            http.Start();
+            var serving = Task.Run(async () =>
+            {
+                for (var i = 0; i < 3; i++)
+                {
+                    var context = await http.GetContextAsync();
+                    var body = context.Request.Url.AbsolutePath == "/dvr-updates/version.json"
+                        ? Encoding.UTF8.GetBytes("{\"Version\":\"2.1.0\",\"File\":\"DVR-2.1.0.zip\"}")
+                        : zip.ToArray();
+                    await context.Response.OutputStream.WriteAsync(body);
+                    context.Response.Close();
+                }
+            });
+
+            var service = new UpdateService($"http://127.0.0.1:{port}", "dvr-updates", null, "2.0.3");
+            var update = await service.CheckForUpdateAsync();
+            var folder = await service.DownloadAsync(update);
+            var current = await new UpdateService($"http://127.0.0.1:{port}", "dvr-updates", null, "2.1.0").CheckForUpdateAsync();
+            await serving;
+
+            Assert.Equal("2.1.0", update.Version);
+            Assert.Equal("2.1", File.ReadAllText(Path.Combine(folder, "DVR.exe")));
+            Assert.Null(current);
+        }
+    }
+}
