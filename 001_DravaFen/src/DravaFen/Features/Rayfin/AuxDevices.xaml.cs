@@ -8,5 +8,9 @@ namespace DravaFen.Features.Rayfin
     /// </summary>
     public partial class AuxDevices : UserControl
     {
+        public AuxDevices()
+        {
+            InitializeComponent();
+        }
     }
 }

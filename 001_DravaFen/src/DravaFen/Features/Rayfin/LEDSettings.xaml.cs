@@ -17,9 +17,22 @@ namespace DravaFen.Features.Rayfin
         /// <summary>
         /// A null command leaves its button with nothing to run.
         /// </summary>
-        public ICommand? LampBrightnessUpCmd { get; set; }
-        public ICommand? StrobeBrightnessDownCmd { get; set; }
-        public ICommand? StrobeBrightnessUpCmd { get; set; }
-        public ICommand? LampBrightnessDownCmd { get; set; }
+        public ICommand? LampBrightnessUpCmd { get => (ICommand)GetValue(LampBrightnessUpCmdProperty); set => SetValue(LampBrightnessUpCmdProperty, value); }
+        public ICommand? StrobeBrightnessDownCmd { get => (ICommand)GetValue(StrobeBrightnessDownCmdProperty); set => SetValue(StrobeBrightnessDownCmdProperty, value); }
+        public ICommand? StrobeBrightnessUpCmd { get => (ICommand)GetValue(StrobeBrightnessUpCmdProperty); set => SetValue(StrobeBrightnessUpCmdProperty, value); }
+        public ICommand? LampBrightnessDownCmd { get => (ICommand)GetValue(LampBrightnessDownCmdProperty); set => SetValue(LampBrightnessDownCmdProperty, value); }
+
+        static LEDSettings()
+        {
+            LampBrightnessUpCmdProperty = DependencyProperty.Register(nameof(LampBrightnessUpCmd), typeof(ICommand), typeof(LEDSettings));
+            StrobeBrightnessDownCmdProperty = DependencyProperty.Register(nameof(StrobeBrightnessDownCmd), typeof(ICommand), typeof(LEDSettings));
+            StrobeBrightnessUpCmdProperty = DependencyProperty.Register(nameof(StrobeBrightnessUpCmd), typeof(ICommand), typeof(LEDSettings));
+            LampBrightnessDownCmdProperty = DependencyProperty.Register(nameof(LampBrightnessDownCmd), typeof(ICommand), typeof(LEDSettings));
+        }
+
+        public LEDSettings()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -7,10 +7,8 @@ namespace DravaFen.Features.Rayfin;
 ///
 public partial class LaserSettings : UserControl
 {
-    /// <summary>
-    /// The constructor sets nothing, so the control starts in the default UserControl state.
-    /// </summary>
     public LaserSettings()
     {
+        InitializeComponent();
     }
 }

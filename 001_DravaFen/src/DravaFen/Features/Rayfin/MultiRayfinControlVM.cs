@@ -4,6 +4,8 @@ using System;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using System.Windows;
 using SymeBex.DVR.ViewModels;
 
@@ -153,5 +155,36 @@ namespace DravaFen.Features.Rayfin
         public RelayCommand<bool> SetFocusCmd =>
             setFocusCmd ?? (setFocusCmd = new RelayCommand<bool>(async value => await SetFocus(value)));
 
+        public MultiRayfinControlVM(IEnumerable<RayfinService> rayfinControlServices, IEnumerable<SoldeNiaRecordingVM> recordingVMs)
+        {
+            this.rayfinControlServices = rayfinControlServices;
+            this.recordingVMs = recordingVMs;
+        }
+
+        Task ForAll(Func<RayfinService, Task> command) => Task.WhenAll(rayfinControlServices.Select(command));
+
+        Task ExposureUp() => ForAll(r => r.RayfinControl.ExposureUp());
+        Task ExposureDown() => ForAll(r => r.RayfinControl.ExposureDown());
+        Task SetExposure(bool manual) => ForAll(r => r.RayfinControl.SetExposure(manual));
+        Task SetExposureValue(int value) => ForAll(r => r.RayfinControl.SetExposureValue(value));
+        Task ISOUp() => ForAll(r => r.RayfinControl.ISOUp());
+        Task ISODown() => ForAll(r => r.RayfinControl.ISODown());
+        Task ShutterUp() => ForAll(r => r.RayfinControl.ShutterUp());
+        Task ShutterDown() => ForAll(r => r.RayfinControl.ShutterDown());
+        Task FocusNear() => ForAll(r => r.RayfinControl.FocusNear());
+        Task FocusFar() => ForAll(r => r.RayfinControl.FocusFar());
+        Task SetFocus(bool manual) => ForAll(r => r.RayfinControl.SetFocus(manual));
+        Task ZoomIn() => ForAll(r => r.RayfinControl.ZoomIn());
+        Task ZoomOut() => ForAll(r => r.RayfinControl.ZoomOut());
+        Task TakeStill() => ForAll(r => r.RayfinControl.TakeStill());
+        Task ToggleStillMode() => ForAll(r => r.RayfinControl.ToggleStillMode());
+        Task StartRDI() => ForAll(r => r.RayfinControl.StartRDI());
+        Task StopRDI() => ForAll(r => r.RayfinControl.StopRDI());
+        Task ToggleLamp(bool on) => ForAll(r => r.LEDSettings.ToggleLamp(on));
+        Task ToggleStrobe(bool on) => ForAll(r => r.LEDSettings.ToggleStrobe(on));
+        Task LampBrightnessUp() => ForAll(r => r.LEDSettings.LampBrightnessUp());
+        Task LampBrightnessDown() => ForAll(r => r.LEDSettings.LampBrightnessDown());
+        Task StrobeBrightnessUp() => ForAll(r => r.LEDSettings.StrobeBrightnessUp());
+        Task StrobeBrightnessDown() => ForAll(r => r.LEDSettings.StrobeBrightnessDown());
     }
 }

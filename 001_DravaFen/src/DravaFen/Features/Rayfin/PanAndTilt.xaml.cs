@@ -1,6 +1,5 @@
 using QRCoder;
 using DravaFen.API;
-using DravaFen.Models;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
@@ -10,10 +9,14 @@ namespace DravaFen.Features.Rayfin
     public partial class PanAndTilt : UserControl
     {
         /// <summary>
-        /// Registered as a dependency property, but the CLR property below keeps its own value and
-        /// does not go through it.
+        /// Hides the pan and tilt readouts, leaving the buttons.
         /// </summary>
         public static readonly DependencyProperty ShowButtonsOnlyProperty = DependencyProperty.Register(nameof(ShowButtonsOnly), typeof(bool), typeof(PanAndTilt));
-        public bool ShowButtonsOnly { get; set; }
+        public bool ShowButtonsOnly { get => (bool)GetValue(ShowButtonsOnlyProperty); set => SetValue(ShowButtonsOnlyProperty, value); }
+
+        public PanAndTilt()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -4,6 +4,8 @@ using GalaSoft.MvvmLight.Command;
 using DravaFen.Services;
 
 using System.Collections.Generic;
+using System.Threading.Tasks;
+using DravaFen.Features.Rayfin.Models;
 
 namespace DravaFen.Features.Rayfin
 {
@@ -38,8 +40,58 @@ namespace DravaFen.Features.Rayfin
         public RelayCommand? StopAllCmd { get; }
         public int Tilt => tilt;
         public RelayCommand? PanLeftCmd { get; }
-        public string? SelectedRotation => rotationSelected;
+        public string? SelectedRotation
+        {
+            get => rotationSelected;
+            set => Set(nameof(SelectedRotation), ref rotationSelected, value);
+        }
         public RelayCommand? TiltDownCmd { get; }
         public int Pan => pan;
+
+        public PanAndTiltVM(RestHelper restHelper)
+        {
+            this.restHelper = restHelper;
+            RotationDegrees = new List<string> { "1", "5", "10", "45", "90" };
+            rotationSelected = RotationDegrees[1];
+            PanLeftCmd = panLeftCmd = new RelayCommand(async () => await Move(-Step, 0));
+            PanRightCmd = panRightCmd = new RelayCommand(async () => await Move(Step, 0));
+            TiltUpCmd = tiltUpCmd = new RelayCommand(async () => await Move(0, Step));
+            TiltDownCmd = tiltDownCmd = new RelayCommand(async () => await Move(0, -Step));
+            StopAllCmd = stopAllCmd = new RelayCommand(async () => Apply(await this.restHelper.PostAsync<PanTiltState>("pantilt/stop")));
+            pollTimer = new System.Timers.Timer(1000);
+            pollTimer.Elapsed += OnPollTimerElapsed;
+            pollTimer.Start();
+        }
+
+        /// <summary>
+        /// Degrees of one pan or tilt step, from SelectedRotation.
+        /// </summary>
+        int Step => int.Parse(SelectedRotation);
+
+        async Task Move(int panBy, int tiltBy)
+        {
+            Apply(await restHelper.PostAsync<PanTiltState>("pantilt/move", new { pan = panBy, tilt = tiltBy }));
+        }
+
+        /// <summary>
+        /// Reads Pan and Tilt from the camera; a camera out of reach leaves them as they are until the
+        /// next poll.
+        /// </summary>
+        public async Task GetState()
+        {
+            try
+            {
+                Apply(await restHelper.GetAsync<PanTiltState>("pantilt"));
+            }
+            catch (System.Exception)
+            {
+            }
+        }
+
+        void Apply(PanTiltState state)
+        {
+            Set(nameof(Pan), ref pan, state.Pan);
+            Set(nameof(Tilt), ref tilt, state.Tilt);
+        }
     }
 }

@@ -35,32 +35,61 @@ public partial class RayfinControls : UserControl
     public static readonly DependencyProperty ZoomInCmdProperty;
     public static readonly DependencyProperty ZoomOutCmdProperty;
     /// <summary>
-    /// These are plain auto-properties, so a value bound through the dependency property does not
-    /// show up here.
+    /// Each property reads and writes its dependency property, so bound values show up here.
     /// </summary>
-    public ICommand ExposureDownCmd { get; set; }
-    public ICommand ExposureUpCmd { get; set; }
-    public ICommand FocusFarCmd { get; set; }
-    public ICommand FocusNearCmd { get; set; }
+    public ICommand ExposureDownCmd { get => (ICommand)GetValue(ExposureDownCmdProperty); set => SetValue(ExposureDownCmdProperty, value); }
+    public ICommand ExposureUpCmd { get => (ICommand)GetValue(ExposureUpCmdProperty); set => SetValue(ExposureUpCmdProperty, value); }
+    public ICommand FocusFarCmd { get => (ICommand)GetValue(FocusFarCmdProperty); set => SetValue(FocusFarCmdProperty, value); }
+    public ICommand FocusNearCmd { get => (ICommand)GetValue(FocusNearCmdProperty); set => SetValue(FocusNearCmdProperty, value); }
     /// <summary>
-    /// Holds the sync state shown by the controls; like the commands, it does not read the matching
-    /// dependency property.
+    /// Holds the sync state shown by the controls, through its dependency property like the
+    /// commands.
     /// </summary>
-    public bool IsSynced { get; set; }
-    public ICommand ISODownCmd { get; set; }
-    public ICommand ISOUpCmd { get; set; }
-    public ICommand SetExposureCmd { get; set; }
-    public ICommand SetExposureValueCmd { get; set; }
-    public ICommand SetFocusCmd { get; set; }
-    public ICommand ShutterDownCmd { get; set; }
-    public ICommand ShutterUpCmd { get; set; }
-    public ICommand StartRDICmd { get; set; }
-    public ICommand StopRDICmd { get; set; }
-    public ICommand TakeStillCmd { get; set; }
-    public ICommand ToggleLampCmd { get; set; }
-    public ICommand ToggleLaserCmd { get; set; }
-    public ICommand ToggleStillModeCmd { get; set; }
-    public ICommand ToggleStrobeCmd { get; set; }
-    public ICommand ZoomInCmd { get; set; }
-    public ICommand ZoomOutCmd { get; set; }
+    public bool IsSynced { get => (bool)GetValue(IsSyncedProperty); set => SetValue(IsSyncedProperty, value); }
+    public ICommand ISODownCmd { get => (ICommand)GetValue(ISODownCmdProperty); set => SetValue(ISODownCmdProperty, value); }
+    public ICommand ISOUpCmd { get => (ICommand)GetValue(ISOUpCmdProperty); set => SetValue(ISOUpCmdProperty, value); }
+    public ICommand SetExposureCmd { get => (ICommand)GetValue(SetExposureCmdProperty); set => SetValue(SetExposureCmdProperty, value); }
+    public ICommand SetExposureValueCmd { get => (ICommand)GetValue(SetExposureValueCmdProperty); set => SetValue(SetExposureValueCmdProperty, value); }
+    public ICommand SetFocusCmd { get => (ICommand)GetValue(SetFocusCmdProperty); set => SetValue(SetFocusCmdProperty, value); }
+    public ICommand ShutterDownCmd { get => (ICommand)GetValue(ShutterDownCmdProperty); set => SetValue(ShutterDownCmdProperty, value); }
+    public ICommand ShutterUpCmd { get => (ICommand)GetValue(ShutterUpCmdProperty); set => SetValue(ShutterUpCmdProperty, value); }
+    public ICommand StartRDICmd { get => (ICommand)GetValue(StartRDICmdProperty); set => SetValue(StartRDICmdProperty, value); }
+    public ICommand StopRDICmd { get => (ICommand)GetValue(StopRDICmdProperty); set => SetValue(StopRDICmdProperty, value); }
+    public ICommand TakeStillCmd { get => (ICommand)GetValue(TakeStillCmdProperty); set => SetValue(TakeStillCmdProperty, value); }
+    public ICommand ToggleLampCmd { get => (ICommand)GetValue(ToggleLampCmdProperty); set => SetValue(ToggleLampCmdProperty, value); }
+    public ICommand ToggleLaserCmd { get => (ICommand)GetValue(ToggleLaserCmdProperty); set => SetValue(ToggleLaserCmdProperty, value); }
+    public ICommand ToggleStillModeCmd { get => (ICommand)GetValue(ToggleStillModeCmdProperty); set => SetValue(ToggleStillModeCmdProperty, value); }
+    public ICommand ToggleStrobeCmd { get => (ICommand)GetValue(ToggleStrobeCmdProperty); set => SetValue(ToggleStrobeCmdProperty, value); }
+    public ICommand ZoomInCmd { get => (ICommand)GetValue(ZoomInCmdProperty); set => SetValue(ZoomInCmdProperty, value); }
+    public ICommand ZoomOutCmd { get => (ICommand)GetValue(ZoomOutCmdProperty); set => SetValue(ZoomOutCmdProperty, value); }
+
+    static RayfinControls()
+    {
+        ExposureDownCmdProperty = DependencyProperty.Register(nameof(ExposureDownCmd), typeof(ICommand), typeof(RayfinControls));
+        ExposureUpCmdProperty = DependencyProperty.Register(nameof(ExposureUpCmd), typeof(ICommand), typeof(RayfinControls));
+        FocusFarCmdProperty = DependencyProperty.Register(nameof(FocusFarCmd), typeof(ICommand), typeof(RayfinControls));
+        FocusNearCmdProperty = DependencyProperty.Register(nameof(FocusNearCmd), typeof(ICommand), typeof(RayfinControls));
+        IsSyncedProperty = DependencyProperty.Register(nameof(IsSynced), typeof(bool), typeof(RayfinControls));
+        ISODownCmdProperty = DependencyProperty.Register(nameof(ISODownCmd), typeof(ICommand), typeof(RayfinControls));
+        ISOUpCmdProperty = DependencyProperty.Register(nameof(ISOUpCmd), typeof(ICommand), typeof(RayfinControls));
+        SetExposureCmdProperty = DependencyProperty.Register(nameof(SetExposureCmd), typeof(ICommand), typeof(RayfinControls));
+        SetExposureValueCmdProperty = DependencyProperty.Register(nameof(SetExposureValueCmd), typeof(ICommand), typeof(RayfinControls));
+        SetFocusCmdProperty = DependencyProperty.Register(nameof(SetFocusCmd), typeof(ICommand), typeof(RayfinControls));
+        ShutterDownCmdProperty = DependencyProperty.Register(nameof(ShutterDownCmd), typeof(ICommand), typeof(RayfinControls));
+        ShutterUpCmdProperty = DependencyProperty.Register(nameof(ShutterUpCmd), typeof(ICommand), typeof(RayfinControls));
+        StartRDICmdProperty = DependencyProperty.Register(nameof(StartRDICmd), typeof(ICommand), typeof(RayfinControls));
+        StopRDICmdProperty = DependencyProperty.Register(nameof(StopRDICmd), typeof(ICommand), typeof(RayfinControls));
+        TakeStillCmdProperty = DependencyProperty.Register(nameof(TakeStillCmd), typeof(ICommand), typeof(RayfinControls));
+        ToggleLampCmdProperty = DependencyProperty.Register(nameof(ToggleLampCmd), typeof(ICommand), typeof(RayfinControls));
+        ToggleLaserCmdProperty = DependencyProperty.Register(nameof(ToggleLaserCmd), typeof(ICommand), typeof(RayfinControls));
+        ToggleStillModeCmdProperty = DependencyProperty.Register(nameof(ToggleStillModeCmd), typeof(ICommand), typeof(RayfinControls));
+        ToggleStrobeCmdProperty = DependencyProperty.Register(nameof(ToggleStrobeCmd), typeof(ICommand), typeof(RayfinControls));
+        ZoomInCmdProperty = DependencyProperty.Register(nameof(ZoomInCmd), typeof(ICommand), typeof(RayfinControls));
+        ZoomOutCmdProperty = DependencyProperty.Register(nameof(ZoomOutCmd), typeof(ICommand), typeof(RayfinControls));
+    }
+
+    public RayfinControls()
+    {
+        InitializeComponent();
+    }
 }

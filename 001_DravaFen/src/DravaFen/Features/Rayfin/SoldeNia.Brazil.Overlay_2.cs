@@ -63,5 +63,28 @@ namespace DravaFen.Features.Rayfin
 		public RelayCommand GUpCmd => gUpCmd;
 
 		public RelayCommand BUpCmd => bUpCmd;
+
+		public MultiWhiteBalanceVM(IEnumerable<RayfinService> rayfins)
+		{
+			this.rayfins = rayfins;
+			rUpCmd = new RelayCommand(() => ForAll(w => w.RUpCmd.Execute(null)));
+			rDownCmd = new RelayCommand(() => ForAll(w => w.RDownCmd.Execute(null)));
+			gUpCmd = new RelayCommand(() => ForAll(w => w.GUpCmd.Execute(null)));
+			gDownCmd = new RelayCommand(() => ForAll(w => w.GDownCmd.Execute(null)));
+			bUpCmd = new RelayCommand(() => ForAll(w => w.BUpCmd.Execute(null)));
+			bDownCmd = new RelayCommand(() => ForAll(w => w.BDownCmd.Execute(null)));
+			updateRCmd = new RelayCommand<int>(value => ForAll(w => w.UpdateRCmd.Execute(value)));
+			updateGCmd = new RelayCommand<int>(value => ForAll(w => w.UpdateGCmd.Execute(value)));
+			updateBCmd = new RelayCommand<int>(value => ForAll(w => w.UpdateBCmd.Execute(value)));
+			toggleWhiteBalanceCmd = new RelayCommand(() => ForAll(w => w.ToggleWhiteBalanceCmd.Execute(null)));
+		}
+
+		private void ForAll(System.Action<WhiteBalanceVM> command)
+		{
+			foreach (RayfinService rayfin in rayfins)
+			{
+				command(rayfin.WhiteBalance);
+			}
+		}
 	}
 }

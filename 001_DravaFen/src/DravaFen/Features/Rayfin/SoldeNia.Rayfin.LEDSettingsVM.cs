@@ -1,6 +1,9 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
+using System;
 using System.Text.Json.Serialization;
+using System.Threading.Tasks;
+using DravaFen.Features.Rayfin.Models;
 
 namespace DravaFen.Features.Rayfin
 {
@@ -78,6 +81,51 @@ namespace DravaFen.Features.Rayfin
 		private bool CanLampBrightnessUp()
 		{
 			return LampBrightness < 100;
+		}
+
+		public LEDSettingsVM(RestHelper restHelper)
+		{
+			this.restHelper = restHelper;
+			lampBrightnessUpCmd = new RelayCommand(async () => await LampBrightnessUp(), CanLampBrightnessUp);
+			lampBrightnessDownCmd = new RelayCommand(async () => await LampBrightnessDown(), CanLampBrightnessDown);
+			strobeBrightnessUpCmd = new RelayCommand(async () => await StrobeBrightnessUp(), CanStrobeBrightnessUp);
+			strobeBrightnessDownCmd = new RelayCommand(async () => await StrobeBrightnessDown(), CanStrobeBrightnessDown);
+			toggleLampCmd = new RelayCommand<bool>(async on => await ToggleLamp(on));
+			toggleStrobeCmd = new RelayCommand<bool>(async on => await ToggleStrobe(on));
+		}
+
+		public Task ToggleLamp(bool on) => Send("led/lamp", on);
+
+		public Task ToggleStrobe(bool on) => Send("led/strobe", on);
+
+		public Task LampBrightnessUp() => Send("led/lamp/brightness", Math.Min(LampBrightness + 1, 100));
+
+		public Task LampBrightnessDown() => Send("led/lamp/brightness", Math.Max(LampBrightness - 1, 0));
+
+		public Task StrobeBrightnessUp() => Send("led/strobe/brightness", Math.Min(StrobeBrightness + 1, 100));
+
+		public Task StrobeBrightnessDown() => Send("led/strobe/brightness", Math.Max(StrobeBrightness - 1, 0));
+
+		public async Task GetState()
+		{
+			Apply(await restHelper.GetAsync<LEDState>("led"));
+		}
+
+		private async Task Send(string route, object value)
+		{
+			Apply(await restHelper.PostAsync<LEDState>(route, new { value }));
+		}
+
+		private void Apply(LEDState state)
+		{
+			Set(nameof(LampIsOn), ref lampIsOn, state.LampIsOn);
+			Set(nameof(IsStrobeEnabled), ref isStrobeEnabled, state.IsStrobeEnabled);
+			Set(nameof(LampBrightness), ref lampBrightness, state.LampBrightness);
+			Set(nameof(StrobeBrightness), ref strobeBrightness, state.StrobeBrightness);
+			lampBrightnessUpCmd.RaiseCanExecuteChanged();
+			lampBrightnessDownCmd.RaiseCanExecuteChanged();
+			strobeBrightnessUpCmd.RaiseCanExecuteChanged();
+			strobeBrightnessDownCmd.RaiseCanExecuteChanged();
 		}
 	}
 }

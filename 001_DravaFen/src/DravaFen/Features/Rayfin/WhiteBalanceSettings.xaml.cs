@@ -1,4 +1,3 @@
-using DravaFen.Messaging;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -13,6 +12,11 @@ namespace DravaFen.Features.Rayfin
     /// </summary>
     public partial class WhiteBalanceSettings : UserControl
     {
+        public WhiteBalanceSettings()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Each colour channel has an up and a down command, bound by the host; none has a default,
         /// so unbound buttons do nothing.

@@ -1,6 +1,9 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.CommandWpf;
 using SymeBex.Interfaces;
+using System;
+using System.Threading.Tasks;
+using DravaFen.Features.Rayfin.Models;
 
 namespace DravaFen.Features.Rayfin {
 	public partial class WhiteBalanceVM : ObservableObject {
@@ -69,5 +72,60 @@ namespace DravaFen.Features.Rayfin {
 		/// Read-only to bindings; only this class changes the backing field.
 		/// </summary>
 		public bool IsAuto => isAuto;
+
+		/// <summary>
+		/// How much one Up or Down changes a gain.
+		/// </summary>
+		private const float GainStep = 0.1f;
+
+		public WhiteBalanceVM( RestHelper restHelper, IDispatcher dispatcher ) {
+			this.restHelper = restHelper;
+			this.dispatcher = dispatcher;
+			RUpCmd = rUpCmd = new RelayCommand( async () => await SendGains( r + GainStep, g, b ) );
+			RDownCmd = rDownCmd = new RelayCommand( async () => await SendGains( r - GainStep, g, b ) );
+			GUpCmd = gUpCmd = new RelayCommand( async () => await SendGains( r, g + GainStep, b ) );
+			GDownCmd = gDownCmd = new RelayCommand( async () => await SendGains( r, g - GainStep, b ) );
+			BUpCmd = bUpCmd = new RelayCommand( async () => await SendGains( r, g, b + GainStep ) );
+			BDownCmd = bDownCmd = new RelayCommand( async () => await SendGains( r, g, b - GainStep ) );
+			UpdateRCmd = updateRCmd = new RelayCommand<int>( ExecuteUpdateR );
+			UpdateGCmd = updateGCmd = new RelayCommand<int>( ExecuteUpdateG );
+			UpdateBCmd = updateBCmd = new RelayCommand<int>( ExecuteUpdateB );
+			ToggleWhiteBalanceCmd = toggleWhiteBalanceCmd = new RelayCommand( async () => await ToggleWhiteBalance() );
+		}
+
+		/// <summary>
+		/// The Update values are gains in hundredths, as the RGBConverter gives them.
+		/// </summary>
+		private Task UpdateRAsync( int r ) => SendGains( r / 100f, g, b );
+
+		private Task UpdateGAsync( int g ) => SendGains( r, g / 100f, b );
+
+		private Task UpdateBAsync( int b ) => SendGains( r, g, b / 100f );
+
+		public async Task ToggleWhiteBalance() {
+			Apply( await restHelper.PostAsync<WhiteBalanceState>( "whitebalance/mode", new { value = !isAuto } ) );
+		}
+
+		public async Task GetState() {
+			Apply( await restHelper.GetAsync<WhiteBalanceState>( "whitebalance" ) );
+		}
+
+		private async Task SendGains( float red, float green, float blue ) {
+			WhiteBalanceState state = await restHelper.PostAsync<WhiteBalanceState>( "whitebalance/gains", new {
+				red = Math.Clamp( red, MinGain, MaxGain ),
+				green = Math.Clamp( green, MinGain, MaxGain ),
+				blue = Math.Clamp( blue, MinGain, MaxGain )
+			} );
+			Apply( state );
+		}
+
+		private void Apply( WhiteBalanceState state ) {
+			dispatcher.Invoke( () => {
+				Set( nameof( IsAuto ), ref isAuto, state.IsAuto );
+				Set( nameof( Red ), ref r, state.Red );
+				Set( nameof( Green ), ref g, state.Green );
+				Set( nameof( Blue ), ref b, state.Blue );
+			} );
+		}
 	}
 }

@@ -1,0 +1,8 @@
+namespace DravaFen.Features.Rayfin.Models
+{
+    public class LaserState
+    {
+        public bool LaserIsOn { get; set; }
+        public bool IsInverted { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace DravaFen.Features.Rayfin.Models
+{
+    public class PanTiltState
+    {
+        public int Pan { get; set; }
+        public int Tilt { get; set; }
+    }
+}

@@ -1,0 +1,123 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using DravaFen.Features.Rayfin;
+using RayfinCameraStandIn;
+using SymeBex.Interfaces;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// The Rayfin view models against the stand-in camera on 127.0.0.1.
+    /// </summary>
+    public class RayfinTests
+    {
+        class InlineDispatcher : IDispatcher
+        {
+            public void Invoke(Action action) => action();
+
+            public T Invoke<T>(Func<T> func) => func();
+        }
+
+        static StandInRayfinCamera StartCamera()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            StandInRayfinCamera camera = new StandInRayfinCamera(port);
+            camera.Start();
+            return camera;
+        }
+
+        static RestHelper Helper(StandInRayfinCamera camera) => new RestHelper { Address = "127.0.0.1", Port = camera.Port };
+
+        static RayfinService Service(StandInRayfinCamera camera)
+        {
+            RayfinIPService ip = new RayfinIPService { IPAddress = "127.0.0.1" };
+            ip.RestHelper.Port = camera.Port;
+            return new RayfinService(ip, new RayfinRTSPInputVM(1), null, new InlineDispatcher(), () => "", () => { });
+        }
+
+        /// <summary>
+        /// The commands run without being awaited, so the checks wait for their effect.
+        /// </summary>
+        static async Task WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 100 && !condition(); i++)
+            {
+                await Task.Delay(50);
+            }
+            Assert.True(condition());
+        }
+
+        static T Read<T>(StandInRayfinCamera camera, string area, string name)
+        {
+            lock (camera.State)
+            {
+                return camera.State[area][name].GetValue<T>();
+            }
+        }
+
+        [Fact]
+        public async Task ExposureUpThenDownReadsBackTheCameraValue()
+        {
+            using StandInRayfinCamera camera = StartCamera();
+            RayfinControlVM control = new RayfinControlVM(1, Helper(camera), null, new InlineDispatcher(), () => "", () => { });
+
+            control.ExposureUpCmd.Execute(null);
+            await WaitFor(() => control.ExposureValue == 1f);
+            Assert.Equal(Read<float>(camera, "camera", "exposureValue"), control.ExposureValue);
+
+            control.ExposureDownCmd.Execute(null);
+            await WaitFor(() => control.ExposureValue == 0f);
+            Assert.Equal(Read<float>(camera, "camera", "exposureValue"), control.ExposureValue);
+        }
+
+        [Fact]
+        public async Task WhiteBalanceGainsStayWithinTheirBounds()
+        {
+            using StandInRayfinCamera camera = StartCamera();
+            WhiteBalanceVM whiteBalance = new WhiteBalanceVM(Helper(camera), new InlineDispatcher());
+
+            whiteBalance.UpdateRCmd.Execute(500);
+            await WaitFor(() => whiteBalance.Red == 3f);
+            whiteBalance.UpdateGCmd.Execute(-50);
+            await WaitFor(() => whiteBalance.Green == 0f);
+
+            Assert.Equal(3f, Read<float>(camera, "whitebalance", "red"));
+            Assert.Equal(0f, Read<float>(camera, "whitebalance", "green"));
+        }
+
+        [Fact]
+        public async Task MultiRayfinCommandReachesTwoCameras()
+        {
+            using StandInRayfinCamera first = StartCamera();
+            using StandInRayfinCamera second = StartCamera();
+            MultiRayfinControlVM multi = new MultiRayfinControlVM(new[] { Service(first), Service(second) }, null);
+
+            multi.ToggleLampCmd.Execute(true);
+
+            await WaitFor(() => Read<bool>(first, "led", "lampIsOn") && Read<bool>(second, "led", "lampIsOn"));
+        }
+
+        [Fact]
+        public async Task SwitchingToStaticIPSendsTheAddress()
+        {
+            using StandInRayfinCamera camera = StartCamera();
+            RayfinNetworkVM network = new RayfinNetworkVM(Helper(camera));
+            bool ipChanged = false;
+            network.IPChanged += (_, _) => ipChanged = true;
+
+            network.StaticIPAddress = "127.0.0.5";
+            network.EnableStaticIPCmd.Execute(null);
+
+            await WaitFor(() => ipChanged);
+            Assert.True(Read<bool>(camera, "network", "isStatic"));
+            Assert.Equal("127.0.0.5", Read<string>(camera, "network", "ipAddress"));
+            Assert.Equal("127.0.0.5", network.IPAddress);
+        }
+    }
+}
