@@ -258,7 +258,6 @@ namespace DravaFen.Features.Rayfin
             IP = ip;
             RTSPAddress = rtspAddress.AbsoluteUri;
             await StartAsync();
-            await GetQualityAsync();
         }
 
         public async Task StartAsync()

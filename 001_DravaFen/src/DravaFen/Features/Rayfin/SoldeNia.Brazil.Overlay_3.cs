@@ -77,7 +77,7 @@ namespace DravaFen.Features.Rayfin
 		public Task GetStateAsync()
 		{
 			return Task.WhenAll(RayfinControl.GetState(), WhiteBalance.GetState(), Network.GetState(), AuxDevicesVM.GetState(),
-				LaserSettings.GetState(), LEDSettings.GetState(), PanAndTilt.GetState());
+				LaserSettings.GetState(), LEDSettings.GetState(), PanAndTilt.GetState(), RayfinInput.GetQualityAsync());
 		}
 	}
 }

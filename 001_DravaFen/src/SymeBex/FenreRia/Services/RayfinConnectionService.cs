@@ -4,6 +4,8 @@ using DravaFen.Features.Rayfin;
 
 using SymeBex.FenreRia.ViewModels;
 
+using System;
+
 namespace SymeBex.FenreRia.Services
 {
     public class RayfinConnectionService
@@ -22,5 +24,24 @@ namespace SymeBex.FenreRia.Services
 
         public RelayCommand<RayfinCameraControlVM?> ConnectCmd { get; }
         public RelayCommand<RayfinCameraControlVM?> UpdateCmd { get; }
+
+        private readonly RayfinUpdateService rayfinUpdateService;
+
+        public RayfinConnectionService(RayfinRTSPInputVM inputVm, RayfinUpdateService rayfinUpdateService)
+        {
+            this.inputVm = inputVm;
+            this.rayfinUpdateService = rayfinUpdateService;
+            ConnectCmd = connectCmd = new RelayCommand<RayfinCameraControlVM?>(async camera =>
+            {
+                if (camera is null) return;
+                Uri uri = await camera.GetRTSPAddress();
+                await this.inputVm.ConnectAsync(camera.Camera.CameraName, camera.Camera.IPAddress, uri);
+            });
+            UpdateCmd = updateCmd = new RelayCommand<RayfinCameraControlVM?>(async camera =>
+            {
+                if (camera is null) return;
+                await this.rayfinUpdateService.UpdateAsync(camera.Camera);
+            });
+        }
     }
 }

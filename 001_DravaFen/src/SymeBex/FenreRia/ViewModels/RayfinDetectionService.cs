@@ -1,40 +1,22 @@
 using SoldeNia.Core.Desktop;
 using SoldeNia.Core.Desktop.Interfaces;
-using SoldeNia.Core.Desktop.UI.ViewModels.Tasks;
-using SoldeNia.Core.Services;
-using SoldeNia.Core.Services.Interfaces;
-using SoldeNia.Inspector.Features.Tally.Enums;
-using SoldeNia.Inspector.WPF.Models;
-using SoldeNia.Inspector.WPF.Services;
 using SoldeNia.Inspector.WPF.UI.Views;
-using SoldeNia.Inspector.WPF.UI.Base;
-using DravaFen.API.Features.GPIO.Models;
 using DravaFen.Features.Rayfin;
-using DravaFen.Infrastructure;
-using DravaFen.Models;
-using DravaFen.ViewModels;
 using DravaFen.Views;
 using SymeBex.Communicators.DataTypes;
-using SymeBex.DVR.Extensions;
 using SymeBex.DVROverlay;
-using SymeBex.DVROverlay.Customer.Interface;
 using SymeBex.Interfaces;
-using SymeBex.Overlay;
-using SymeBex.Resources.Languages;
-using SymeBex.FenreRia.Factories;
 using SymeBex.FenreRia.Interfaces;
 using SymeBex.FenreRia.Views;
-using SymeBex.SoldeNiaStudio;
-using SymeBex.SubCUI.Factories;
 using SymeBex.SubCUI.Services;
-using SymeBex.SubCUI.Settings;
-using SymeBex.SubCUI.Utility;
-using SymeBex.SubCUI.Views;
-using SymeBex.TcpProtocol;
 using System.Collections;
 using System.Collections.Generic;
 using GalaSoft.MvvmLight;
 using System.Collections.ObjectModel;
+using System;
+using System.Linq;
+using SymeBex.FenreRia.Models;
+using SymeBex.FenreRia.Services;
 
 namespace SymeBex.FenreRia.ViewModels
 {
@@ -65,6 +47,62 @@ namespace SymeBex.FenreRia.ViewModels
         private void OnCameraFound(object s, IOnvifCamera e)
         {
             CameraFinder_CameraFound(s, e);
+        }
+
+        public RayfinDetectionService(IOnvifCameraFinder cameraFinder, RayfinUpdateService rayfinUpdateService, IRTSPGrabber rtspGrabber, IDispatcher dispatcher)
+        {
+            this.rayfinUpdateService = rayfinUpdateService;
+            this.rtspGrabber = rtspGrabber;
+            this.dispatcher = dispatcher;
+            tempCameras = new List<IOnvifCamera>();
+            Cameras = new ObservableCollection<RayfinCameraControlVM>();
+            cameraFinder.CameraFound += OnCameraFound;
+            cameraFinder.SearchComplete += CameraFinder_SearchComplete;
+            cameraFinder.Start();
+        }
+
+        /// <summary>
+        /// Lists a found Rayfin (told apart by its name, as RayfinCameraControlVM does) once per IP
+        /// address.
+        /// </summary>
+        private void CameraFinder_CameraFound(object sender, IOnvifCamera e)
+        {
+            if (!e.CameraName.ToLower().Contains("rayfin")) return;
+            dispatcher.Invoke(() =>
+            {
+                tempCameras.Add(e);
+                lock (Sync)
+                {
+                    if (Cameras.FirstOrDefault(c => c.Camera.IPAddress == e.IPAddress) == null)
+                    {
+                        RayfinCamera camera = new RayfinCamera(e.CameraName, e.IPAddress, rayfinUpdateService.IsUpdateAvailable);
+                        Cameras.Add(new RayfinCameraControlVM(camera, rtspGrabber));
+                    }
+                }
+                Set(nameof(IsConnected), ref isConnected, Cameras.Count > 0);
+            });
+        }
+
+        /// <summary>
+        /// Drops the cameras the search round just ended did not report.
+        /// </summary>
+        private void CameraFinder_SearchComplete(object sender, EventArgs e)
+        {
+            dispatcher.Invoke(() =>
+            {
+                lock (Sync)
+                {
+                    for (int i = Cameras.Count - 1; i >= 0; i--)
+                    {
+                        if (tempCameras.FirstOrDefault(c => c.IPAddress == Cameras[i].Camera.IPAddress) == null)
+                        {
+                            Cameras.RemoveAt(i);
+                        }
+                    }
+                }
+                tempCameras.Clear();
+                Set(nameof(IsConnected), ref isConnected, Cameras.Count > 0);
+            });
         }
 
 
