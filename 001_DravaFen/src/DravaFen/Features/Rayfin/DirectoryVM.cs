@@ -1,5 +1,6 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.CommandWpf;
+using GalaSoft.MvvmLight.Ioc;
 using Newtonsoft.Json;
 
 using SoldeNia.Standard.Attributes;
@@ -13,6 +14,7 @@ using SymeBex.DVR.Converters;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Threading.Tasks;
 
 namespace DravaFen.Features.Rayfin
 {
@@ -42,6 +44,59 @@ namespace DravaFen.Features.Rayfin
         /// </summary>
         [PrimaryKey] public int Id { get; set; }
         [PropertyConverter(typeof(StringToDirectoryInfoConverter))]
-        public DirectoryInfo Directory => directory;
+        public DirectoryInfo Directory
+        {
+            get => directory;
+            set => Set(nameof(Directory), ref directory, value);
+        }
+
+        /// <summary>
+        /// Used when restoring from JSON; such an instance serves only as a settings source for
+        /// ApplySettingsAsync.
+        /// </summary>
+        [JsonConstructor]
+        public DirectoryVM(int id)
+        {
+            Id = id;
+        }
+
+        [PreferredConstructor]
+        public DirectoryVM(int id, IEnumerable<FrameGrabService> stillServices, IEnumerable<SymeBex.DVR.ViewModels.SoldeNiaRecordingVM> soldeNiaRecordingVMs)
+            : this(id)
+        {
+            this.stillServices = stillServices;
+            this.soldeNiaRecordingVMs = soldeNiaRecordingVMs;
+            SelectDirectoryCmd = selectDirectoryCmd = new RelayCommand(() =>
+            {
+                var folderDialog = new System.Windows.Forms.FolderBrowserDialog();
+
+                if (folderDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                {
+                    ShareDirectory(new DirectoryInfo(folderDialog.SelectedPath));
+                }
+            });
+        }
+
+        public Task ApplySettingsAsync(object clone)
+        {
+            ShareDirectory(((DirectoryVM)clone).Directory);
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Sets the directory here and on every frame grab service and recording.
+        /// </summary>
+        private void ShareDirectory(DirectoryInfo value)
+        {
+            Directory = value;
+            foreach (FrameGrabService stillService in stillServices)
+            {
+                stillService.Directory = value;
+            }
+            foreach (SymeBex.DVR.ViewModels.SoldeNiaRecordingVM recordingVM in soldeNiaRecordingVMs)
+            {
+                recordingVM.Directory = value;
+            }
+        }
     }
 }
