@@ -95,6 +95,7 @@ namespace DravaFen.Features.Rayfin
             set
             {
                 restHelper.Address = value;
+                IPAddress.TryParse(value, out ipAddress);
                 Set(nameof(IP), ref ip, value);
             }
         }
@@ -102,7 +103,7 @@ namespace DravaFen.Features.Rayfin
         public string Summary
         {
             get => summary;
-            set => Set(nameof(Summary), ref summary, value);
+            private set => Set(nameof(Summary), ref summary, value);
         }
 
 
@@ -193,7 +194,7 @@ namespace DravaFen.Features.Rayfin
         }
 
         /// <summary>
-        /// Not persisted; it is read only through the getter.
+        /// Not persisted.
         /// </summary>
         [JsonIgnore]
 
