@@ -1,21 +1,21 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.CommandWpf;
 using Newtonsoft.Json;
-using SoldeNia.NETSDK;
 using SoldeNia.Standard.Interfaces;
 using DravaFen.API.Interfaces;
 using DravaFen.Features.Inspector;
 using SymeBex.Attributes;
 using SymeBex.Interfaces;
-using SymeBex.FenreRia.Utility;
 using SymeBex.FenreRia.ViewModels;
-using SymeBex.SoldeNiaStudio.Services;
-using SymeBex.SubCUI.Helpers;
-using SymeBex.SubCUI.Models;
 using System;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
+using GalaSoft.MvvmLight.Ioc;
+using SoldeNia.Core.Desktop;
+using SoldeNia.Standard.Attributes;
+using SymeBex.DVR.Converters;
 
 namespace DravaFen.Services
 {
@@ -32,17 +32,42 @@ namespace DravaFen.Services
         private RelayCommand selectDirectoryCmd;
         private RelayCommand takeFramegrabCmd;
 
+        /// <summary>
+        /// Deserialization path; without a preview no still can be taken.
+        /// </summary>
+        [JsonConstructor]
+        public FrameGrabService(int id)
+        {
+            Id = id;
+        }
+
+        [PreferredConstructor]
+        public FrameGrabService(int id, PreviewVM preview, IDispatcher dispatcher)
+        {
+            Id = id;
+            this.preview = preview ?? throw new ArgumentNullException(nameof(preview));
+            this.dispatcher = dispatcher ?? throw new ArgumentNullException(nameof(dispatcher));
+        }
+
         public event EventHandler FrameGrabTaken;
 
-        public string Filename => filename;
+        public string Filename { get => filename; set => Set(nameof(Filename), ref filename, value); }
 
         /// <summary>
         /// Commands are not saved to the settings JSON.
         /// </summary>
         [JsonIgnore]
-        public RelayCommand TakeFrameGrabCmd { get; }
+        public RelayCommand TakeFrameGrabCmd => takeFramegrabCmd ??= new RelayCommand(async () => await TakeFramegrabAsync());
         [JsonIgnore]
-        public RelayCommand SelectDirectoryCmd { get; }
+        public RelayCommand SelectDirectoryCmd => selectDirectoryCmd ??= new RelayCommand(() =>
+        {
+            var folderDialog = new System.Windows.Forms.FolderBrowserDialog();
+
+            if (folderDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            {
+                Directory = new DirectoryInfo(folderDialog.SelectedPath);
+            }
+        });
 
         public string GetFileExtension()
         {
@@ -51,12 +76,56 @@ namespace DravaFen.Services
         }
 
 
-        public DirectoryInfo Directory => path;
+        [PropertyConverter(typeof(StringToDirectoryInfoConverter))]
+        public DirectoryInfo Directory { get => path; set => Set(nameof(Directory), ref path, value); }
 
         /// <summary>
         /// Identifies this settings record in storage.
         /// </summary>
         [PrimaryKey]
         public int Id { get; set; }
+
+        public Task ApplySettingsAsync(object clone)
+        {
+            var c = (FrameGrabService)clone;
+            Directory = c.Directory;
+            Filename = c.Filename;
+
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Saves the preview's still into Directory, named by Filename (date tokens expanded, a
+        /// number added when the name is taken). Without a folder the user is asked for one.
+        /// </summary>
+        public async Task TakeFramegrabAsync()
+        {
+            if (Directory == null)
+            {
+                dispatcher.Invoke(() => SelectDirectoryCmd.Execute(null));
+            }
+
+            if (Directory == null)
+            {
+                return;
+            }
+
+            Directory.Create();
+            var name = string.IsNullOrEmpty(Filename) ? $"${{yyyy}}${{MM}}${{dd}}-${{hh}}${{mm}}${{ss}}-channel{Id}" : Filename;
+            var file = new ParsedFile(new FileInfo(Path.Combine(Directory.FullName, name + GetFileExtension()))).ToString();
+
+            await TakePicture(file);
+        }
+
+        /// <summary>
+        /// Saves the preview's still at path; FrameGrabTaken is raised when it was written.
+        /// </summary>
+        public async Task TakePicture(string path)
+        {
+            if (await preview.TakeFramegrabAsync(path))
+            {
+                FrameGrabTaken?.Invoke(this, EventArgs.Empty);
+            }
+        }
     }
 }

@@ -1,7 +1,8 @@
-using Inspector.Features.Results.Models;
 using Newtonsoft.Json;
 using SymeBex.Interfaces;
+using System;
 using System.IO;
+using System.Threading.Tasks;
 
 namespace DravaFen.Features.Inspector
 {
@@ -11,6 +12,37 @@ namespace DravaFen.Features.Inspector
         string path;
         bool isStarted;
         public string Path => path;
+
+        public InspectionDataLoggingService(ILogger logger)
+        {
+            this.logger = logger ?? throw new ArgumentNullException(nameof(logger));
+        }
+
+        public void Start()
+        {
+            isStarted = true;
+        }
+
+        /// <summary>
+        /// While started, appends data to the file at Path as one JSON object per line; a
+        /// failed write goes to the logger.
+        /// </summary>
+        public async Task LogAsync(object data)
+        {
+            if (!isStarted || string.IsNullOrEmpty(path))
+            {
+                return;
+            }
+
+            try
+            {
+                await File.AppendAllTextAsync(path, JsonConvert.SerializeObject(data) + Environment.NewLine);
+            }
+            catch (Exception ex)
+            {
+                await logger.LogAsync($"Inspection data log {path}: {ex.Message}");
+            }
+        }
         /// <summary>
         /// Stop only clears the started flag and leaves the path alone.
         /// </summary>

@@ -17,5 +17,11 @@ namespace DravaFen.Features.Inspector
         /// </summary>
         public string Path { get; private set; }
         public bool SaveAsSeparateFile { get; set; }
+
+        public InspectorAudioService(MFileClass audioInput, MWriterClass audioWriter)
+        {
+            AudioInput = audioInput;
+            this.audioWriter = audioWriter;
+        }
     }
 }

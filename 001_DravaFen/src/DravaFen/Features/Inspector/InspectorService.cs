@@ -4,51 +4,30 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using System.Windows.Threading;
 using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.Ioc;
 using GalaSoft.MvvmLight.Messaging;
 using MPLATFORMLib;
 using Newtonsoft.Json;
 using SoldeNia.Core.Desktop.Messaging.Interfaces;
-using SoldeNia.GStreamer.Desktop.Features.Pipelines;
-using SoldeNia.GStreamer.Interfaces;
-using SoldeNia.GStreamer.Messages;
-using SoldeNia.GStreamer.Options;
-using SoldeNia.GStreamer.Pipelines;
-using SoldeNia.Inspector.WPF.UI.Factory;
 using SoldeNia.Inspector.WPF.UI.Interfaces;
 using SoldeNia.Standard.Helpers;
 using SoldeNia.Standard.Interfaces;
-using DravaFen.Features.Inspector.Messages;
 using DravaFen.Features.Output;
-using DravaFen.Features.Prime;
-using DravaFen.Features.Recording.Models;
-using DravaFen.Features.Recording.Models.Repository;
-using DravaFen.Messages;
-using DravaFen.Messaging;
 using DravaFen.Models;
-using DravaFen.Models.Repository;
-using DravaFen.Modeus.Models;
-using DravaFen.PubSubMessages;
-using DravaFen.Serialization;
 using DravaFen.Services;
 using DravaFen.ViewModels;
-using SymeBex.API.Features.Sessions;
 using SymeBex.Attributes;
 using SymeBex.DVR;
 using SymeBex.DVR.Features.Encoding;
 using SymeBex.Enums;
-using SymeBex.PubSubMessages;
 using SymeBex.FenreRia.Models;
 using SymeBex.FenreRia.Services;
 using SymeBex.FenreRia.ViewModels;
-using SymeBex.SubCUI.Attributes;
-using SymeBex.SubCUI.Models;
-using SymeBex.SubCUI.Models.Records;
 using SymeBex.SubCUI.Services;
 using SymeBex.SubCUI.ViewModels;
-using SymeBex.Types;
-using SymeBex.Utils.AWS;
 
 namespace DravaFen.Features.Inspector
 {
@@ -67,6 +46,37 @@ namespace DravaFen.Features.Inspector
         private readonly SoldeNiaMultiStreamingVM[] streamingVMs;
         private List<string> events;
 
+        /// <summary>
+        /// The list of an inspection's events is kept in this file of its folder.
+        /// </summary>
+        private const string EventsFile = "events.json";
+
+        /// <summary>
+        /// Deserialization path; a saved copy only carries the settings.
+        /// </summary>
+        [JsonConstructor]
+        public InspectorService(int id)
+        {
+            Id = id;
+            events = new List<string>();
+        }
+
+        [PreferredConstructor]
+        public InspectorService(
+            int id,
+            MultiFramegrabService framegrabService,
+            (PreviewVM preview, InspectorSRTOutput inspectorOutput)[] previews,
+            SoldeNiaMultiStreamingVM[] streamingVMs,
+            InspectionRecordingService recordingService)
+        {
+            Id = id;
+            this.framegrabService = framegrabService ?? throw new ArgumentNullException(nameof(framegrabService));
+            this.previews = previews ?? throw new ArgumentNullException(nameof(previews));
+            this.streamingVMs = streamingVMs;
+            RecordingService = recordingService ?? throw new ArgumentNullException(nameof(recordingService));
+            events = new List<string>();
+        }
+
         public string InspectionDirectory { get; set; }
         public event EventHandler<IEnumerable<string>> EventsLoaded;
 
@@ -81,13 +91,56 @@ namespace DravaFen.Features.Inspector
         public int GetInitializedPreviewsCount => previews.Count(p => p.preview != null);
 
         /// <summary>
-        /// Lists subfolders of InspectionDirectory; Directory.GetDirectories throws when that
-        /// directory is null or missing.
+        /// Lists subfolders of InspectionDirectory; none while that directory is not set or
+        /// missing.
         /// </summary>
-        public List<string> PreviousInspections => Directory
+        public List<string> PreviousInspections => !Directory.Exists(InspectionDirectory) ? new List<string>() : Directory
                                                        .GetDirectories(InspectionDirectory)
                                                        .Where(i => Directory.Exists(i))
                                                        .Where(e => !string.IsNullOrEmpty(e))
                                                        .ToList();
+
+        public Task ApplySettingsAsync(object clone)
+        {
+            var c = (InspectorService)clone;
+            InspectionDirectory = c.InspectionDirectory;
+
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Opens the inspection in directory: stills and recordings go there, and the events saved
+        /// there before are loaded.
+        /// </summary>
+        public async Task SetDirectoryAsync(string directory)
+        {
+            var folder = Directory.CreateDirectory(directory);
+            InspectionDirectory = folder.FullName;
+            framegrabService.SetDirectory(folder);
+            RecordingService.SetDirectory(folder.FullName);
+
+            var file = Path.Combine(folder.FullName, EventsFile);
+            events = File.Exists(file)
+                ? JsonConvert.DeserializeObject<List<string>>(await File.ReadAllTextAsync(file)) ?? new List<string>()
+                : new List<string>();
+            EventsLoaded?.Invoke(this, events);
+        }
+
+        /// <summary>
+        /// Adds an event to the inspection's list, saved in its folder once one is open.
+        /// </summary>
+        public async Task CreateEventAsync(string name)
+        {
+            events.Add(name);
+            if (Directory.Exists(InspectionDirectory))
+            {
+                await File.WriteAllTextAsync(Path.Combine(InspectionDirectory, EventsFile), JsonConvert.SerializeObject(events));
+            }
+        }
+
+        /// <summary>
+        /// Writes the event, with its time, into the inspection's event log.
+        /// </summary>
+        public Task TakeEventAsync(string name) => RecordingService.LogEventAsync(name);
     }
 }

@@ -1,8 +1,8 @@
 using System.Text.Json.Serialization;
-using SoldeNia.Core.Desktop.CrossPlatform.Utilities;
+using System.Threading.Tasks;
+using MPLATFORMLib;
 using SoldeNia.Standard.Enum;
 using SymeBex.DVR.Models;
-using Common = SoldeNia.Standard.Common.Common;
 
 namespace DravaFen.Features.Output
 {
@@ -33,5 +33,30 @@ namespace DravaFen.Features.Output
 		public TransmissionTypes TransmissionType => TransmissionTypes.Inspector;
 		public bool IsStarted => isStarted;
 		public string Address => address;
+
+		public InspectorSRTOutput(IEncoder srt, string address)
+		{
+			this.srt = srt;
+			this.address = address;
+		}
+
+		/// <summary>
+		/// Sends source to Address.
+		/// </summary>
+		public async Task StartAsync(IMObject source)
+		{
+			transport = await srt.StartAsync(DVROutputConfig, source);
+			isStarted = true;
+		}
+
+		public async Task StopAsync()
+		{
+			if (transport != null)
+			{
+				await transport.StopAsync();
+				transport = null;
+			}
+			isStarted = false;
+		}
 	}
 }
