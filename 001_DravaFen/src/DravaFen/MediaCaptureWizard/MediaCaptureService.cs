@@ -1,19 +1,18 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.CommandWpf;
-using GalaSoft.MvvmLight.Extras;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using Newtonsoft.Json;
-using SoldeNia.Core.Commands;
-using SoldeNia.Core.Conversion;
 using SoldeNia.Core.Desktop;
-using SoldeNia.Core.Desktop.Dialog;
 using SoldeNia.Core.Desktop.Services;
 using SoldeNia.Standard.Interfaces;
 using DravaFen.Services;
 using DravaFen.ViewModels;
 using SymeBex.Attributes;
 using SymeBex.DVR.ViewModels;
+using System.Diagnostics;
+using System.IO;
 using System.Reflection;
+using System.Threading.Tasks;
+using GalaSoft.MvvmLight.Ioc;
 
 namespace DravaFen.MediaCaptureWizard
 {
@@ -43,16 +42,56 @@ namespace DravaFen.MediaCaptureWizard
 
 		#endregion Fields
 
+		#region Constructors
+
+		/// <summary>
+		/// Deserialization path; a saved copy only carries the settings.
+		/// </summary>
+		[JsonConstructor]
+		public MediaCaptureService(int id)
+		{
+			this.id = id;
+		}
+
+		[PreferredConstructor]
+		public MediaCaptureService(int id, SoldeNia.Core.Desktop.Messaging.Interfaces.IDialogService dialog) : this(id)
+		{
+			this.dialog = dialog;
+		}
+
+		#endregion Constructors
+
 		#region Properties
 		/// <summary>
 		/// Commands and injected services are left out of JSON so only the settings values are
 		/// saved.
 		/// </summary>
 		[JsonIgnore]
-		public RelayCommand ReviewMediaCmd { get; }
+		public RelayCommand ReviewMediaCmd => reviewMediaCmd ??= new RelayCommand(() =>
+		{
+			if (Directory.Exists(MediaCaptureDirectory))
+			{
+				try
+				{
+					Process.Start(new ProcessStartInfo { Arguments = MediaCaptureDirectory, FileName = "explorer.exe" });
+				}
+				catch
+				{
+					dialog?.Show($"Unable to open {MediaCaptureDirectory}. Try opening manually from Windows Explorer.");
+				}
+			}
+			else
+			{
+				dialog?.Show($"{MediaCaptureDirectory} Directory does not exist!");
+			}
+		});
 
 		[JsonIgnore]
-		public RelayCommand SetStructureCmd { get; }
+		public RelayCommand SetStructureCmd => setStructureCmd ??= new RelayCommand(() =>
+		{
+			IsCustomFolderStructure = true;
+			MediaCaptureTransitionerService?.TransitionToViewModel(typeof(Features.MediaCaptureWizard.MediaFoldersFiles));
+		});
 
 		[JsonIgnore]
 		public TransitionerService MediaCaptureTransitionerService { get; set; }
@@ -67,26 +106,58 @@ namespace DravaFen.MediaCaptureWizard
 			get => dialog;
 		}
 		[JsonIgnore]
-		public RelayCommand SelectDirectoryCmd { get; }
+		public RelayCommand SelectDirectoryCmd => selectDirectoryCmd ??= new RelayCommand(() =>
+		{
+			var folderDialog = new System.Windows.Forms.FolderBrowserDialog();
+
+			if (folderDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+			{
+				MediaCaptureDirectory = folderDialog.SelectedPath;
+				ShowMediaCaptureWizard = false;
+			}
+		});
 		/// <summary>
-		/// Only a getter is shown, so this flag is not set through the property.
+		/// With a custom structure each kind of media keeps the folder and name set for it;
+		/// otherwise all of them go into MediaCaptureDirectory under MediaFilename.
 		/// </summary>
 		public bool IsCustomFolderStructure
 		{
 			get => isCustomFolderStructure;
+			set
+			{
+				if (Set(nameof(IsCustomFolderStructure), ref isCustomFolderStructure, value))
+				{
+					ApplyMediaSettings();
+				}
+			}
 		}
 		public bool ShowMediaCaptureWizard
 		{
 			get => showMediaCaptureWizard;
+			set => Set(nameof(ShowMediaCaptureWizard), ref showMediaCaptureWizard, value);
 		}
 		[JsonIgnore]
-		public RelayCommand ResetMediaWizardCmd { get; }
+		public RelayCommand ResetMediaWizardCmd => resetMediaWizardCmd ??= new RelayCommand(() =>
+		{
+			IsCustomFolderStructure = false;
+			MediaCaptureDirectory = "";
+			MediaFilename = null;
+			ShowMediaCaptureWizard = true;
+			MediaCaptureTransitionerService?.TransitionToViewModel(typeof(Features.MediaCaptureWizard.MediaCaptureSettings));
+		});
 		[JsonIgnore]
 		public FrameGrabService FrameGrabService { get; set; }
 
 		public string MediaCaptureDirectory
 		{
 			get => mediaCaptureDirectory;
+			set
+			{
+				if (Set(nameof(MediaCaptureDirectory), ref mediaCaptureDirectory, value))
+				{
+					ApplyMediaSettings();
+				}
+			}
 		}
 		/// <summary>
 		/// Marked as the key used to identify this setting record.
@@ -99,10 +170,62 @@ namespace DravaFen.MediaCaptureWizard
 		public string MediaFilename
 		{
 			get => mediaFilename;
+			set
+			{
+				if (Set(nameof(MediaFilename), ref mediaFilename, value))
+				{
+					ApplyMediaSettings();
+				}
+			}
 		}
 		[JsonIgnore]
 		public SoldeNiaRecordingVM SoldeNiaRecordingVM { get; set; }
 
 		#endregion Properties
+
+		#region Methods
+
+		public Task ApplySettingsAsync(object clone)
+		{
+			var c = (MediaCaptureService)clone;
+			IsCustomFolderStructure = c.IsCustomFolderStructure;
+			MediaCaptureDirectory = c.MediaCaptureDirectory;
+			MediaFilename = c.MediaFilename;
+			ShowMediaCaptureWizard = c.ShowMediaCaptureWizard;
+
+			return Task.CompletedTask;
+		}
+
+		/// <summary>
+		/// Points the stills and the recordings of the channel at MediaCaptureDirectory and
+		/// MediaFilename, unless a custom structure is set or no folder is chosen.
+		/// </summary>
+		private void ApplyMediaSettings()
+		{
+			if (IsCustomFolderStructure || string.IsNullOrEmpty(MediaCaptureDirectory))
+			{
+				return;
+			}
+
+			var folder = new DirectoryInfo(MediaCaptureDirectory);
+			if (FrameGrabService != null)
+			{
+				FrameGrabService.Directory = folder;
+				if (!string.IsNullOrEmpty(MediaFilename))
+				{
+					FrameGrabService.Filename = MediaFilename;
+				}
+			}
+			if (SoldeNiaRecordingVM != null)
+			{
+				SoldeNiaRecordingVM.Directory = folder;
+				if (!string.IsNullOrEmpty(MediaFilename))
+				{
+					SoldeNiaRecordingVM.Filename = MediaFilename;
+				}
+			}
+		}
+
+		#endregion Methods
 	}
 }

@@ -4,5 +4,9 @@ namespace DravaFen.Features.MediaCaptureWizard
 {
     public partial class MediaCaptureSettings : UserControl
     {
+        public MediaCaptureSettings()
+        {
+            InitializeComponent();
+        }
     }
 }

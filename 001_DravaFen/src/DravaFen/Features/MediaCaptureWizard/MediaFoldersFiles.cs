@@ -1,7 +1,4 @@
-using Microsoft.WindowsAPICodePack.Dialogs;
-using MvvmDialogs;
 using SoldeNia.Core.Desktop;
-using SoldeNia.Core.Desktop.Messaging.Messages;
 using SymeBex.Extensions;
 using System.Windows;
 using System.Windows.Controls;
@@ -13,11 +10,6 @@ namespace DravaFen.Features.MediaCaptureWizard
 	/// </summary>
 	public partial class MediaFoldersFiles : UserControl
 	{
-		/// <summary>
-		/// These dependency properties are registered, but the CLR properties below are
-		/// auto-properties, so setting those from code does not change the dependency values that
-		/// bindings use.
-		/// </summary>
 		public static readonly DependencyProperty CanChangeRecordProperty = DependencyProperty.Register(
 			nameof(CanChangeRecord), typeof(bool), typeof(MediaFoldersFiles));
 
@@ -29,14 +21,20 @@ namespace DravaFen.Features.MediaCaptureWizard
 
 		public static readonly DependencyProperty ShowStillsProperty = DependencyProperty.Register(
 			nameof(ShowStills), typeof(bool), typeof(MediaFoldersFiles));
+
+		public MediaFoldersFiles()
+		{
+			InitializeComponent();
+		}
+
 		/// <summary>
-		/// Only assigned in code; WPF bindings do not reach it.
+		/// Wrappers over the dependency properties above, so code and bindings share one value.
 		/// </summary>
-		public bool CanChangeRecord { get; set; }
+		public bool CanChangeRecord { get => (bool)GetValue(CanChangeRecordProperty); set => SetValue(CanChangeRecordProperty, value); }
 
-		public bool ShowRecording { get; set; }
-		public bool ShowStills { get; set; }
+		public bool ShowRecording { get => (bool)GetValue(ShowRecordingProperty); set => SetValue(ShowRecordingProperty, value); }
+		public bool ShowStills { get => (bool)GetValue(ShowStillsProperty); set => SetValue(ShowStillsProperty, value); }
 
-		public bool ShowData { get; set; }
+		public bool ShowData { get => (bool)GetValue(ShowDataProperty); set => SetValue(ShowDataProperty, value); }
 	}
 }
