@@ -2,6 +2,9 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
+using DravaFen.Features.SettingsWindow;
+using DravaFen.Pages;
+using DravaFen.Services;
 
 namespace DravaFen
 {
@@ -10,6 +13,26 @@ namespace DravaFen
     /// </summary>
     public partial class DVROMainWindow
     {
+        /// <summary>
+        /// The channels are laid out as the edition's SKUService.Layout says: all in a grid, or one.
+        /// </summary>
+        public DVROMainWindow()
+        {
+            InitializeComponent();
+            Settings.Width = SettingsWidth;
+            Channels.Content = SKUService.Layout == "Grid" ? new GridMode() : new SingleChannelMode();
+        }
+
+        /// <summary>
+        /// Hides the settings panel through the SettingsWindowService it shows.
+        /// </summary>
+        private void CloseSettings()
+        {
+            if (Settings.DataContext is SettingsWindowService settingsWindowService)
+            {
+                settingsWindowService.IsVisible = false;
+            }
+        }
 
         /// <summary>
         /// The click handlers pass null args to the command handlers, which ignore them.

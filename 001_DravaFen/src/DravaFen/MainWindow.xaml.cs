@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Input;
+using DravaFen.Features.SettingsWindow;
 
 namespace DravaFen;
 /// <summary>
@@ -11,6 +12,23 @@ public partial class MainWindow : Window
     /// Width of the settings panel.
     /// </summary>
     private const int SettingsWidth = 500;
+
+    public MainWindow()
+    {
+        InitializeComponent();
+        Settings.Width = SettingsWidth;
+    }
+
+    /// <summary>
+    /// Hides the settings panel through the SettingsWindowService it shows.
+    /// </summary>
+    private void CloseSettings()
+    {
+        if (Settings.DataContext is SettingsWindowService settingsWindowService)
+        {
+            settingsWindowService.IsVisible = false;
+        }
+    }
 
     private void OnMaximizeWindow(object target, ExecutedRoutedEventArgs e)
     {

@@ -7,4 +7,8 @@ namespace DravaFen.Controls;
 /// </summary>
 public partial class BottomBar : UserControl
 {
+    public BottomBar()
+    {
+        InitializeComponent();
+    }
 }

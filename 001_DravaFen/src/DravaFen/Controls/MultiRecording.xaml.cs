@@ -1,9 +1,12 @@
-using SymeBex.SubCUI.Commands;
 using System.Windows.Controls;
 
 namespace DravaFen.Controls
 {
     public partial class MultiRecording : UserControl
     {
+        public MultiRecording()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -1,17 +1,20 @@
 using System.Windows;
 using System.Windows.Controls;
-using DravaFen.DataAccessLayer.Enums;
-using DravaFen.Features.Network;
 using DravaFen.ViewModels;
 
 namespace DravaFen.Controls {
 	public partial class NetworkStats : UserControl {
-		/// <summary>
-		/// Static dependency-property identifier; the Server property below is a plain
-		/// auto-property.
-		/// </summary>
-		public static readonly DependencyProperty ServerProperty;
+		public NetworkStats()
+		{
+			InitializeComponent();
+		}
 
-		public string Server { get; set; }
+		public static readonly DependencyProperty ServerProperty = DependencyProperty.Register(nameof(Server), typeof(string), typeof(NetworkStats));
+
+		public string Server
+		{
+			get { return (string)GetValue(ServerProperty); }
+			set { SetValue(ServerProperty, value); }
+		}
 	}
 }

@@ -9,6 +9,11 @@ namespace DravaFen.Controls
     /// </summary>
     public partial class ProjectSettings : UserControl
     {
+        public ProjectSettings()
+        {
+            InitializeComponent();
+        }
+
         public static readonly DependencyProperty TitleProperty = DependencyProperty.Register(
             nameof(Title),
             typeof(string),

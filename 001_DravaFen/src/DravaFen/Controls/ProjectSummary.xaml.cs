@@ -9,6 +9,11 @@ namespace DravaFen.Controls
 {
     public partial class ProjectSummary : UserControl
     {
+        public ProjectSummary()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Defaults to false. Bound from XAML to choose whether the summary opens a folder.
         /// </summary>

@@ -8,4 +8,8 @@ namespace DravaFen.Controls;
 /// </summary>
 public partial class Settings : UserControl
 {
+    public Settings()
+    {
+        InitializeComponent();
+    }
 }

@@ -5,12 +5,17 @@ namespace DravaFen.Controls
 {
     public partial class SettingsPanel : UserControl
     {
-        /// <summary>
-        /// Registered under "Header", while the CLR property keeps its own value and does not go
-        /// through it.
-        /// </summary>
+        public SettingsPanel()
+        {
+            InitializeComponent();
+        }
+
         public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register("Header", typeof(string), typeof(SettingsPanel));
 
-        public string Header { get; set; }
+        public string Header
+        {
+            get { return (string)GetValue(HeaderProperty); }
+            set { SetValue(HeaderProperty, value); }
+        }
     }
 }

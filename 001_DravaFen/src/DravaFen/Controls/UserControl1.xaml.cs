@@ -12,6 +12,11 @@ namespace DravaFen.Controls
     /// </summary>
     public partial class IconHeader : UserControl
     {
+        public IconHeader()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Header and Icon have no defaults, so both are null until set.
         /// </summary>

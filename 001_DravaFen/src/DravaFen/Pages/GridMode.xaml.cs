@@ -5,12 +5,24 @@ namespace DravaFen.Pages;
 
 public partial class GridMode : UserControl
 {
-    public static readonly DependencyProperty ColumnsProperty;
-    public static readonly DependencyProperty RowsProperty;
+    public GridMode()
+    {
+        InitializeComponent();
+    }
+
+    public static readonly DependencyProperty ColumnsProperty = DependencyProperty.Register(nameof(Columns), typeof(int), typeof(GridMode));
+    public static readonly DependencyProperty RowsProperty = DependencyProperty.Register(nameof(Rows), typeof(int), typeof(GridMode));
     /// <summary>
-    /// Plain auto-properties, so setting them notifies no binding and leaves RowsProperty and
-    /// ColumnsProperty untouched.
+    /// 0 (the default) lets the grid work out the rows or columns from the number of channels.
     /// </summary>
-    public int Rows { get; set; }
-    public int Columns { get; set; }
+    public int Rows
+    {
+        get => (int)GetValue(RowsProperty);
+        set => SetValue(RowsProperty, value);
+    }
+    public int Columns
+    {
+        get => (int)GetValue(ColumnsProperty);
+        set => SetValue(ColumnsProperty, value);
+    }
 }

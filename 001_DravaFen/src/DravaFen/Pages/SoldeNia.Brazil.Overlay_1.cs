@@ -4,5 +4,9 @@ namespace DravaFen.Pages
 {
 	public partial class SingleChannelMode : UserControl
 	{
+		public SingleChannelMode()
+		{
+			InitializeComponent();
+		}
 	}
 }

@@ -7,6 +7,10 @@ namespace DravaFen.Views
     /// </summary>
     public partial class AccessCodeEntry : UserControl
     {
+        public AccessCodeEntry()
+        {
+            InitializeComponent();
+        }
        
     }
 }

@@ -9,6 +9,10 @@ namespace DravaFen.Views
     /// </summary>
     public partial class DVROSettings : UserControl
     {
+        public DVROSettings()
+        {
+            InitializeComponent();
+        }
 
     }
 }

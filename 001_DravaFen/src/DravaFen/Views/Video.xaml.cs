@@ -1,4 +1,3 @@
-using DravaFen.Features.Player.ViewModels;
 using SymeBex.FenreRia.Models;
 using System.Windows;
 using System.Windows.Controls;
@@ -10,6 +9,11 @@ namespace DravaFen.Views
     /// </summary>
     public partial class Video : UserControl
     {
+        public Video()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Defaults to a uniform 10-unit margin when nothing is bound.
         /// </summary>
