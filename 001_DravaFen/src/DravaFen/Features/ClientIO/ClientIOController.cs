@@ -3,6 +3,7 @@ using SoldeNia.Core;
 using SoldeNia.Core.Desktop.Messaging;
 using SoldeNia.Core.Models;
 using DravaFen.Features.Hub;
+using SymeBex.Messaging;
 using SymeBex.FenreRia;
 using SymeBex.FenreRia.Helpers;
 using SymeBex.FenreRia.Interfaces;
