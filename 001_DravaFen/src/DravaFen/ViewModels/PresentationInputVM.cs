@@ -5,6 +5,7 @@ using SoldeNia.Core.Desktop.Messaging.Interfaces;
 using SoldeNia.Core.Features.Client;
 using SoldeNia.Standard.Interfaces;
 using DravaFen.Features.Clients;
+using DravaFen.Features.DataSync;
 using SymeBex.Attributes;
 using SymeBex.Interfaces;
 using SymeBex.FenreRia.Interfaces;
