@@ -1,6 +1,5 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.CommandWpf;
-using SoldeNia.Core.Constants;
 using DravaFen.ViewModels;
 using SymeBex.Settings;
 using Microsoft.AspNetCore.SignalR.Client;

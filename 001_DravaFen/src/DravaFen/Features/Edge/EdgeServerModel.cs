@@ -1,3 +1,4 @@
+using System;
 using System.Net;
 using Microsoft.AspNetCore.SignalR.Client;
 using SoldeNia.Core.Models;

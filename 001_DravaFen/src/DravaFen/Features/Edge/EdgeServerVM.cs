@@ -1,8 +1,6 @@
+using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.CommandWpf;
-using GalaSoft.MvvmLight.Extras;
 using Microsoft.AspNetCore.SignalR.Client;
-using PropertyChanged;
-using SoldeNia.Core.Logging;
 using SoldeNia.Standard.Interfaces;
 using DravaFen.Features.Channels;
 using DravaFen.Services;
@@ -44,6 +42,24 @@ namespace DravaFen.Features.Edge
 
 		#endregion Fields
 
+		#region Constructors
+
+		public EdgeServerVM(IDispatcher dispatcher, EdgeServerModel edgeServer, Func<IEnumerable<string>> names, (EdgeWebRTCOutputVM VM, Func<string> Name)[] outputs)
+		{
+			this.dispatcher = dispatcher;
+			this.edgeServer = edgeServer;
+			this.names = names;
+			this.outputs = outputs;
+			// Starts the hub connection made for the current Address.
+			ConnectCmd = new RelayCommand(async () =>
+			{
+				await hubConnection.StartAsync();
+				IsConnected = true;
+			}, () => !IsConnected);
+		}
+
+		#endregion Constructors
+
 		#region Properties
 		/// <summary>
 		/// Maps each identity to its source names.
@@ -62,10 +78,13 @@ namespace DravaFen.Features.Edge
 		public string Address
 		{
 			get => address;
-			// Setting does not assign address; it starts EdgeService.Create on a worker thread and
-			// replaces the stats, hub and peer services when it finishes, so the getter can return
-			// an older value.
-			set => Task.Run(async () => (networkStatsService, hubConnection, peerService) = await EdgeService.Create(this, value));
+			// Setting stores the address and starts EdgeService.Create on a worker thread, which
+			// replaces the stats, hub and peer services when it finishes.
+			set
+			{
+				address = value;
+				Task.Run(async () => (networkStatsService, hubConnection, peerService) = await EdgeService.Create(this, value));
+			}
 		}
 
 		public RelayCommand<SelectionChangedEventArgs> SelectIdentityCmd
@@ -81,11 +100,10 @@ namespace DravaFen.Features.Edge
 					.InvokeAsync("SelectIdentity", (string)e.AddedItems[0])
 							.ContinueWith((task) =>
 							{
-								// This runs in the continuation, off the dispatcher, before the
-								// refill below; code bound to Channels sees the clear from a
-								// worker thread.
-								Channels.Clear();
 						dispatcher.Invoke(() => {
+									// Cleared on the dispatcher with the refill below, so code
+									// bound to Channels sees both from the UI thread.
+									Channels.Clear();
 									var channelNames = names();
 									// A null result from names is shown as one error entry in
 									// Channels instead of leaving the list empty.
@@ -115,8 +133,8 @@ namespace DravaFen.Features.Edge
 				() =>
 				{
 						// Reset is not awaited, so IsConnected turns false before the server has
-						// answered.
-						hubConnection.InvokeAsync("Reset");
+						// answered. Without a connection there is nothing to reset.
+						hubConnection?.InvokeAsync("Reset");
 					IsConnected = false;
 				},
 				() => IsConnected));
@@ -140,5 +158,14 @@ namespace DravaFen.Features.Edge
 		public int Id { get; set; }
 
 		#endregion Properties
+
+		/// <summary>
+		/// Takes the saved address, which connects the services to that edge server again.
+		/// </summary>
+		public Task ApplySettingsAsync(object clone)
+		{
+			Address = ((EdgeServerVM)clone).Address;
+			return Task.CompletedTask;
+		}
 	}
 }

@@ -3,6 +3,7 @@ using GalaSoft.MvvmLight.CommandWpf;
 using Newtonsoft.Json;
 using SymeBex.FenreRia.Interfaces;
 using System;
+using System.Threading.Tasks;
 
 namespace DravaFen.Features.Edge
 {
@@ -19,6 +20,19 @@ namespace DravaFen.Features.Edge
         private RelayCommand stopCmd;
         private string summary;
         #endregion
+
+        public EdgeWebRTCInputVM(DataSync.EmbeddedTimecodeInput source)
+        {
+            this.source = source;
+            this.source.IsStartedChanged += OnIsStartedChanged;
+            StartCmd = new RelayCommand(() => this.source.StartAsync(), () => IsStarted != true);
+            StopCmd = new RelayCommand(() => StopAsync(), () => IsStarted == true);
+        }
+
+        public Task StopAsync()
+        {
+            return source.StopAsync();
+        }
 
         [JsonIgnore]
         public System.Windows.Media.PathGeometry Icon { get; }
@@ -39,6 +53,7 @@ namespace DravaFen.Features.Edge
         private void OnIsStartedChanged(object sender, bool? e)
         {
             IsStarted = e;
+            IsStartedChanged?.Invoke(this, e);
         }
         [JsonIgnore]
         public RelayCommand StopCmd { get; }

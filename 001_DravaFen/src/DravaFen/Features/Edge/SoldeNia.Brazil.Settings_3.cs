@@ -3,8 +3,6 @@ using SoldeNia.Standard.Interfaces;
 using System.Threading.Tasks;
 using GalaSoft.MvvmLight;
 using Timer = System.Timers.Timer;
-using SymeBex.SubCUI.Interfaces;
-using DravaFen.Messages;
 using System.Windows.Threading;
 using SymeBex.DVR.Models;
 using GalaSoft.MvvmLight.CommandWpf;
@@ -39,6 +37,44 @@ namespace DravaFen.Features.Edge
 		/// settings are applied.
 		/// </summary>
 		private bool wasStreaming;
+		
+		public EdgeWebRTCOutputVM(EdgeServerModel model, SoldeNiaWebRTCOutput output, SoldeNiaPreview preview)
+		{
+			this.model = model;
+			this.output = output;
+			this.preview = preview;
+			bitrate = output.BitRate;
+			startCmd = new RelayCommand(() => StartAsync(), () => !IsStreaming);
+			stopCmd = new RelayCommand(() => StopAsync(), () => IsStreaming);
+			this.model.AddressChanged += Model_AddressChanged;
+		}
+		
+		/// <summary>
+		/// A new edge server address is streamed to at once if the output was streaming.
+		/// </summary>
+		private async void Model_AddressChanged(object sender, System.Net.IPAddress e)
+		{
+			wasStreaming = IsStreaming;
+			if (wasStreaming)
+				await StopAsync();
+			Address = e.ToString();
+			if (wasStreaming)
+				await StartAsync();
+		}
+		
+		private async Task StartAsync()
+		{
+			output.PropsSet("soldenia:address", Address);
+			output.BitRate = Bitrate;
+			await output.StartAsync(preview);
+			Set(nameof(IsStreaming), ref isStreaming, true);
+		}
+		
+		private async Task StopAsync()
+		{
+			await output.StopAsync();
+			Set(nameof(IsStreaming), ref isStreaming, false);
+		}
 		
 		[JsonIgnore]
 		public RelayCommand StartCmd => startCmd;

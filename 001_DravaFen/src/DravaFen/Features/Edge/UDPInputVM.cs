@@ -23,6 +23,25 @@ namespace DravaFen.Features.Edge
         private RelayCommand startCmd;
         private RelayCommand stopCmd;
         #endregion
+
+        public UDPInputVM(MFileClass file, SoldeNiaPreview preview)
+        {
+            this.file = file;
+            this.preview = preview;
+            // The network stream is opened at Address with Parameters and shown in the preview.
+            StartCmd = new RelayCommand(async () =>
+            {
+                file.FileNameSet(Address, Parameters);
+                file.FilePlayStart();
+                await preview.StartAsync(file);
+            });
+            StopCmd = new RelayCommand(async () =>
+            {
+                await preview.StopAsync();
+                file.ObjectClose();
+            });
+        }
+
         public RelayCommand StartCmd { get; }
 
         public string Parameters => parameters;

@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Net.Sockets;
-using DravaFen.API.Contracts;
-using VRageMath;
 
 namespace DravaFen.Features.Edge
 {

@@ -4,18 +4,11 @@ using SymeBex.FenreRia.Models;
 using SymeBex.FenreRia;
 using System;
 using MPLATFORMLib;
-using DravaFen.Features.Player.ViewModels;
-using DravaFen.Features.Output.ViewModels;
 using SoldeNia.Core.Desktop.Messaging.Interfaces;
-using SoldeNia.Core.Interfaces;
 using SymeBex.Communicators;
-using SymeBex.Events;
 using SymeBex.Communicators.DataTypes;
-using SoldeNia.Core.Logging;
-using SoldeNia.Core.Desktop.Messaging.Models;
 using SymeBex.Messaging;
 using SoldeNia.Core.Desktop.Messaging;
-using ILogger = SoldeNia.Core.Logging.ILogger;
 
 namespace DravaFen.Features.Edge;
 
@@ -26,6 +19,19 @@ public class UDPOutputVM : ObservableObject
     /// Writer and preview are set once and kept for the life of this model.
     /// </summary>
     readonly MWriterClass writer;
+
+    public UDPOutputVM(MWriterClass writer, SoldeNiaPreview preview)
+    {
+        this.writer = writer;
+        this.preview = preview;
+        // The preview's picture is written as a network stream to Address with Parameters.
+        startCmd = new RelayCommand(() =>
+        {
+            writer.WriterNameSet(Address, Parameters);
+            writer.ObjectStart(preview);
+        });
+        stopCmd = new RelayCommand(() => writer.ObjectClose());
+    }
 
     String parameters;
     public String Parameters => parameters;

@@ -12,27 +12,16 @@ using System.Windows;
 using System.Collections;
 using System.Drawing;
 using System.Net.NetworkInformation;
-using DravaFen.Modeling;
 using SoldeNia.Core.Desktop.IOC;
 using SoldeNia.Core.Desktop.Models;
 using System.Collections.Concurrent;
 using System.Threading;
-using SoldeNia.Core.Desktop.CrossPlatform.Utilities;
-using SoldeNia.Core.Desktop.Services.Communication;
-using SoldeNia.Core.Inspector.Device;
-using SoldeNia.Core.Inspector.Models;
-using SoldeNia.Standard.Device;
-using SoldeNia.Standard.Device.Settings;
 using SoldeNia.Standard.Enum;
 using SoldeNia.Standard.Helpers;
 using SoldeNia.Standard.Models;
 using SoldeNia.Standard.Services;
 using DravaFen.API;
-using SymeBex.Data;
 using SymeBex.Helpers;
-using SymeBex.Inspector.Device;
-using SymeBex.Inspector.Helpers;
-using SymeBex.Inspector.Services;
 using SymeBex.Services;
 using SymeBex.FenreRia.Models;
 using SymeBex.FenreRia.Services;
@@ -52,38 +41,19 @@ using System.Windows.Threading;
 using DynamicData.Binding;
 using ImageMagick;
 using SoldeNia.Core.Desktop.Communicators;
-using SoldeNia.Core.Desktop.CrossPlatform.Utilities;
-using SoldeNia.Core.Desktop.Services.Communication;
-using SoldeNia.Core.Desktop.Services.SoldeNiaBoardWorkspace;
-using SoldeNia.Core.Desktop.Services.SoldeNiaBoardWorkspace.Models;
-using SoldeNia.Core.Inspector.Abstract;
-using SoldeNia.Core.Inspector.Common;
-using SoldeNia.Core.Inspector.Models;
-using SoldeNia.Standard.Abstract;
-using SoldeNia.Standard.Common;
 using SoldeNia.Standard.Enum;
 using SoldeNia.Standard.Helpers;
 using SoldeNia.Standard.Models;
 using SoldeNia.Standard.Services;
 using DravaFen.API;
-using SymeBex.Controls;
-using SymeBex.Designer.Diagram.ViewModels;
-using SymeBex.Events;
 using SymeBex.Helpers;
-using SymeBex.Inspector.Device;
-using SymeBex.Inspector.Helpers;
-using SymeBex.Inspector.Services;
 using SymeBex.Services;
 using SymeBex.FenreRia.Models;
 using SymeBex.FenreRia.Services;
 using SymeBex.FenreRia.ViewModels;
 using SymeBex.SubCUI;
-using DravaFen.Features.BeamDev;
 using System.Text.Json;
-using MessageBoxResult = MahApps.Metro.Controls.Dialogs.MessageDialogResult;
-using LiveChart = SymeBex.FenreRia.ViewModels.LiveChart;
 using Timer = System.Timers.Timer;
-using InspectorServices = SymeBex.Inspector.Services.InspectorServices;
 
 namespace DravaFen.Features.Output
 {
@@ -96,6 +66,19 @@ namespace DravaFen.Features.Output
 		private bool isStarted;
 		private object selectedInput;
 		private IStreamOutput selectedOutput;
+
+		public StreamOutput(IEnumerable<IStreamOutput> outputs, IEnumerable<object> inputs, IEnumerable<int> frameRates, IEnumerable<System.Drawing.Size> resolutions, IEnumerable<int> bitRates)
+		{
+			Outputs = outputs;
+			Inputs = inputs;
+			FrameRates = frameRates;
+			Resolutions = resolutions;
+			BitRates = bitRates;
+			foreach (var item in Outputs)
+			{
+				item.IsStartedChanged += Item_IsStartedChanged;
+			}
+		}
 
 		/// <summary>
 		/// Stream frame rate selections
@@ -159,6 +142,15 @@ namespace DravaFen.Features.Output
 		private void Item_IsStartedChanged(object sender, bool e)
 		{
 			IsStarted = e;
+			IsStartedChanged?.Invoke(this, e);
 		}
-	}
+
+		/// <summary>
+		/// Chooses the output to stream to.
+		/// </summary>
+		public void SelectOutput(IStreamOutput output)
+		{
+			selectedOutput = output;
+			SelectedOutputChanged?.Invoke(this, output);
+		}	}
 }

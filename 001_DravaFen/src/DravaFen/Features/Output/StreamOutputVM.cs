@@ -18,6 +18,24 @@ namespace DravaFen.Features.Output
         private RelayCommand startCmd;
         private RelayCommand stopCmd;
 
+        public StreamOutputVM(StreamOutput streamOutput)
+        {
+            this.streamOutput = streamOutput;
+            Outputs = streamOutput.Outputs;
+            Inputs = streamOutput.Inputs;
+            selectedOutput = streamOutput.SelectedOutput;
+            isStarted = streamOutput.IsStarted;
+            this.streamOutput.IsStartedChanged += StreamOutput_IsStartedChanged;
+            this.streamOutput.SelectedOutputChanged += StreamOutput_SelectedOutputChanged;
+            // The chosen output is handed to the stream output, then started or halted.
+            StartCmd = new RelayCommand(() =>
+            {
+                streamOutput.SelectOutput((IStreamOutput)SelectedOutput);
+                streamOutput.SelectedOutput.StartAsync();
+            }, () => !IsStarted);
+            StopCmd = new RelayCommand(() => streamOutput.SelectedOutput.StopAsync(), () => IsStarted);
+        }
+
         /// <summary>
         /// Goes through the property setter, so PropertyChanged fires only when the started state
         /// actually changes.

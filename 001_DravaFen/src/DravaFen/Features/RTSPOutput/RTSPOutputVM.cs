@@ -6,8 +6,10 @@ using SymeBex.FenreRia.Services;
 using SymeBex.Settings;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading.Tasks;
 
 namespace DravaFen.Features.RTSPOutput
 {
@@ -49,6 +51,53 @@ namespace DravaFen.Features.RTSPOutput
         private bool userStarted;
 
         private string encoder;
+
+        public RTSPOutputVM(int id, IEnumerable<IPreviewInput> inputs, VideoScalingService scaler, MWriterClass writer)
+        {
+            Id = id;
+            this.inputs = inputs;
+            this.scaler = scaler;
+            this.writer = writer;
+            IPAddresses = Dns.GetHostEntry(Dns.GetHostName()).AddressList.Where(ip => ip.AddressFamily == AddressFamily.InterNetwork).ToList();
+            IPAddress = IPAddresses.FirstOrDefault();
+            var encoders = new List<string>();
+            writer.ConfigGetCount("video::codec", out int count);
+            for (int i = 0; i < count; i++)
+            {
+                writer.ConfigGetByIndex("video::codec", i, out string name);
+                encoders.Add(name);
+            }
+            Encoders = encoders;
+            encoder = Encoders.FirstOrDefault();
+            StartCmd = new RelayCommand(() => StartAsync(), () => IsStarted != true);
+            StopCmd = new RelayCommand(() => StopAsync(), () => IsStarted == true);
+            CopyCmd = new RelayCommand(() => System.Windows.Clipboard.SetText(StreamAddress), () => StreamAddress != null);
+        }
+
+        /// <summary>
+        /// Scales the running input to Resolution and Framerate and serves it at an RTSP address
+        /// on the chosen local IP.
+        /// </summary>
+        private async Task StartAsync()
+        {
+            userStarted = true;
+            Set(nameof(IsStarted), ref isStarted, null);
+            scaledInput = scaler.GetScaledSource(inputs.First(i => i.IsStarted == true).GetMObject(), Resolution, Framerate);
+            await scaledInput.StartAsync();
+            writer.ConfigSet("video::codec", Encoder, out _);
+            Set(nameof(StreamAddress), ref streamAddress, "rtsp://" + IPAddress + "/" + Id);
+            writer.WriterNameSet(StreamAddress, "format='rtsp'");
+            writer.ObjectStart(scaledInput.GetMObject());
+            Set(nameof(IsStarted), ref isStarted, true);
+        }
+
+        private async Task StopAsync()
+        {
+            userStarted = false;
+            writer.ObjectClose();
+            await scaledInput.StopAsync();
+            Set(nameof(IsStarted), ref isStarted, false);
+        }
 
         /// <summary>
         /// Candidate encoder names to choose from; the chosen one is held in Encoder.

@@ -10,4 +10,9 @@ public class VideoMixer
 	/// property.
 	/// </summary>
 	public MMixerClass Mixer { get; }
+
+	public VideoMixer(MMixerClass mixer)
+	{
+		Mixer = mixer;
+	}
 }
