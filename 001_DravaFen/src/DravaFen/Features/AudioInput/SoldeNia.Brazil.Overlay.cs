@@ -5,5 +5,9 @@ namespace DravaFen.Features.AudioInput
 	
     public partial class AudioInput : UserControl
     {
+        public AudioInput()
+        {
+            InitializeComponent();
+        }
 	}
 }

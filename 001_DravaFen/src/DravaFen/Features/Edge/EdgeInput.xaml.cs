@@ -6,4 +6,8 @@ namespace DravaFen.Features.Edge;
 /// </summary>
 public partial class EdgeInput : UserControl
 {
+    public EdgeInput()
+    {
+        InitializeComponent();
+    }
 }

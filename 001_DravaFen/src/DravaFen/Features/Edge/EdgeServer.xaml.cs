@@ -2,5 +2,8 @@ using System.Windows.Controls;
 
 namespace DravaFen.Features.Edge {
 	public partial class EdgeServer : UserControl {
+		public EdgeServer( ) {
+			InitializeComponent( );
+		}
 	}
 }

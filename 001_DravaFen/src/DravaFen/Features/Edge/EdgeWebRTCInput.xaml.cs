@@ -7,6 +7,10 @@ namespace DravaFen.Features.Edge
     /// </summary>
     public partial class EdgeWebRTCInput : UserControl
     {
+        public EdgeWebRTCInput()
+        {
+            InitializeComponent();
+        }
 
     }
 }

@@ -8,4 +8,8 @@ namespace DravaFen.Features.Edge;
 /// </summary>
 public partial class EdgeWebRTCOutput : UserControl
 {
+    public EdgeWebRTCOutput()
+    {
+        InitializeComponent();
+    }
 }

@@ -8,5 +8,9 @@ namespace DravaFen.Features.Edge
     /// </summary>
     public partial class NDIInput : UserControl
     {
+        public NDIInput()
+        {
+            InitializeComponent();
+        }
     }
 }

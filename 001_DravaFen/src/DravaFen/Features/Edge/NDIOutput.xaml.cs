@@ -4,5 +4,9 @@ namespace DravaFen.Features.Edge
 {
     public partial class NDIOutput : UserControl
     {
+        public NDIOutput()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -10,5 +10,9 @@ namespace DravaFen.Features.Edge
     /// </summary>
     public partial class UDPInput : UserControl
     {
+        public UDPInput()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -9,5 +9,9 @@ namespace DravaFen.Features.Edge
 	/// </summary>
 	public partial class UDPOutput : UserControl
 	{
+		public UDPOutput()
+		{
+			InitializeComponent();
+		}
 	}
 }

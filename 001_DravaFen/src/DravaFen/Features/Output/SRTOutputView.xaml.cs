@@ -8,5 +8,9 @@ namespace DravaFen.Features.Output
     /// </summary>
     public partial class SRTOutputView : UserControl
     {
+        public SRTOutputView()
+        {
+            InitializeComponent();
+        }
     }
 }

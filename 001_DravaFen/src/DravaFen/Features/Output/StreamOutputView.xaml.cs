@@ -4,5 +4,9 @@ namespace DravaFen.Features.Output
 {
     public partial class StreamOutputView : UserControl
     {
+        public StreamOutputView()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -8,4 +8,8 @@ namespace DravaFen.Features.Output;
 /// </summary>
 public partial class WebRTCOutputView : UserControl
 {
+    public WebRTCOutputView()
+    {
+        InitializeComponent();
+    }
 }

@@ -13,5 +13,9 @@ namespace DravaFen.Features.RTSPOutput
 {
     public partial class RTSPOutputControl : UserControl
     {
+        public RTSPOutputControl()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -30,7 +30,7 @@ namespace DravaFen.Features.Reconnection
 		private int dropouts;
 
 		// Public
-		public RelayCommand ResetDropoutCmd => dropoutCmd = new RelayCommand(()=>Dropouts = 0);
+		public RelayCommand ResetDropoutCmd => dropoutCmd ??= new RelayCommand(()=>Dropouts = 0);
 		/// <summary>
 		/// Raises a property-change notification through Set, so bound views refresh when the count
 		/// changes.
