@@ -47,7 +47,7 @@ namespace DravaFen.Features.AudioInput
         public bool IsMuted => isMuted;
         [JsonIgnore]
         public RelayCommand MuteCmd { get; }
-        public string? Input => input;
+        public string? Input { get => input; set => Set(nameof(Input), ref input, value); }
         public int AudioGain => audioGain;
         [JsonIgnore]
         public RelayCommand StartCmd { get; }

@@ -38,7 +38,7 @@ namespace DravaFen.Features.Edge
         /// </summary>
         private void StartInput() => StartAsync();
 
-        public string? SelectedSource => selectedSource;
+        public string? SelectedSource { get => selectedSource; set => Set(nameof(SelectedSource), ref selectedSource, value); }
         public RelayCommand StopCmd { get; }
     }
 }

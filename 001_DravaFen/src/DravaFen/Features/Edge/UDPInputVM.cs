@@ -44,9 +44,9 @@ namespace DravaFen.Features.Edge
 
         public RelayCommand StartCmd { get; }
 
-        public string Parameters => parameters;
+        public string Parameters { get => parameters; set => Set(nameof(Parameters), ref parameters, value); }
 
-        public string Address => address;
+        public string Address { get => address; set => Set(nameof(Address), ref address, value); }
 
         public RelayCommand StopCmd { get; }
     }

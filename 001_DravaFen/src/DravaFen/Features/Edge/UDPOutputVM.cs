@@ -34,9 +34,9 @@ public class UDPOutputVM : ObservableObject
     }
 
     String parameters;
-    public String Parameters => parameters;
+    public String Parameters { get => parameters; set => Set(nameof(Parameters), ref parameters, value); }
     String address;
-    public String Address => address;
+    public String Address { get => address; set => Set(nameof(Address), ref address, value); }
 
     RelayCommand stopCmd;
     public RelayCommand StopCmd => stopCmd;

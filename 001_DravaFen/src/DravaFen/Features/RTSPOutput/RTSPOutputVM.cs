@@ -110,7 +110,7 @@ namespace DravaFen.Features.RTSPOutput
 
         public RelayCommand StopCmd { get; }
 
-        public string Encoder => encoder;
+        public string Encoder { get => encoder; set => Set(nameof(Encoder), ref encoder, value); }
 
         public RelayCommand StartCmd { get; }
 
