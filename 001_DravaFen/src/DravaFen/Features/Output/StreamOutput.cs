@@ -38,8 +38,6 @@ using System.Net.Sockets;
 using System.Timers;
 using System.Windows;
 using System.Windows.Threading;
-using DynamicData.Binding;
-using ImageMagick;
 using SoldeNia.Core.Desktop.Communicators;
 using SoldeNia.Standard.Enum;
 using SoldeNia.Standard.Helpers;
