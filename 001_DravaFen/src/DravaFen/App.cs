@@ -1,4 +1,3 @@
-using DravaFen.MLProtect;
 using System.Drawing;
 using System.IO.Compression;
 using System.Text.Json;
@@ -6,6 +5,10 @@ using System.Threading;
 using System.Windows;
 using MaterialDesignThemes.Wpf;
 using SoldeNia.Core.Desktop.IOC;
+using SoldeNia.Core.Desktop.Services;
+using DravaFen.Pages;
+using DravaFen.Services;
+using SymeBex.Encryption;
 using DravaFen.Features.Data;
 using DravaFen.ViewModels;
 using SymeBex.Extensions;
@@ -17,15 +20,12 @@ using Application = System.Windows.Application;
 using ResourceDictionary = System.Windows.ResourceDictionary;
 using System.Data.Odbc;
 using System.Security.Cryptography;
-using FastEndpoints;
 using GalaSoft.MvvmLight.Messaging;
 using System.Windows.Controls;
 using SoldeNia.Core.Desktop.Interfaces;
 using Microsoft.Extensions.Logging;
-using DynamicData;
 using Newtonsoft.Json;
 using ColorConverter = System.Windows.Media.ColorConverter;
-using Common = SoldeNia.Standard.Common.Common;
 using Timer = System.Timers.Timer;
 
 namespace DravaFen
@@ -47,5 +47,28 @@ namespace DravaFen
 		}
 
 		public string Title { get; set; }
+
+		/// <summary>
+		/// The edition's CodeMeter licence is checked first: without a valid one the program shows only the
+		/// validation page. With one, the main window is built before the locator (ProgressService hooks the
+		/// main window), and the locator becomes its DataContext.
+		/// </summary>
+		private void InitIOC()
+		{
+			var validationService = new ValidationService(new Codemeter(), SKUService.CodemeterProductCode);
+			SimpleIoc.Default.Register(() => validationService);
+			Title = SKUService.ApplicationTitle;
+			if (SKUService.UseCodeMeter && !validationService.Validate())
+			{
+				MainWindow = new Window { Title = Title, Width = 640, Height = 360, Content = new ValidationPage { DataContext = validationService } };
+				MainWindow.Show();
+				return;
+			}
+
+			var window = new DVROMainWindow();
+			MainWindow = window;
+			window.DataContext = new ViewModelLocator();
+			window.Show();
+		}
     }
 }
