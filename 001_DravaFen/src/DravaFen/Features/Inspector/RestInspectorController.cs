@@ -9,4 +9,10 @@ public class RestInspectorController : WebApiController
 {
     private readonly InspectorAudioService audioService;
     private readonly InspectorService service;
+
+    public RestInspectorController(InspectorService service, InspectorAudioService audioService)
+    {
+        this.service = service;
+        this.audioService = audioService;
+    }
 }

@@ -1,0 +1,140 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using DravaFen.Features.Inspector;
+using DravaFen.Features.Output;
+using DravaFen.Services;
+using MPLATFORMLib;
+using Newtonsoft.Json;
+using SymeBex.Communicators.DataTypes;
+using SymeBex.DVR.Models;
+using SymeBex.FenreRia.Interfaces;
+using SymeBex.FenreRia.Models;
+using SymeBex.FenreRia.ViewModels;
+using SymeBex.Interfaces;
+using Xunit;
+
+namespace Program.Tests
+{
+    public class InspectionTests : IDisposable
+    {
+        private readonly DirectoryInfo root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
+
+        public void Dispose() => root.Delete(true);
+
+        private class InlineDispatcher : IDispatcher
+        {
+            public void Invoke(Action action) => action();
+            public T Invoke<T>(Func<T> func) => func();
+        }
+
+        private class StartedInput : IPreviewInput
+        {
+            private readonly IMObject source;
+
+            public StartedInput(IMObject source) => this.source = source;
+
+            public event EventHandler<bool?> IsStartedChanged;
+
+            public bool? IsStarted => true;
+            public IMObject GetMObject() => source;
+            public Size GetResolution() => Size.Empty;
+            public Task StartAsync() => Task.CompletedTask;
+            public Task StopAsync() => Task.CompletedTask;
+        }
+
+        private InspectionRecordingService NewRecording()
+        {
+            var logger = new FileLoggingService(new FileInfo(Path.Combine(root.FullName, "app.log")), true);
+            return new InspectionRecordingService(
+                Array.Empty<(IEncoder, SoldeNiaPreview, Action<string>)>(),
+                Array.Empty<(IEncoder, SoldeNiaPreview)>(),
+                new InspectionDataLoggingService(logger),
+                null,
+                logger,
+                logger,
+                TimeSpan.Zero);
+        }
+
+        private InspectorService NewInspector() =>
+            new InspectorService(1, new MultiFramegrabService(Array.Empty<IInspectionFramegrabService>()), Array.Empty<(PreviewVM, InspectorSRTOutput)>(), null, NewRecording());
+
+        [Fact]
+        public async Task FrameGrabWritesItsStillIntoTheChosenFolder()
+        {
+            var camera = new MLiveClass();
+            var props = new M_VID_PROPS { nWidth = 16, nHeight = 8 };
+            camera.FormatVideoSet(eMFormatType.eMFT_Input, ref props);
+            // PreviewVM builds a WPF image in its constructor; here it is shown a started input
+            // directly, as its IsStartedChanged handler would.
+            var preview = (PreviewVM)RuntimeHelpers.GetUninitializedObject(typeof(PreviewVM));
+            GC.SuppressFinalize(preview);
+            typeof(PreviewVM).GetField("previewObject", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(preview, new StartedInput(camera));
+            var still = new FrameGrabService(1, preview, new InlineDispatcher()) { Filename = "still" };
+            var taken = false;
+            still.FrameGrabTaken += (s, e) => taken = true;
+            var stills = new MultiFramegrabService(new IInspectionFramegrabService[] { still });
+
+            stills.SetDirectory(root);
+            await stills.TakeFramegrabAsync();
+
+            Assert.True(taken);
+            Assert.True(File.Exists(Path.Combine(root.FullName, "still.png")));
+        }
+
+        [Fact]
+        public async Task EventCreatedAndTakenIsReadBackWhenTheInspectionIsOpenedAgain()
+        {
+            var inspection = Path.Combine(root.FullName, "dive1");
+            var first = NewInspector();
+            await first.SetDirectoryAsync(inspection);
+            await first.CreateEventAsync("Anode");
+            await first.TakeEventAsync("Anode");
+
+            var again = NewInspector();
+            string[] loaded = null;
+            again.EventsLoaded += (s, e) => loaded = e.ToArray();
+            await again.SetDirectoryAsync(inspection);
+
+            Assert.Equal(new[] { "Anode" }, loaded);
+            Assert.EndsWith(" Anode", File.ReadAllLines(Path.Combine(inspection, "events.log")).Single());
+        }
+
+        [Fact]
+        public void PreviousInspectionsAreTheSubfoldersOfTheInspectionFolder()
+        {
+            var service = NewInspector();
+            Assert.Empty(service.PreviousInspections);
+
+            root.CreateSubdirectory("dive1");
+            root.CreateSubdirectory("dive2");
+            File.WriteAllText(Path.Combine(root.FullName, "notes.txt"), "");
+            service.InspectionDirectory = root.FullName;
+
+            Assert.Equal(new[] { "dive1", "dive2" }, service.PreviousInspections.Select(Path.GetFileName).OrderBy(n => n));
+        }
+
+        [Fact]
+        public async Task InspectionDataLogIsWrittenAsJsonWhileRecording()
+        {
+            var logger = new FileLoggingService(new FileInfo(Path.Combine(root.FullName, "app.log")), true);
+            var dataLog = new InspectionDataLoggingService(logger);
+            var recording = new InspectionRecordingService(
+                Array.Empty<(IEncoder, SoldeNiaPreview, Action<string>)>(), Array.Empty<(IEncoder, SoldeNiaPreview)>(), dataLog, null, logger, logger, TimeSpan.Zero);
+            recording.SetDirectory(root.FullName);
+            recording.SetPrefix("dive1-");
+
+            await recording.StartAsync();
+            await dataLog.LogAsync(new CommunicationData("$GPGGA,1"));
+            await recording.StopAsync();
+            await dataLog.LogAsync(new CommunicationData("after"));
+
+            var line = File.ReadAllLines(Path.Combine(root.FullName, "dive1-data.json")).Single();
+            Assert.Equal("$GPGGA,1", JsonConvert.DeserializeAnonymousType(line, new { Data = "" }).Data);
+        }
+    }
+}
