@@ -55,7 +55,7 @@ namespace DravaFen.Features.Edge
 			{
 				await hubConnection.StartAsync();
 				IsConnected = true;
-			}, () => !IsConnected);
+			}, () => hubConnection != null && !IsConnected);
 		}
 
 		#endregion Constructors
