@@ -4,18 +4,11 @@ using SymeBex.FenreRia.Models;
 using SymeBex.FenreRia;
 using System;
 using MPLATFORMLib;
-using DravaFen.Features.Player.ViewModels;
-using DravaFen.Features.Output.ViewModels;
 using SoldeNia.Core.Desktop.Messaging.Interfaces;
-using SoldeNia.Core.Interfaces;
 using SymeBex.Communicators;
-using SymeBex.Events;
 using SymeBex.Communicators.DataTypes;
-using SoldeNia.Core.Logging;
-using SoldeNia.Core.Desktop.Messaging.Models;
 using SymeBex.Messaging;
 using SoldeNia.Core.Desktop.Messaging;
-using ILogger = SoldeNia.Core.Logging.ILogger;
 
 namespace DravaFen.Features.Edge;
 
@@ -27,10 +20,23 @@ public class UDPOutputVM : ObservableObject
     /// </summary>
     readonly MWriterClass writer;
 
+    public UDPOutputVM(MWriterClass writer, SoldeNiaPreview preview)
+    {
+        this.writer = writer;
+        this.preview = preview;
+        // The preview's picture is written as a network stream to Address with Parameters.
+        startCmd = new RelayCommand(() =>
+        {
+            writer.WriterNameSet(Address, Parameters);
+            writer.ObjectStart(preview);
+        });
+        stopCmd = new RelayCommand(() => writer.ObjectClose());
+    }
+
     String parameters;
-    public String Parameters => parameters;
+    public String Parameters { get => parameters; set => Set(nameof(Parameters), ref parameters, value); }
     String address;
-    public String Address => address;
+    public String Address { get => address; set => Set(nameof(Address), ref address, value); }
 
     RelayCommand stopCmd;
     public RelayCommand StopCmd => stopCmd;
