@@ -111,10 +111,16 @@ namespace DravaFen.Services
             }
 
             Directory.Create();
-            var name = string.IsNullOrEmpty(Filename) ? $"${{yyyy}}${{MM}}${{dd}}-${{hh}}${{mm}}${{ss}}-channel{Id}" : Filename;
-            var file = new ParsedFile(new FileInfo(Path.Combine(Directory.FullName, name + GetFileExtension()))).ToString();
+            await TakePicture(GetPath());
+        }
 
-            await TakePicture(file);
+        /// <summary>
+        /// The next free file in Directory named by Filename, date tokens expanded.
+        /// </summary>
+        public string GetPath()
+        {
+            var name = string.IsNullOrEmpty(Filename) ? $"${{yyyy}}${{MM}}${{dd}}-${{hh}}${{mm}}${{ss}}-channel{Id}" : Filename;
+            return new ParsedFile(new FileInfo(Path.Combine(Directory.FullName, name + GetFileExtension()))).ToString();
         }
 
         /// <summary>
