@@ -133,7 +133,16 @@ namespace DravaFen.Features.Inspector
                 }
 
                 var channel = preview.Channel;
-                var transport = await encoder.StartAsync(() => GetPath(channel, string.Empty), source);
+                ITransport transport;
+                try
+                {
+                    transport = await encoder.StartAsync(() => GetPath(channel, string.Empty), source);
+                }
+                catch (Exception ex)
+                {
+                    await operationLogger.LogAsync($"Recording of channel {channel} failed to start: {ex.Message}", GetLogFile("operations"));
+                    continue;
+                }
                 transport.DiskFull += Transport_DiskFull;
                 transport.TransportAborted += Transport_TransportAborted;
                 transports.Add((transport, channel, null));
