@@ -28,11 +28,17 @@ using static SymeBex.Helpers.Strings;
 using static SymeBex.Helpers.Numbers;
 using SymeBex.ViewModels;
 using System.Collections.ObjectModel;
+using System.Security;
+using DravaFen.API.Interfaces;
 
 namespace SymeBex.Overlay.ViewModels
 {
-    public class SoldeNiaOverlayVM : ObservableObject, INotifier, INotifiable, ILogDataContainer
+    public class SoldeNiaOverlayVM : ObservableObject, INotifier, INotifiable, ILogDataContainer, IOverlayer
     {
+        /// <summary>
+        /// The char-gen item that shows the values posted through the REST API.
+        /// </summary>
+        private const string remoteOverlayID = "RemoteOverlay";
         private readonly CoMLCharGenClass charGen;
         private readonly ISettingsService matcherProperties = new SubCXDoc("MatcherProperties.xml", false);
         private readonly DataIOCollectionVM dataCollection;
@@ -207,6 +213,24 @@ namespace SymeBex.Overlay.ViewModels
                 throw new ArgumentException("An overlay with the specified ID already exists in this collection");
 
             await Add(overlay);
+        }
+
+        /// <summary>
+        /// Removes the remote overlay.
+        /// </summary>
+        public void ClearOverlays()
+        {
+            RemoveOverlayFromModel(remoteOverlayID);
+        }
+
+        /// <summary>
+        /// Shows the posted values, one "name: value" line each, as the remote overlay; a new post
+        /// replaces it.
+        /// </summary>
+        public void SetOverlay(Dictionary<string, object> overlay)
+        {
+            var text = string.Join(Environment.NewLine, overlay.Select(o => $"{o.Key}: {o.Value}"));
+            AddOverlayToModel(remoteOverlayID, $"<text show='yes' scale='text-scale' type='text' font='Arial' font-size='20' color='White' bg-color='Transparent' word-break='no'>{SecurityElement.Escape(text)}</text>");
         }
 
         public void AddOverlayToModel(string id, string desc)

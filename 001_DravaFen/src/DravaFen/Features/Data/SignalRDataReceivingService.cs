@@ -21,6 +21,7 @@ using SymeBex.Services;
 using SymeBex.FenreRia.ViewModels;
 using SymeBex.SubCUI;
 using SymeBex.ViewModels;
+using EmbedIOWebServerService = SymeBex.FenreRia.Services.EmbedIOWebServerService;
 using Point = System.Drawing.Point;
 
 namespace DravaFen.Features.Data
