@@ -26,6 +26,26 @@ using SymeBex.SubCUI.ViewModels;
 using SymeBex.ViewModels;
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using DravaFen.Factories;
+using SoldeNia.Core.Desktop.Messaging;
+using SoldeNia.Core.Desktop.Messaging.Interfaces;
+using SoldeNia.Standard.Interfaces;
+using SoldeNia.Standard.Services;
+using SymeBex.Encryption;
+using SymeBex.Enums;
+using SymeBex.Interfaces;
+using SymeBex.FenreRia.Interfaces;
+using SymeBex.FenreRia.ViewModels;
+using SymeBex.DVR.Features.Encoding;
+using SymeBex.Overlay.ViewModels;
+using MPLATFORMLib;
+using MLCHARGENLib;
+using DravaFen.Features.Output;
+using DravaFen.MediaCaptureWizard;
+using SymeBex.DVR.Services;
 
 namespace DravaFen
 {
@@ -34,7 +54,7 @@ namespace DravaFen
     /// </summary>
     public partial class ViewModelLocator : ObservableObject
     {
-        private readonly SimpleIoc ioc;
+        private readonly SimpleIoc ioc = SimpleIoc.Default;
         private DravaFen.Services.AccessCodeService? accessCodeServicemyVar;
         private List<(IEncoder, SoldeNiaPreview)> clipEncoders;
         private DataIOCollectionVM dataIOCollectionVM;
@@ -141,7 +161,153 @@ namespace DravaFen
         /// </summary>
         public ViewModelLocator()
         {
+            ProxyVM = new SymeBex.FenreRia.ViewModels.ProxyVM(new DialogService());
+            RTSPConnectionServices = new List<RTSPConnectionService>();
             this.Init();
+        }
+
+        /// <summary>
+        /// Builds every service and view model: the shared ones first, registered in the IOC, then per
+        /// channel (keyed by its number) the inputs, preview, recorders, frame grab, overlays and the rest a
+        /// PriorityVideo holds, built by the IOC so that each gets its channel's instances. Every ISetting
+        /// is then restored from the settings store and saved by the timed settings service.
+        /// </summary>
+        private void Init()
+        {
+            isInitializing = true;
+            var dispatcher = GlobalDispatcher.Instance;
+            var dialog = new DialogService();
+            ioc.Register<IDispatcher>(() => dispatcher);
+            ioc.Register<IDialogService>(() => dialog);
+            ioc.Register<ILogger>(() => new DebugLogger());
+            ioc.Register<MainViewNavigationVM>();
+
+            Version = Assembly.GetExecutingAssembly().GetName().Version.ToString();
+            DisplayVersion = "v" + Version;
+            NumberOfChannels = SKUService.NumberOfInputs;
+            AllowEdgeStreaming = false;
+
+            var settingsCrud = new JsonCRUD(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), SKUService.ApplicationAbbrev, "settings.json"));
+            settingsService = new TimedSettingsService(settingsCrud, TimeSpan.FromSeconds(30));
+            validationService = ioc.IsRegistered<ValidationService>() ? ioc.GetInstance<ValidationService>() : new ValidationService(new Codemeter(), SKUService.CodemeterProductCode);
+
+            UpdateService = new DravaFen.Services.UpdateService(ConfigurationHelper.UpdateStorageAddress, SKUService.Container, dialog, Version);
+            CloudRayfinService = new CloudRayfinUpdateService(ConfigurationHelper.UpdateStorageAddress, SKUService.Container, dialog, Version);
+            EnvironmentService = new EnvironmentService();
+            progressService = new SymeBex.FenreRia.Services.ProgressService(dispatcher);
+            settingsWindowService = new SettingsWindowService();
+            overlaysTransitioner = new SoldeNia.Core.Desktop.Services.TransitionerService();
+            streamTransitionerService = new StreamTransitionerService();
+            var snackbarService = new SoldeNia.Inspector.WPF.UI.Services.SnackbarService();
+            SnackbarVM = new SoldeNia.Inspector.WPF.UI.ViewModels.SnackbarVM(snackbarService);
+            lastReceivedService = new SoldeNia.Core.Desktop.Services.LastReceivedService();
+            dialogFilePickingService = new SoldeNia.Standard.Inspections.Services.InspectionFilePickingService();
+            folderPickingService = new SoldeNia.Standard.Inspections.Services.FolderPickingService();
+            inputRelay = new DataRelayService();
+            dataOutput = new DataRelayService();
+            ioc.Register(() => dataOutput);
+            dataRoutingService = new DataRoutingService();
+            dataSelectionVM = (DataSelectionVM)ioc.CreateInstance(null, typeof(DataSelectionVM), new object[] { });
+            dataWizardService = (DataWizardService)ioc.CreateInstance(null, typeof(DataWizardService), new object[] { });
+            dataIOCollectionVM = (DataIOCollectionVM)ioc.CreateInstance(null, typeof(DataIOCollectionVM), new object[] { 0, dispatcher });
+            dataRoutingVM = new DataRoutingVM(dataRoutingService, 0, dispatcher);
+            var rayfinFinder = new OnvifCameraFinder();
+            var onvifFinder = new OnvifCameraFinder();
+            var rayfinUpdateService = new RayfinUpdateService(new FileInfo(Path.Combine(Path.GetTempPath(), SKUService.Container, "rayfin.zip")), dialog);
+            ioc.Register(() => rayfinUpdateService);
+            RayfinDetectionService = new RayfinDetectionService(rayfinFinder, rayfinUpdateService, new OnvifCoreRTSPGrabber(), dispatcher);
+            OnvifCameraService = new OnvifCameraService(onvifFinder, new OnvifCoreRTSPGrabber(), dispatcher);
+            activationService = new SymeBex.FenreRia.Services.ActivationService(new Uri("http://127.0.0.1/"), dialog, NumberOfChannels);
+
+            var videos = new List<PriorityVideo>();
+            var recordings = new List<SymeBex.DVR.ViewModels.SoldeNiaRecordingVM>();
+            var frameGrabs = new List<FrameGrabService>();
+            var streamingVMs = new List<SoldeNiaMultiStreamingVM>();
+            var inspectorOutputs = new List<(PreviewVM, InspectorSRTOutput)>();
+            var blackboxWriters = new List<SoldeNiaWriter>();
+            var settings = new List<ISetting> { ProxyVM, dataIOCollectionVM, dataRoutingVM };
+            encoders = new List<(IEncoder, SoldeNiaPreview, Action<string>)>();
+            clipEncoders = new List<(IEncoder, SoldeNiaPreview)>();
+            for (var id = 1; id <= NumberOfChannels; id++)
+            {
+                var key = id.ToString();
+                var ethernetFile = new SoldeNiaFileClass();
+                var rayfinFile = new SoldeNiaFileClass();
+                var ethernetInputVM = (EthernetInputVM)ioc.CreateInstance(key, typeof(EthernetInputVM), new object[] { id, ethernetFile });
+                var rayfinInputVM = (RayfinRTSPInputVM)ioc.CreateInstance(key, typeof(RayfinRTSPInputVM), new object[] { id, rayfinFile });
+                var inputs = new IPreviewInput[] { ethernetFile, rayfinFile };
+                var preview = new SoldeNiaPreview(id);
+                var previewVM = new PreviewVM(preview, inputs, dispatcher, id);
+                ioc.Register(() => previewVM, key);
+                ioc.Register<IEnumerable<IPreviewInput>>(() => inputs, key);
+
+                IEncoder recorder = new SoldeNiaWriter(new MWriterClass());
+                IEncoder clipRecorder = new SoldeNiaWriter(new MWriterClass());
+                var blackboxWriter = new SoldeNiaWriter(new MWriterClass());
+                var recording = (SymeBex.DVR.ViewModels.SoldeNiaRecordingVM)ioc.CreateInstance(key, typeof(SymeBex.DVR.ViewModels.SoldeNiaRecordingVM), new object[] { id, recorder });
+                var frameGrab = (FrameGrabService)ioc.CreateInstance(key, typeof(FrameGrabService), new object[] { id });
+                var mediaCapture = (MediaCaptureService)ioc.CreateInstance(key, typeof(MediaCaptureService), new object[] { id });
+                var streaming = (SoldeNiaMultiStreamingVM)ioc.CreateInstance(key, typeof(SoldeNiaMultiStreamingVM), new object[] { new VideoScalingService() });
+                var rtspConnectionService = new RTSPConnectionService(ethernetInputVM);
+                RTSPConnectionServices.Add(rtspConnectionService);
+                var video = new PriorityVideo
+                {
+                    ID = id,
+                    InputTransitionerService = new SoldeNia.Core.Desktop.Services.TransitionerService(),
+                    PreviewVM = previewVM,
+                    EthernetInputVM = ethernetInputVM,
+                    EthernetInputConfigurationService = new EthernetInputConfigurationService(ethernetInputVM, id),
+                    RTSPConnectionService = rtspConnectionService,
+                    BlackboxService = (BlackboxService)ioc.CreateInstance(key, typeof(BlackboxService), new object[] { id, blackboxWriter, new FolderWatcherService() }),
+                    SoldeNiaStreamingVM = streaming,
+                    InputMonitorService = new InputMonitorService(new IPreviewInputVM[] { ethernetInputVM, rayfinInputVM }, ethernetInputVM),
+                    RayfinService = new RayfinService(new RayfinIPService(), rayfinInputVM, dialog, dispatcher, () => frameGrab.Directory.FullName, () => frameGrab.TakeFrameGrabCmd.Execute(null)),
+                    NetworkStatsService = new NetworkStatsService(),
+                    SoldeNiaOverlayVM = OverlayVMFactory.Create(ioc, key, $"Overlay{id}.xml", new CoMLCharGenClass(), "SoldeNiaOverlay" + id, new IMPlugins[] { preview }, inputs, dispatcher, dataIOCollectionVM),
+                    RayfinConnectionService = new RayfinConnectionService(rayfinInputVM, rayfinUpdateService),
+                    MediaCaptureService = mediaCapture,
+                };
+                videos.Add(video);
+                recordings.Add(recording);
+                frameGrabs.Add(frameGrab);
+                streamingVMs.Add(streaming);
+                blackboxWriters.Add(blackboxWriter);
+                inspectorOutputs.Add((previewVM, new InspectorSRTOutput(new SoldeNiaWriter(new MWriterClass()), string.Empty)));
+                encoders.Add((recorder, preview, path => recording.SetDirectory(new DirectoryInfo(path))));
+                clipEncoders.Add((clipRecorder, preview));
+                settings.AddRange(new ISetting[] { video.EthernetInputConfigurationService, rayfinInputVM, recording, video.BlackboxService, frameGrab, mediaCapture, streaming });
+            }
+
+            anomaly = recordings.First();
+            priorityVideoService = new PriorityVideoService(videos);
+            multiRecordingService = new MultiRecordingService(recordings);
+            multiRayfinControlVM = new MultiRayfinControlVM(videos.Select(v => v.RayfinService), recordings);
+            multiWhiteBalanceVM = new MultiWhiteBalanceVM(videos.Select(v => v.RayfinService));
+            directoryVM = new DravaFen.Features.Rayfin.DirectoryVM(0, frameGrabs, recordings);
+            dataLoggingService = (DataLoggingService)ioc.CreateInstance(null, typeof(DataLoggingService), new object[] { 0, multiRecordingService, inputRelay });
+            audioService = new InspectorAudioService(new MFileClass(), new MWriterClass());
+            var inspectionLogger = new DebugLogger();
+            inspectionRecordingService = new InspectionRecordingService(encoders, clipEncoders, new InspectionDataLoggingService(inspectionLogger), audioService, inspectionLogger, inspectionLogger, TimeSpan.FromMinutes(30));
+            inspectorService = new InspectorService(0, new MultiFramegrabService(frameGrabs), inspectorOutputs.ToArray(), streamingVMs.ToArray(), inspectionRecordingService);
+            eventsVM = new SoldeNia.Inspector.WPF.UI.ViewModels.EventsVM(inspectorService, snackbarService);
+            divePlanVM = new SoldeNia.Inspector.WPF.ViewModels.DivePlanVM(new DirectoryService(), inspectorService);
+            globalSettings = new GlobalSettingsVM(audioService, blackboxWriters, inspectorOutputs.Select(o => new SoldeNiaWriter(new MWriterClass())).ToArray(), new PresentationInputVM[0], streamingVMs, settingsCrud);
+            settings.AddRange(new ISetting[] { directoryVM, dataLoggingService, inspectorService, globalSettings });
+
+            foreach (var setting in settings)
+            {
+                settingsService.Add(setting);
+            }
+            settingsService.LoadAsync();
+            isInitializing = false;
+        }
+
+        /// <summary>
+        /// The global settings object the locator already holds; no new one is built.
+        /// </summary>
+        private GlobalSettingsVM TransitionGlobalSettingsReturnPreviousObject()
+        {
+            return globalSettings;
         }
 
         public GlobalSettingsVM? GlobalSettingsVM { get { return globalSettings; } }

@@ -20,6 +20,11 @@ namespace DravaFen.Services
 
         private RelayCommand toggleIsPreviewingCmd;
 
+        public PriorityVideoService(IEnumerable<PriorityVideo> videos)
+        {
+            Videos = videos;
+        }
+
         /// <summary>
         /// Created lazily on first access and reused; each execution flips IsPreviewing, so two
         /// runs restore the original value.
