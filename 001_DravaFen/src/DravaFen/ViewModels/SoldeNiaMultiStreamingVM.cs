@@ -5,6 +5,7 @@ using SoldeNia.Core.Models;
 using SoldeNia.Standard.Attributes;
 using SoldeNia.Standard.Interfaces;
 using SoldeNia.Standard.Models;
+using DravaFen.Features.DataSync;
 using SymeBex;
 using SymeBex.Attributes;
 using SymeBex.Converters;
