@@ -294,6 +294,13 @@ namespace DravaFen
             globalSettings = new GlobalSettingsVM(audioService, blackboxWriters, inspectorOutputs.Select(o => new SoldeNiaWriter(new MWriterClass())).ToArray(), new PresentationInputVM[0], streamingVMs, settingsCrud);
             settings.AddRange(new ISetting[] { directoryVM, dataLoggingService, inspectorService, globalSettings });
 
+            // Remote control: the REST API answers for channel 1 once the settings (its host and port) are
+            // loaded; text commands arrive on the data inputs and are answered on the input they came from.
+            var webServerService = new EmbedIOWebServerService(recordings.First(), frameGrabs.First(), videos.First().SoldeNiaOverlayVM);
+            settingsService.SettingsLoaded += (s, e) => webServerService.Start();
+            settings.Add(webServerService);
+            inputRelay.DataReceived += new CoabisInterpretation(recordings.First(), anomaly, frameGrabs.First()).DataReceived;
+
             foreach (var setting in settings)
             {
                 settingsService.Add(setting);
