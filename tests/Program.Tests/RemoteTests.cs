@@ -77,7 +77,7 @@ namespace Program.Tests
         public void Dispose()
         {
             client.Dispose();
-            host.Dispose();
+            host.Stop();
             root.Delete(true);
         }
 

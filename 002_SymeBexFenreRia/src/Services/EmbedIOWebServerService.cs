@@ -15,7 +15,7 @@ namespace SymeBex.FenreRia.Services
     /// still grabs under /picture and the remote overlay under /overlay (the recording and picture
     /// controllers both answer /fileextension). Host and Port are settings; Start listens on them.
     /// </summary>
-    public class EmbedIOWebServerService : ObservableObject, ISetting, IDisposable
+    public class EmbedIOWebServerService : ObservableObject, ISetting
     {
         private readonly IOverlayer overlayer;
         private readonly IPictureTaker pictureTaker;
@@ -48,12 +48,6 @@ namespace SymeBex.FenreRia.Services
         public int Port { get => port; set => Set(nameof(Port), ref port, value); }
 
         /// <summary>
-        /// Runs until Stop; faults when the address cannot be listened on.
-        /// </summary>
-        [JsonIgnore]
-        public Task Running { get; private set; } = Task.CompletedTask;
-
-        /// <summary>
         /// A running server is started again on the saved address.
         /// </summary>
         public Task ApplySettingsAsync(object clone)
@@ -79,7 +73,8 @@ namespace SymeBex.FenreRia.Services
                 .WithWebApi("/recording", m => m.WithController(() => new RecordingController(recorder)))
                 .WithWebApi("/picture", m => m.WithController(() => new PictureController(pictureTaker)))
                 .WithWebApi("/overlay", m => m.WithController(() => new OverlayController(overlayer)));
-            Running = server.RunAsync(tokenSource.Token);
+            // Runs until Stop; when the address cannot be listened on the API stays off.
+            _ = server.RunAsync(tokenSource.Token);
         }
 
         public void Stop()
@@ -87,11 +82,6 @@ namespace SymeBex.FenreRia.Services
             tokenSource?.Cancel();
             server?.Dispose();
             server = null;
-        }
-
-        public void Dispose()
-        {
-            Stop();
         }
     }
 }
