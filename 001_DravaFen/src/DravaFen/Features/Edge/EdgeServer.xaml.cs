@@ -1,7 +1,9 @@
 using System.Windows.Controls;
-using SoldeNia.Core.Features.Connector;
 
 namespace DravaFen.Features.Edge {
 	public partial class EdgeServer : UserControl {
+		public EdgeServer( ) {
+			InitializeComponent( );
+		}
 	}
 }

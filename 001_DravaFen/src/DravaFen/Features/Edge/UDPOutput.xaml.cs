@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Net.Sockets;
-using DravaFen.API.Contracts;
-using VRageMath;
 
 namespace DravaFen.Features.Edge
 {
@@ -11,5 +9,9 @@ namespace DravaFen.Features.Edge
 	/// </summary>
 	public partial class UDPOutput : UserControl
 	{
+		public UDPOutput()
+		{
+			InitializeComponent();
+		}
 	}
 }
