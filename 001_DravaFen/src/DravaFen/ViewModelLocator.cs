@@ -187,7 +187,8 @@ namespace DravaFen
             NumberOfChannels = SKUService.NumberOfInputs;
             AllowEdgeStreaming = false;
 
-            var settingsCrud = new JsonCRUD(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), SKUService.ApplicationAbbrev, "settings.json"));
+            var appData = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), SKUService.ApplicationAbbrev);
+            var settingsCrud = new JsonCRUD(Path.Combine(appData, "settings.json"));
             settingsService = new TimedSettingsService(settingsCrud, TimeSpan.FromSeconds(30));
             validationService = ioc.IsRegistered<ValidationService>() ? ioc.GetInstance<ValidationService>() : new ValidationService(new Codemeter(), SKUService.CodemeterProductCode);
 
@@ -209,15 +210,14 @@ namespace DravaFen
             dataRoutingService = new DataRoutingService();
             dataSelectionVM = (DataSelectionVM)ioc.CreateInstance(null, typeof(DataSelectionVM), new object[] { });
             dataWizardService = (DataWizardService)ioc.CreateInstance(null, typeof(DataWizardService), new object[] { });
-            dataIOCollectionVM = (DataIOCollectionVM)ioc.CreateInstance(null, typeof(DataIOCollectionVM), new object[] { 0, dispatcher });
+            dataIOCollectionVM = (DataIOCollectionVM)ioc.CreateInstance(null, typeof(DataIOCollectionVM), new object[] { inputRelay, 0, dispatcher });
             dataRoutingVM = new DataRoutingVM(dataRoutingService, 0, dispatcher);
             var rayfinFinder = new OnvifCameraFinder();
             var onvifFinder = new OnvifCameraFinder();
-            var rayfinUpdateService = new RayfinUpdateService(new FileInfo(Path.Combine(Path.GetTempPath(), SKUService.Container, "rayfin.zip")), dialog);
+            var rayfinUpdateService = new RayfinUpdateService(new FileInfo(Path.Combine(appData, "Rayfin", "update.zip")), dialog);
             ioc.Register(() => rayfinUpdateService);
             RayfinDetectionService = new RayfinDetectionService(rayfinFinder, rayfinUpdateService, new OnvifCoreRTSPGrabber(), dispatcher);
             OnvifCameraService = new OnvifCameraService(onvifFinder, new OnvifCoreRTSPGrabber(), dispatcher);
-            activationService = new SymeBex.FenreRia.Services.ActivationService(new Uri("http://127.0.0.1/"), dialog, NumberOfChannels);
 
             var videos = new List<PriorityVideo>();
             var recordings = new List<SymeBex.DVR.ViewModels.SoldeNiaRecordingVM>();
