@@ -172,7 +172,7 @@ namespace SymeBex.DVR.Models
 			var text = (line ?? string.Empty).Trim();
 			var end = text.IndexOfAny(new[] { ' ', '\t' });
 			rest = end < 0 ? string.Empty : text.Substring(end + 1).Trim();
-			return (end < 0 ? text : text.Substring(0, end)).ToLowerInvariant();
+			return end < 0 ? text : text.Substring(0, end);
 		}
 	}
 }
