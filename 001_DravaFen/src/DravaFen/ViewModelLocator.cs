@@ -219,6 +219,8 @@ namespace DravaFen
             RayfinDetectionService = new RayfinDetectionService(rayfinFinder, rayfinUpdateService, new OnvifCoreRTSPGrabber(), dispatcher);
             OnvifCameraService = new OnvifCameraService(onvifFinder, new OnvifCoreRTSPGrabber(), dispatcher);
 
+            var pipVideos = Enumerable.Range(1, NumberOfChannels).Select(i => "Video" + i).ToList();
+            ioc.Register(() => pipVideos);
             var videos = new List<PriorityVideo>();
             var recordings = new List<SymeBex.DVR.ViewModels.SoldeNiaRecordingVM>();
             var frameGrabs = new List<FrameGrabService>();
@@ -245,6 +247,7 @@ namespace DravaFen
                 IEncoder clipRecorder = new SoldeNiaWriter(new MWriterClass());
                 var blackboxWriter = new SoldeNiaWriter(new MWriterClass());
                 var recording = (SymeBex.DVR.ViewModels.SoldeNiaRecordingVM)ioc.CreateInstance(key, typeof(SymeBex.DVR.ViewModels.SoldeNiaRecordingVM), new object[] { id, recorder });
+                ioc.Register<IRecordingTimer>(() => recording, key);
                 var frameGrab = (FrameGrabService)ioc.CreateInstance(key, typeof(FrameGrabService), new object[] { id });
                 var mediaCapture = (MediaCaptureService)ioc.CreateInstance(key, typeof(MediaCaptureService), new object[] { id });
                 var streaming = (SoldeNiaMultiStreamingVM)ioc.CreateInstance(key, typeof(SoldeNiaMultiStreamingVM), new object[] { new VideoScalingService() });
@@ -299,6 +302,23 @@ namespace DravaFen
                 settingsService.Add(setting);
             }
             settingsService.LoadAsync();
+            // A layout loaded on one channel is offered to the others.
+            foreach (var video in videos)
+            {
+                foreach (var other in videos.Where(v => v != video))
+                {
+                    video.SoldeNiaOverlayVM.Notify += other.SoldeNiaOverlayVM.ReceiveNotification;
+                }
+                video.SoldeNiaOverlayVM.LoadAsync();
+            }
+            System.Windows.Application.Current.Exit += (s, e) =>
+            {
+                foreach (var video in videos)
+                {
+                    video.SoldeNiaOverlayVM.SaveSettings();
+                }
+                settingsService.Save();
+            };
             isInitializing = false;
         }
 
