@@ -38,7 +38,7 @@ namespace DravaFen.Services
 
 		public bool IsDialogOpen => isDialogOpen;
 
-		public RelayCommand StartInputsCmd => startInputsCmd;
+		public RelayCommand StartInputsCmd => startInputsCmd ??= new RelayCommand(ExecuteStartInputs);
 
 		/// <summary>
 		/// This is the command handler; it delegates so that StartInputs can also be called without
