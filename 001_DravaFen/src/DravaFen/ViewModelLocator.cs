@@ -248,6 +248,7 @@ namespace DravaFen
                 var blackboxWriter = new SoldeNiaWriter(new MWriterClass());
                 var recording = (SymeBex.DVR.ViewModels.SoldeNiaRecordingVM)ioc.CreateInstance(key, typeof(SymeBex.DVR.ViewModels.SoldeNiaRecordingVM), new object[] { id, recorder });
                 ioc.Register<IRecordingTimer>(() => recording, key);
+                ioc.Register<IFileWriter>(() => recording, key);
                 var frameGrab = (FrameGrabService)ioc.CreateInstance(key, typeof(FrameGrabService), new object[] { id });
                 var mediaCapture = (MediaCaptureService)ioc.CreateInstance(key, typeof(MediaCaptureService), new object[] { id });
                 var streaming = (SoldeNiaMultiStreamingVM)ioc.CreateInstance(key, typeof(SoldeNiaMultiStreamingVM), new object[] { new VideoScalingService() });

@@ -20,6 +20,11 @@ namespace SymeBex.DVR.Models
 
         string Codec { get; }
 
+        /// <summary>
+        /// The file being written.
+        /// </summary>
+        string Path { get; }
+
         eMState GetState();
 
         /// <summary>

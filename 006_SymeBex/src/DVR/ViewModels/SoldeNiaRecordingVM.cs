@@ -32,7 +32,7 @@ namespace SymeBex.DVR.ViewModels
     /// Kept out of renaming so that JSON and reflection-based settings keep matching member names.
     /// </summary>
     [Obfuscation(Exclude = true)]
-    public class SoldeNiaRecordingVM : ObservableObject, IRecorder, IRecordingTimer, ISetting, IId
+    public class SoldeNiaRecordingVM : ObservableObject, IRecorder, IRecordingTimer, ISetting, IId, IFileWriter
     {
         private readonly IDialogService dialog;
         private readonly IDispatcher dispatcher;
@@ -95,6 +95,13 @@ namespace SymeBex.DVR.ViewModels
 
         public event EventHandler<RecordingStates> RecordingStateChanged;
         public event EventHandler RecordingStopped;
+        public event EventHandler<string> LastWrittenFileChanged;
+
+        /// <summary>
+        /// The file the recorder last started writing; the file-name overlay shows it.
+        /// </summary>
+        [JsonIgnore]
+        public string LastWrittenFile => transport?.Path;
 
         public int Bitrate { get => bitrate; set => Set(nameof(Bitrate), ref bitrate, value); }
 
@@ -236,6 +243,7 @@ namespace SymeBex.DVR.ViewModels
                 // A running recording picks up the new folder for its next file through the path
                 // function.
                 transport.SetPath( () => GetPath());
+                LastWrittenFileChanged?.Invoke(this, LastWrittenFile);
             }
         }
 
@@ -261,6 +269,7 @@ namespace SymeBex.DVR.ViewModels
             {
                 Directory.Create();
                 transport.SetPath(() => GetPath());
+                LastWrittenFileChanged?.Invoke(this, LastWrittenFile);
             }
         }
 
@@ -278,6 +287,7 @@ namespace SymeBex.DVR.ViewModels
             if (IsRecording)
             {
                 transport.SetPath(() => GetPath());
+                LastWrittenFileChanged?.Invoke(this, LastWrittenFile);
             }
         }
 
@@ -376,6 +386,7 @@ namespace SymeBex.DVR.ViewModels
 
             RecordingState = RecordingStates.Recording;
             RecordingStarted?.Invoke(this, EventArgs.Empty);
+            LastWrittenFileChanged?.Invoke(this, LastWrittenFile);
         }
 
         public async Task StopAsync()

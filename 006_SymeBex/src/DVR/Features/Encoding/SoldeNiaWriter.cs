@@ -46,6 +46,11 @@ namespace SymeBex.DVR.Features.Encoding
         public string Codec { get; private set; }
 
         /// <summary>
+        /// The file the writer was last told to write.
+        /// </summary>
+        public string Path { get; private set; }
+
+        /// <summary>
         /// The writer's MP4 video codecs: those with H.264, H.265, HEVC or MPEG-4 in their name.
         /// </summary>
         public static IEnumerable<string> GetFilteredCodecs()
@@ -95,7 +100,7 @@ namespace SymeBex.DVR.Features.Encoding
                     + (frameRate > 0 ? $" video::rate='{frameRate}'" : string.Empty)
                     + (string.IsNullOrEmpty(options) ? string.Empty : " " + options);
 
-                writer.WriterNameSet(path(), this.options);
+                writer.WriterNameSet(Path = path(), this.options);
                 writer.ObjectStart(source);
 
                 isDiskFull = false;
@@ -112,7 +117,7 @@ namespace SymeBex.DVR.Features.Encoding
 
             if (GetState() == eMState.eMS_Running)
             {
-                writer.WriterNameSet(path(), options);
+                writer.WriterNameSet(Path = path(), options);
             }
         }
 
