@@ -18,11 +18,6 @@ namespace Program.Tests
 {
     public class BaseTests
     {
-        private class InlineDispatcher : IDispatcher
-        {
-            public void Invoke(Action action) => action();
-            public T Invoke<T>(Func<T> func) => func();
-        }
 
         [Fact]
         public void NmeaLineIsParsedIntoTheFieldsOfItsLoadedDefinition()

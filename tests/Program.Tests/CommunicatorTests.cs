@@ -20,11 +20,6 @@ namespace Program.Tests
 {
     public class CommunicatorTests
     {
-        private class InlineDispatcher : IDispatcher
-        {
-            public void Invoke(Action action) => action();
-            public T Invoke<T>(Func<T> func) => func();
-        }
 
         /// <summary>The input lines are routed to; keeps what it is sent.</summary>
         private class RecordingInput : ISenderReceiver<CommunicationData>

@@ -17,11 +17,6 @@ namespace Program.Tests
 {
     public class DataTests
     {
-        private class InlineDispatcher : IDispatcher
-        {
-            public void Invoke(Action action) => action();
-            public T Invoke<T>(Func<T> func) => func();
-        }
 
         [Fact]
         public async Task TcpInputLinesAreLoggedOnlyWhileRecording()

@@ -26,26 +26,7 @@ namespace Program.Tests
 
         public void Dispose() => root.Delete(true);
 
-        private class InlineDispatcher : IDispatcher
-        {
-            public void Invoke(Action action) => action();
-            public T Invoke<T>(Func<T> func) => func();
-        }
 
-        private class StartedInput : IPreviewInput
-        {
-            private readonly IMObject source;
-
-            public StartedInput(IMObject source) => this.source = source;
-
-            public event EventHandler<bool?> IsStartedChanged;
-
-            public bool? IsStarted => true;
-            public IMObject GetMObject() => source;
-            public Size GetResolution() => Size.Empty;
-            public Task StartAsync() => Task.CompletedTask;
-            public Task StopAsync() => Task.CompletedTask;
-        }
 
         private InspectionRecordingService NewRecording()
         {

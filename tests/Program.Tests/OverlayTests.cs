@@ -22,11 +22,6 @@ namespace Program.Tests
 {
     public class OverlayTests : IDisposable
     {
-        private class InlineDispatcher : IDispatcher
-        {
-            public void Invoke(Action action) => action();
-            public T Invoke<T>(Func<T> func) => func();
-        }
 
         private class Recorder : IFileWriter
         {

@@ -14,12 +14,6 @@ namespace Program.Tests
     /// </summary>
     public class RayfinTests
     {
-        class InlineDispatcher : IDispatcher
-        {
-            public void Invoke(Action action) => action();
-
-            public T Invoke<T>(Func<T> func) => func();
-        }
 
         static StandInRayfinCamera StartCamera()
         {

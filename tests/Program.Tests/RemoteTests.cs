@@ -26,26 +26,7 @@ namespace Program.Tests
 {
     public class RemoteTests : IDisposable
     {
-        private class InlineDispatcher : IDispatcher
-        {
-            public void Invoke(Action action) => action();
-            public T Invoke<T>(Func<T> func) => func();
-        }
 
-        private class StartedInput : IPreviewInput
-        {
-            private readonly IMObject source;
-
-            public StartedInput(IMObject source) => this.source = source;
-
-            public event EventHandler<bool?> IsStartedChanged;
-
-            public bool? IsStarted => true;
-            public IMObject GetMObject() => source;
-            public Size GetResolution() => Size.Empty;
-            public Task StartAsync() => Task.CompletedTask;
-            public Task StopAsync() => Task.CompletedTask;
-        }
 
         private readonly DirectoryInfo root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "remote-" + Guid.NewGuid().ToString("N")));
         private readonly SoldeNiaRecordingVM recording = new SoldeNiaRecordingVM(1);
