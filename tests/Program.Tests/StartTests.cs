@@ -4,7 +4,10 @@ using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Resources;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using DravaFen.Services;
 using SoldeNia.Core.Desktop.Services;
@@ -25,6 +28,31 @@ namespace Program.Tests
             {
                 Value = ((Choice)clone).Value;
                 return Task.CompletedTask;
+            }
+        }
+
+        /// <summary>
+        /// App.InitializeComponent loads every dictionary App.xaml merges; one its assembly does not hold ends the
+        /// program before any window. WPF looks a component path up lower-cased, as BAML.
+        /// </summary>
+        [Fact]
+        public void EveryDictionaryAppXamlMergesIsInItsAssembly()
+        {
+            var root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Program.sln")))
+            {
+                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+            }
+            var app = File.ReadAllText(Path.Combine(root, "001_DravaFen", "src", "DravaFen", "App.xaml"));
+            var sources = Regex.Matches(app, @"Source=""pack://application:,,,/([^;]+);component/([^""]+)\.xaml""");
+
+            Assert.NotEmpty(sources);
+            foreach (Match source in sources)
+            {
+                var assembly = Assembly.Load(source.Groups[1].Value);
+                using var resources = new ResourceReader(assembly.GetManifestResourceStream(source.Groups[1].Value + ".g.resources"));
+                var names = resources.Cast<System.Collections.DictionaryEntry>().Select(e => (string)e.Key);
+                Assert.Contains(source.Groups[2].Value.ToLowerInvariant() + ".baml", names);
             }
         }
 

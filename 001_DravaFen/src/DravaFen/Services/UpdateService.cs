@@ -72,6 +72,11 @@ public class UpdateService : ObservableObject
 
     async void DownloadUpdate()
     {
+        if (string.IsNullOrWhiteSpace(storage))
+        {
+            dialog.Show("No update storage address is set (UPDATE_STORAGE_ADDRESS).", "Update");
+            return;
+        }
         try
         {
             var update = await CheckForUpdateAsync();
@@ -84,7 +89,8 @@ public class UpdateService : ObservableObject
                 dialog.Show($"Version {update.Version} was downloaded to {await DownloadAsync(update)}.", "Update");
             }
         }
-        catch (Exception ex) when (ex is HttpRequestException || ex is InvalidDataException || ex is JsonException)
+        catch (Exception ex) when (ex is HttpRequestException || ex is InvalidDataException || ex is JsonException
+            || ex is InvalidOperationException || ex is FormatException || ex is ArgumentException || ex is OverflowException)
         {
             dialog.Show(ex.Message, "Update");
         }
