@@ -2,11 +2,13 @@ using System;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
+using DravaFen.Features.Data;
 using MPLATFORMLib;
 using SoldeNia.Core.Desktop.Messaging;
 using SymeBex.DVR.Features.Encoding;
 using SymeBex.DVR.Services;
 using SymeBex.DVR.ViewModels;
+using SymeBex.Enums;
 using SymeBex.FenreRia.Interfaces;
 using SymeBex.FenreRia.Models;
 using Xunit;
@@ -36,6 +38,26 @@ namespace Program.Tests
 
             Assert.Equal(Path.Combine(folder.FullName, "dive"), vm.Directory.FullName);
             Assert.Equal("site4", vm.Filename);
+        }
+
+        /// <summary>
+        /// With nine channels and fewer cameras, record all must pass over the channels that have no started input
+        /// (their recording has nothing to record and must not throw out of its command).
+        /// </summary>
+        [Fact]
+        public void RecordAllStartsOnlyTheChannelsWithAStartedInput()
+        {
+            SoldeNiaRecordingVM Recording(int id, IPreviewInput input) =>
+                new SoldeNiaRecordingVM(id, new[] { input }, new SoldeNiaWriter(new MWriterClass()), new InlineDispatcher(), new DialogService()) { Directory = folder, Filename = "${channel}" };
+            var withoutCamera = Recording(2, new FenreRiaSource());
+            var all = new MultiRecordingService(new[] { withoutCamera });
+
+            all.StartCmd.Execute(null);
+
+            Assert.Equal(RecordingStates.Recording, all.RecordingState);
+            Assert.Equal(RecordingStates.Ready, withoutCamera.RecordingState);
+            Assert.False(withoutCamera.StartCmd.CanExecute(null));
+            Assert.True(Recording(1, new StartedInput(new MLiveClass())).StartCmd.CanExecute(null));
         }
 
         [Fact]

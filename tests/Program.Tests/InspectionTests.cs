@@ -45,7 +45,7 @@ namespace Program.Tests
             new InspectorService(1, new MultiFramegrabService(Array.Empty<IInspectionFramegrabService>()), Array.Empty<(PreviewVM, InspectorSRTOutput)>(), null, NewRecording());
 
         [Fact]
-        public async Task FrameGrabWritesItsStillIntoTheChosenFolder()
+        public async Task FrameGrabWritesItsStillIntoTheChosenFolderUnderTheChannelsName()
         {
             var camera = new MLiveClass();
             var props = new M_VID_PROPS { nWidth = 16, nHeight = 8 };
@@ -55,7 +55,7 @@ namespace Program.Tests
             var preview = (PreviewVM)RuntimeHelpers.GetUninitializedObject(typeof(PreviewVM));
             GC.SuppressFinalize(preview);
             typeof(PreviewVM).GetField("previewObject", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(preview, new StartedInput(camera));
-            var still = new FrameGrabService(1, preview, new InlineDispatcher()) { Filename = "still" };
+            var still = new FrameGrabService(1, preview, new InlineDispatcher()) { Filename = "${channel}-still" };
             var taken = false;
             still.FrameGrabTaken += (s, e) => taken = true;
             var stills = new MultiFramegrabService(new IInspectionFramegrabService[] { still });
@@ -64,7 +64,7 @@ namespace Program.Tests
             await stills.TakeFramegrabAsync();
 
             Assert.True(taken);
-            Assert.True(File.Exists(Path.Combine(root.FullName, "still.png")));
+            Assert.True(File.Exists(Path.Combine(root.FullName, "channel1-still.png")));
         }
 
         [Fact]

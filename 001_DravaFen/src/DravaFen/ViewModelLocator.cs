@@ -219,6 +219,7 @@ namespace DravaFen
             RayfinDetectionService = new RayfinDetectionService(rayfinFinder, rayfinUpdateService, new OnvifCoreRTSPGrabber(), dispatcher);
             OnvifCameraService = new OnvifCameraService(onvifFinder, new OnvifCoreRTSPGrabber(), dispatcher);
 
+            var windowGrabber = new ForegroundWindowService(ioc.GetInstance<ILogger>());
             var pipVideos = Enumerable.Range(1, NumberOfChannels).Select(i => "Video" + i).ToList();
             ioc.Register(() => pipVideos);
             var videos = new List<PriorityVideo>();
@@ -237,7 +238,9 @@ namespace DravaFen
                 var rayfinFile = new SoldeNiaFileClass();
                 var ethernetInputVM = (EthernetInputVM)ioc.CreateInstance(key, typeof(EthernetInputVM), new object[] { id, ethernetFile });
                 var rayfinInputVM = (RayfinRTSPInputVM)ioc.CreateInstance(key, typeof(RayfinRTSPInputVM), new object[] { id, rayfinFile });
-                var inputs = new IPreviewInput[] { ethernetFile, rayfinFile };
+                var captureSource = new FenreRiaSource();
+                var captureSourceVM = (CaptureSourceVM)ioc.CreateInstance(key, typeof(CaptureSourceVM), new object[] { id, captureSource, windowGrabber });
+                var inputs = new IPreviewInput[] { ethernetFile, rayfinFile, captureSource };
                 var preview = new SoldeNiaPreview(id);
                 var previewVM = new PreviewVM(preview, inputs, dispatcher, id);
                 ioc.Register(() => previewVM, key);
@@ -251,6 +254,8 @@ namespace DravaFen
                 ioc.Register<IFileWriter>(() => recording, key);
                 var frameGrab = (FrameGrabService)ioc.CreateInstance(key, typeof(FrameGrabService), new object[] { id });
                 var mediaCapture = (MediaCaptureService)ioc.CreateInstance(key, typeof(MediaCaptureService), new object[] { id });
+                mediaCapture.FrameGrabService = frameGrab;
+                mediaCapture.SoldeNiaRecordingVM = recording;
                 var streaming = (SoldeNiaMultiStreamingVM)ioc.CreateInstance(key, typeof(SoldeNiaMultiStreamingVM), new object[] { new VideoScalingService() });
                 var rtspConnectionService = new RTSPConnectionService(ethernetInputVM);
                 RTSPConnectionServices.Add(rtspConnectionService);
@@ -264,12 +269,13 @@ namespace DravaFen
                     RTSPConnectionService = rtspConnectionService,
                     BlackboxService = (BlackboxService)ioc.CreateInstance(key, typeof(BlackboxService), new object[] { id, blackboxWriter, new FolderWatcherService() }),
                     SoldeNiaStreamingVM = streaming,
-                    InputMonitorService = new InputMonitorService(new IPreviewInputVM[] { ethernetInputVM, rayfinInputVM }, ethernetInputVM),
+                    InputMonitorService = new InputMonitorService(new IPreviewInputVM[] { ethernetInputVM, rayfinInputVM, captureSourceVM }, ethernetInputVM),
                     RayfinService = new RayfinService(new RayfinIPService(), rayfinInputVM, dialog, dispatcher, () => frameGrab.Directory.FullName, () => frameGrab.TakeFrameGrabCmd.Execute(null)),
                     NetworkStatsService = new NetworkStatsService(),
                     SoldeNiaOverlayVM = OverlayVMFactory.Create(ioc, key, $"Overlay{id}.xml", new CoMLCharGenClass(), "SoldeNiaOverlay" + id, new IMPlugins[] { preview }, inputs, dispatcher, dataIOCollectionVM),
                     RayfinConnectionService = new RayfinConnectionService(rayfinInputVM, rayfinUpdateService),
                     MediaCaptureService = mediaCapture,
+                    PopoutService = new PopoutService(id, previewVM),
                 };
                 videos.Add(video);
                 recordings.Add(recording);
@@ -279,7 +285,7 @@ namespace DravaFen
                 inspectorOutputs.Add((previewVM, new InspectorSRTOutput(new SoldeNiaWriter(new MWriterClass()), string.Empty)));
                 encoders.Add((recorder, preview, path => recording.SetDirectory(new DirectoryInfo(path))));
                 clipEncoders.Add((clipRecorder, preview));
-                settings.AddRange(new ISetting[] { video.EthernetInputConfigurationService, rayfinInputVM, recording, video.BlackboxService, frameGrab, mediaCapture, streaming });
+                settings.AddRange(new ISetting[] { video.EthernetInputConfigurationService, ethernetInputVM, rayfinInputVM, captureSourceVM, recording, video.BlackboxService, frameGrab, mediaCapture, streaming, video.PopoutService });
             }
 
             anomaly = recordings.First();

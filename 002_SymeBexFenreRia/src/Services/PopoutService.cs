@@ -1,7 +1,11 @@
 using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.CommandWpf;
+using Newtonsoft.Json;
 using SoldeNia.Standard.Interfaces;
 using SymeBex.Attributes;
 using SymeBex.FenreRia.ViewModels;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 
@@ -12,6 +16,7 @@ namespace SymeBex.FenreRia.Services
     {
         private readonly PreviewVM previewVm;
         private bool isPopoutEnabled;
+        private RelayCommand popOutCmd;
         private string screenName = string.Empty;
 
         /// <summary>
@@ -49,6 +54,18 @@ namespace SymeBex.FenreRia.Services
             get => screenName;
             set => Set(nameof(ScreenName), ref screenName, value);
         }
+
+        /// <summary>
+        /// The screens the user can choose for ScreenName.
+        /// </summary>
+        [JsonIgnore]
+        public IEnumerable<string> Screens => System.Windows.Forms.Screen.AllScreens.Select(s => s.DeviceName);
+
+        /// <summary>
+        /// Shows the preview full screen on the chosen screen.
+        /// </summary>
+        [JsonIgnore]
+        public RelayCommand PopOutCmd => popOutCmd ??= new RelayCommand(() => this.previewVm.FullScreen(ScreenName));
 
         public async Task ApplySettingsAsync(object clone)
         {

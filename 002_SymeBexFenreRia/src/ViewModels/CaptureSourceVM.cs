@@ -188,7 +188,7 @@ namespace SymeBex.FenreRia.ViewModels
             LoadByWindowName = item.LoadByWindowName;
             if (LoadByWindowName)
             {
-                SelectedWindow = Windows.FirstOrDefault(w => w.Name == item.SelectedWindow.Name);
+                SelectedWindow = Windows.FirstOrDefault(w => w.Name == item.SelectedWindow?.Name);
             }
             else if (item.SelectedWindow != null)
             {

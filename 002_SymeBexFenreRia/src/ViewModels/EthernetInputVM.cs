@@ -29,7 +29,7 @@ using Size = System.Drawing.Size;
 namespace SymeBex.FenreRia.ViewModels
 {
     [Obfuscation(Exclude = true)]
-    public class EthernetInputVM : ObservableObject, IPreviewInputVM, IStreamInput
+    public class EthernetInputVM : ObservableObject, IPreviewInputVM, IStreamInput, ISetting, IId
     {
         private readonly IDialogService dialog;
         private readonly SoldeNiaFileClass fileClass;

@@ -115,11 +115,11 @@ namespace DravaFen.Services
         }
 
         /// <summary>
-        /// The next free file in Directory named by Filename, date tokens expanded.
+        /// The next free file in Directory named by Filename, date and channel tokens expanded.
         /// </summary>
         public string GetPath()
         {
-            var name = string.IsNullOrEmpty(Filename) ? $"${{yyyy}}${{MM}}${{dd}}-${{hh}}${{mm}}${{ss}}-channel{Id}" : Filename;
+            var name = string.IsNullOrEmpty(Filename) ? $"${{yyyy}}${{MM}}${{dd}}-${{hh}}${{mm}}${{ss}}-channel{Id}" : Filename.Replace("${channel}", $"channel{Id}");
             return new ParsedFile(new FileInfo(Path.Combine(Directory.FullName, name + GetFileExtension()))).ToString();
         }
 

@@ -82,5 +82,10 @@ namespace DravaFen.Services
         public MediaCaptureService MediaCaptureService { get; set; }
 
         public EthernetInputVM EthernetInputVM { get; set; }
+
+        /// <summary>
+        /// Remembers the screen the channel is shown full screen on.
+        /// </summary>
+        public PopoutService PopoutService { get; set; }
     }
 }

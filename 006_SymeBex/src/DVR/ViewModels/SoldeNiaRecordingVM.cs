@@ -183,7 +183,7 @@ namespace SymeBex.DVR.ViewModels
 
         [JsonIgnore]
         public RelayCommand StartCmd => startCmd ?? (startCmd = new RelayCommand(async () => await StartAsync().ConfigureAwait(false),
-            () => RecordingState == RecordingStates.Ready));
+            () => RecordingState == RecordingStates.Ready && Inputs.Any(i => i.IsStarted == true)));
 
         [JsonIgnore]
         public RelayCommand StopCmd => stopCmd ?? (stopCmd = new RelayCommand(async () => await StopAsync().ConfigureAwait(false),
@@ -297,7 +297,7 @@ namespace SymeBex.DVR.ViewModels
 
             if (input == null)
             {
-                // Thrown to the caller; through StartCmd it escapes an async lambda.
+                // Thrown to the caller; StartCmd cannot run without a started input.
                 throw new NullReferenceException(nameof(input));
             }
 

@@ -52,7 +52,7 @@ public class MultiRecordingService : ObservableObject
 
     /// <summary>
     /// Starts every channel's recording through its own command, so a channel that already
-    /// records is left as it is.
+    /// records, or has no started input, is left as it is.
     /// </summary>
     private void Start()
     {
