@@ -8,10 +8,12 @@ using System.Threading.Tasks;
 using DravaFen.Features.Data;
 using DravaFen.Services;
 using SymeBex.DVR.ViewModels;
+using SymeBex.FenreRia.Models;
 using SymeBex.Interfaces;
 using SymeBex.Services;
 using SymeBex.ViewModels;
 using Xunit;
+using SimpleIoc = SoldeNia.Core.Desktop.IOC.SimpleIoc;
 
 namespace Program.Tests
 {
@@ -28,7 +30,10 @@ namespace Program.Tests
             var relay = new DataRelayService();
             var collection = new DataIOCollectionVM(relay, 1, new InlineDispatcher());
             var recording = new MultiRecordingService(Array.Empty<SoldeNiaRecordingVM>());
-            var log = new DataLoggingService(1, new FileLoggingService(new FileInfo(Path.Combine(dir.FullName, "app.log")), true), recording, relay);
+            // Built as ViewModelLocator.Init builds it, with the IOC's ILogger being a DebugLogger.
+            var ioc = new SimpleIoc();
+            ioc.Register<ILogger>(() => new DebugLogger());
+            var log = (DataLoggingService)ioc.CreateInstance(null, typeof(DataLoggingService), new object[] { 0, new FileLoggingService(new FileInfo(Path.Combine(dir.FullName, "log", "DataLoggingService.log")), true), recording, relay });
             await log.ApplySettingsAsync(new DataLoggingService(2) { Directory = dir, Filename = "data.log" });
             // Handlers run in order, so once this one sees a line the logging service has too.
             var seen = new BlockingCollection<string>();
@@ -37,7 +42,7 @@ namespace Program.Tests
             try
             {
                 await tcp.ConnectAsync();
-                collection.Add(tcp);
+                collection.AddCmd.Execute(tcp);
                 using var server = await peer.AcceptTcpClientAsync();
                 var stream = server.GetStream();
 

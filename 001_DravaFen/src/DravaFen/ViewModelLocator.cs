@@ -288,7 +288,7 @@ namespace DravaFen
             multiRayfinControlVM = new MultiRayfinControlVM(videos.Select(v => v.RayfinService), recordings);
             multiWhiteBalanceVM = new MultiWhiteBalanceVM(videos.Select(v => v.RayfinService));
             directoryVM = new DravaFen.Features.Rayfin.DirectoryVM(0, frameGrabs, recordings);
-            dataLoggingService = (DataLoggingService)ioc.CreateInstance(null, typeof(DataLoggingService), new object[] { 0, multiRecordingService, inputRelay });
+            dataLoggingService = (DataLoggingService)ioc.CreateInstance(null, typeof(DataLoggingService), new object[] { 0, new FileLoggingService(new FileInfo(Path.Combine(appData, "log", "DataLoggingService.log")), true), multiRecordingService, inputRelay });
             audioService = new InspectorAudioService(new MFileClass(), new MWriterClass());
             var inspectionLogger = new DebugLogger();
             inspectionRecordingService = new InspectionRecordingService(encoders, clipEncoders, new InspectionDataLoggingService(inspectionLogger), audioService, inspectionLogger, inspectionLogger, TimeSpan.FromMinutes(30));

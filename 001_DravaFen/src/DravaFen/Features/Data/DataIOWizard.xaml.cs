@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Concurrent;
 using System.IO.Compression;
 using System.Net.NetworkInformation;
@@ -5,6 +6,8 @@ using System.Resources;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
+using SymeBex.Communicators.Interfaces;
+using SymeBex.ViewModels;
 
 
 namespace DravaFen.Features.Data
@@ -14,5 +17,25 @@ namespace DravaFen.Features.Data
 	/// </summary>
 	public partial class DataIOWizard : UserControl
 	{
+		public DataIOWizard()
+		{
+			InitializeComponent();
+		}
+
+		/// <summary>
+		/// Connects the input the form edits and adds it through AddCmd, which takes connected inputs
+		/// only; once it is added, the form edits a new input of the same kind.
+		/// </summary>
+		private async void Add_Click(object sender, RoutedEventArgs e)
+		{
+			var form = (FrameworkElement)((FrameworkElement)sender).Parent;
+			var communicator = (ICommunicator)form.DataContext;
+			await communicator.ConnectAsync();
+			((DataIOCollectionVM)DataContext).AddCmd.Execute(communicator);
+			if (communicator.IsConnected)
+			{
+				form.DataContext = Activator.CreateInstance(communicator.GetType());
+			}
+		}
 	}
 }

@@ -9,6 +9,11 @@ namespace DravaFen.Features.Data
 	/// </summary>
 	public partial class ExistingDataInputs : UserControl
 	{
+		public ExistingDataInputs()
+		{
+			InitializeComponent();
+		}
+
 		/// <summary>
 		/// Both properties default to an empty IO string and a visible title.
 		/// </summary>
