@@ -299,6 +299,9 @@ namespace SymeBex.Overlay.ViewModels
             if (string.IsNullOrEmpty(path))
                 return;
             FileInfo fileInfo = new FileInfo(path);
+            // The folder is relative to the working directory and nothing else makes it before the
+            // first save, so it is created here, before it is listed.
+            fileInfo.Directory.Create();
             // Only files whose name starts with "Overlay" and whose extension is exactly ".xml"
             // are counted; the count decides how many shifts the loop below makes.
             IEnumerable<FileInfo> files = fileInfo.Directory.GetFiles().Where(s => s.Name.StartsWith("Overlay") && s.Extension == ".xml");

@@ -5,10 +5,12 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
+using DravaFen.Factories;
 using MLCHARGENLib;
 using MPLATFORMLib;
 using SoldeNia.Core.Desktop.Communicators;
 using SymeBex.FenreRia.Interfaces;
+using SymeBex.FenreRia.Models;
 using SymeBex.Interfaces;
 using SymeBex.Overlay.ViewModels;
 using SymeBex.Overlay.ViewModels.Overlays;
@@ -20,6 +22,13 @@ using SimpleIoc = SoldeNia.Core.Desktop.IOC.SimpleIoc;
 
 namespace Program.Tests
 {
+    /// <summary>A test here changes the working folder, so nothing runs beside them.</summary>
+    [CollectionDefinition(nameof(OverlayTests), DisableParallelization = true)]
+    public class OverlayTestsCollection
+    {
+    }
+
+    [Collection(nameof(OverlayTests))]
     public class OverlayTests : IDisposable
     {
 
@@ -54,6 +63,14 @@ namespace Program.Tests
             var id = channel + name;
             var vm = new SoldeNiaOverlayVM(charGen, new SubCXDoc($"Settings\\{id}.xml", false), id, new IMPlugins[0], new IPreviewInput[0], new InlineDispatcher(), data);
             return (vm, charGen);
+        }
+
+        /// <summary>A start of the program: channel 1's overlays made as ViewModelLocator.Init makes them, then loaded.</summary>
+        private async Task<SoldeNiaOverlayVM> StartAsync()
+        {
+            var vm = OverlayVMFactory.Create(new SimpleIoc(), "1", "Settings\\Overlay1.xml", new CoMLCharGenClass(), "Overlay1", new IMPlugins[] { new SoldeNiaPreview(1) }, new IPreviewInput[] { new SoldeNiaFileClass(), new SoldeNiaFileClass() }, new InlineDispatcher(), data);
+            await vm.LoadAsync();
+            return vm;
         }
 
         private static async Task<T> AddAsync<T>(SoldeNiaOverlayVM vm)
@@ -130,6 +147,30 @@ namespace Program.Tests
             Assert.Equal("ellipse", type);
             charGen.GetItemBaseProps(b.Overlays[2].ID, out var desc, out _);
             Assert.Contains(">dive1.mp4</text>", desc);
+        }
+
+        [Fact]
+        public async Task ALayoutChangedAfterARestartIsStillThereAfterTheNext()
+        {
+            var start = Environment.CurrentDirectory;
+            var folder = Directory.CreateTempSubdirectory();
+            Environment.CurrentDirectory = folder.FullName;
+            try
+            {
+                var first = await StartAsync();
+                (await AddAsync<TextVM>(first)).TextOverlay = "Dive 1";
+                first.SaveSettings();
+                var second = await StartAsync();
+                ((TextVM)second.Overlays.Single()).TextOverlay = "Dive 2";
+                second.SaveSettings();
+
+                Assert.Equal("Dive 2", ((TextVM)(await StartAsync()).Overlays.Single()).TextOverlay);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = start;
+                folder.Delete(true);
+            }
         }
 
         [Fact]

@@ -267,7 +267,7 @@ namespace DravaFen
                     InputMonitorService = new InputMonitorService(new IPreviewInputVM[] { ethernetInputVM, rayfinInputVM }, ethernetInputVM),
                     RayfinService = new RayfinService(new RayfinIPService(), rayfinInputVM, dialog, dispatcher, () => frameGrab.Directory.FullName, () => frameGrab.TakeFrameGrabCmd.Execute(null)),
                     NetworkStatsService = new NetworkStatsService(),
-                    SoldeNiaOverlayVM = OverlayVMFactory.Create(ioc, key, $"Overlay{id}.xml", new CoMLCharGenClass(), "SoldeNiaOverlay" + id, new IMPlugins[] { preview }, inputs, dispatcher, dataIOCollectionVM),
+                    SoldeNiaOverlayVM = OverlayVMFactory.Create(ioc, key, $"Settings\\Overlay{id}.xml", new CoMLCharGenClass(), "Overlay" + id, new IMPlugins[] { preview }, inputs, dispatcher, dataIOCollectionVM),
                     RayfinConnectionService = new RayfinConnectionService(rayfinInputVM, rayfinUpdateService),
                     MediaCaptureService = mediaCapture,
                 };

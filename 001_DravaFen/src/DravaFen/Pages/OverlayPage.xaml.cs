@@ -20,6 +20,7 @@ using SoldeNia.Standard.Services;
 using DravaFen.Features.Output;
 using System.Windows.Media.Animation;
 using Newtonsoft.Json;
+using SymeBex.Overlay.ViewModels;
 
 namespace DravaFen.Pages
 {
@@ -42,6 +43,14 @@ namespace DravaFen.Pages
 		{
 			get { return (PreviewVM)GetValue(PreviewVMProperty); }
 			set { SetValue(PreviewVMProperty, value); }
+		}
+
+		/// <summary>
+		/// Closes the overlay the button belongs to; the channel then takes it away.
+		/// </summary>
+		private void Remove_Click(object sender, RoutedEventArgs e)
+		{
+			((BaseOverlayVM)((FrameworkElement)sender).DataContext).Close();
 		}
 	}
 }
