@@ -41,23 +41,30 @@ namespace Program.Tests
         }
 
         /// <summary>
-        /// With nine channels and fewer cameras, record all must pass over the channels that have no started input
-        /// (their recording has nothing to record and must not throw out of its command).
+        /// With nine channels and fewer cameras, record all records the channels that have a started input and
+        /// passes over the others (their command must not throw).
         /// </summary>
         [Fact]
-        public void RecordAllStartsOnlyTheChannelsWithAStartedInput()
+        public async Task RecordAllRecordsTheChannelsWithAStartedInputOnly()
         {
             SoldeNiaRecordingVM Recording(int id, IPreviewInput input) =>
-                new SoldeNiaRecordingVM(id, new[] { input }, new SoldeNiaWriter(new MWriterClass()), new InlineDispatcher(), new DialogService()) { Directory = folder, Filename = "${channel}" };
+                new SoldeNiaRecordingVM(id, new[] { input }, new SoldeNiaWriter(new MWriterClass()), new HeadlessDispatcher(), new DialogService()) { Directory = folder, Filename = "${channel}" };
+            var withCamera = Recording(1, new StartedInput(new MLiveClass()));
             var withoutCamera = Recording(2, new FenreRiaSource());
-            var all = new MultiRecordingService(new[] { withoutCamera });
+            var all = new MultiRecordingService(new[] { withCamera, withoutCamera });
 
             all.StartCmd.Execute(null);
+            for (var i = 0; i < 50 && !withCamera.IsRecording; i++)
+            {
+                await Task.Delay(100);
+            }
 
-            Assert.Equal(RecordingStates.Recording, all.RecordingState);
+            Assert.True(withCamera.IsRecording);
+            Assert.True(File.Exists(Path.Combine(folder.FullName, "channel1.mp4")));
             Assert.Equal(RecordingStates.Ready, withoutCamera.RecordingState);
             Assert.False(withoutCamera.StartCmd.CanExecute(null));
-            Assert.True(Recording(1, new StartedInput(new MLiveClass())).StartCmd.CanExecute(null));
+            Assert.False(File.Exists(Path.Combine(folder.FullName, "channel2.mp4")));
+            all.StopCmd.Execute(null);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Threading.Tasks;
 using MPLATFORMLib;
 using SymeBex.FenreRia.Interfaces;
@@ -13,6 +14,26 @@ namespace Program.Tests
     internal class InlineDispatcher : IDispatcher
     {
         public void Invoke(Action action) => action();
+        public T Invoke<T>(Func<T> func) => func();
+    }
+
+    /// <summary>
+    /// Runs the action at once; the WPF command refresh it may end with (CommandManager, in
+    /// PresentationCore) is not there headless, and only that is let go.
+    /// </summary>
+    internal class HeadlessDispatcher : IDispatcher
+    {
+        public void Invoke(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (FileNotFoundException ex) when (ex.FileName?.StartsWith("PresentationCore") == true)
+            {
+            }
+        }
+
         public T Invoke<T>(Func<T> func) => func();
     }
 

@@ -126,6 +126,8 @@ namespace DravaFen
 
         public MultiRecordingService? MultiRecordingService { get { return multiRecordingService; } }
 
+        public SymeBex.DVR.ViewModels.SoldeNiaRecordingVM? Anomaly { get { return anomaly; } }
+
         public SoldeNia.Core.Desktop.Services.TransitionerService OverlaysTransitioner
         {
             get => overlaysTransitioner;
@@ -288,7 +290,10 @@ namespace DravaFen
                 settings.AddRange(new ISetting[] { video.EthernetInputConfigurationService, ethernetInputVM, rayfinInputVM, captureSourceVM, recording, video.BlackboxService, frameGrab, mediaCapture, streaming, video.PopoutService });
             }
 
-            anomaly = recordings.First();
+            // The text commands' anomaly (clip) recording is a recording of its own of channel 1's input, kept
+            // apart from the channels' recordings under id 0.
+            anomaly = (SymeBex.DVR.ViewModels.SoldeNiaRecordingVM)ioc.CreateInstance("1", typeof(SymeBex.DVR.ViewModels.SoldeNiaRecordingVM), new object[] { 0, new SoldeNiaWriter(new MWriterClass()) });
+            settings.Add(anomaly);
             priorityVideoService = new PriorityVideoService(videos);
             multiRecordingService = new MultiRecordingService(recordings);
             multiRayfinControlVM = new MultiRayfinControlVM(videos.Select(v => v.RayfinService), recordings);
