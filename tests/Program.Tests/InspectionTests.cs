@@ -10,9 +10,12 @@ using DravaFen.Features.Output;
 using DravaFen.Services;
 using MPLATFORMLib;
 using Newtonsoft.Json;
+using SoldeNia.Standard.Inspections.Services;
+using SoldeNia.Standard.Inspections.ViewModels;
 using SymeBex.Communicators.DataTypes;
 using SymeBex.DVR.Models;
 using SymeBex.FenreRia.Interfaces;
+using SymeBex.FenreRia.Helpers;
 using SymeBex.FenreRia.Models;
 using SymeBex.FenreRia.ViewModels;
 using SymeBex.Interfaces;
@@ -86,36 +89,62 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void PreviousInspectionsAreTheSubfoldersOfTheInspectionFolder()
+        public async Task PreviousInspectionsStayTheSubfoldersOfTheInspectionFolderWhenOneIsOpened()
         {
             var service = NewInspector();
             Assert.Empty(service.PreviousInspections);
 
-            root.CreateSubdirectory("dive1");
+            root.CreateSubdirectory("dive1").CreateSubdirectory("video");
             root.CreateSubdirectory("dive2");
             File.WriteAllText(Path.Combine(root.FullName, "notes.txt"), "");
             service.InspectionDirectory = root.FullName;
+            await service.SetDirectoryAsync(Path.Combine(root.FullName, "dive1"));
 
             Assert.Equal(new[] { "dive1", "dive2" }, service.PreviousInspections.Select(Path.GetFileName).OrderBy(n => n));
         }
 
         [Fact]
-        public async Task InspectionDataLogIsWrittenAsJsonWhileRecording()
+        public async Task InspectionRecordedWithTwoEventsWritesItsLogsAndTheLinesReceivedMeanwhile()
         {
-            var logger = new FileLoggingService(new FileInfo(Path.Combine(root.FullName, "app.log")), true);
+            // Joined as ViewModelLocator.Init joins them: one file logger, the data log fed by the data inputs' lines.
+            var logger = new FileLoggingService(new FileInfo(Path.Combine(root.FullName, "inspection.log")), true);
             var dataLog = new InspectionDataLoggingService(logger);
             var recording = new InspectionRecordingService(
                 Array.Empty<(IEncoder, SoldeNiaPreview, Action<string>)>(), Array.Empty<(IEncoder, SoldeNiaPreview)>(), dataLog, null, logger, logger, TimeSpan.Zero);
-            recording.SetDirectory(root.FullName);
-            recording.SetPrefix("dive1-");
+            var inspector = new InspectorService(1, new MultiFramegrabService(Array.Empty<IInspectionFramegrabService>()), Array.Empty<(PreviewVM, InspectorSRTOutput)>(), null, recording);
+            var inspection = Path.Combine(root.FullName, "dive1");
+            await inspector.SetDirectoryAsync(inspection);
 
+            dataLog.DataReceived(null, "before");
             await recording.StartAsync();
-            await dataLog.LogAsync(new CommunicationData("$GPGGA,1"));
+            await inspector.TakeEventAsync("Anode");
+            dataLog.DataReceived(null, "$GPGGA,1");
+            await inspector.TakeEventAsync("Crack");
             await recording.StopAsync();
-            await dataLog.LogAsync(new CommunicationData("after"));
+            dataLog.DataReceived(null, "after");
 
-            var line = File.ReadAllLines(Path.Combine(root.FullName, "dive1-data.json")).Single();
+            Assert.Equal(new[] { "Anode", "Crack" }, File.ReadAllLines(Path.Combine(inspection, "events.log")).Select(l => l.Split(' ').Last()));
+            Assert.Contains("Inspection recording stopped", File.ReadAllText(Path.Combine(inspection, "operations.log")));
+            var file = Path.Combine(inspection, "data.json");
+            for (var i = 0; i < 50 && !(File.Exists(file) && File.ReadAllText(file).Contains("$GPGGA,1")); i++)
+            {
+                await Task.Delay(100);
+            }
+            var line = File.ReadAllLines(file).Single();
             Assert.Equal("$GPGGA,1", JsonConvert.DeserializeAnonymousType(line, new { Data = "" }).Data);
+        }
+
+        [Fact]
+        public async Task OpenedInspectionIsListedInTheGallery()
+        {
+            var inspector = NewInspector();
+            var wizard = new InspectionWizardVM();
+            var gallery = new RecentInspectionsService(new MemoryCRUD(), f => new MFileThumbnailGrabber(f), wizard, new InlineDispatcher());
+            inspector.EventsLoaded += (s, e) => wizard.OpenInspection(new DirectoryInfo(inspector.CurrentInspection));
+
+            await inspector.SetDirectoryAsync(Path.Combine(root.FullName, "dive1"));
+
+            Assert.Equal(Path.Combine(root.FullName, "dive1"), gallery.RecentInspections.Single().Path.FullName);
         }
     }
 }

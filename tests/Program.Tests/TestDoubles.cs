@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Threading.Tasks;
 using MPLATFORMLib;
+using SoldeNia.Standard.Interfaces;
 using SymeBex.FenreRia.Interfaces;
 using SymeBex.Interfaces;
 
@@ -32,5 +35,18 @@ namespace Program.Tests
         public Size GetResolution() => Size.Empty;
         public Task StartAsync() => Task.CompletedTask;
         public Task StopAsync() => Task.CompletedTask;
+    }
+
+    /// <summary>
+    /// Keeps what it is given in memory: JsonCRUD reads every member of a RecentInspection, whose
+    /// thumbnail is a WPF type.
+    /// </summary>
+    internal class MemoryCRUD : ICRUD
+    {
+        private readonly List<object> items = new List<object>();
+
+        public IEnumerable<T> ReadAll<T>() => items.OfType<T>().ToList();
+        public void Update<T>(T item) => items.Add(item);
+        public void Delete<T>(T item) => items.Remove(item);
     }
 }

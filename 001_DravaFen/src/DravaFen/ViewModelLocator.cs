@@ -97,6 +97,7 @@ namespace DravaFen
         private PriorityVideoService? priorityVideoService;
         private SymeBex.FenreRia.Services.ProgressService? progressService;
         private SymeBex.FenreRia.ViewModels.ProxyVM? proxyVM;
+        private RecentInspectionsService? recentInspectionsService;
         private TimedSettingsService? settingsService;
         private SettingsWindowService? settingsWindowService;
         private StreamLogInService? streamLoginService;
@@ -114,6 +115,8 @@ namespace DravaFen
         public DravaFen.Services.UpdateService CloudRayfinService { get; private set; }
         public DravaFen.Features.Hub.ClientHubConnectionService? ClientHubConnectionService { get { return clientHubConnectionService; } }
         public DravaFen.Features.Inspector.InspectionRecordingService? InspectionRecordingService { get { return inspectionRecordingService; } }
+        public DravaFen.Features.Inspector.InspectorService? InspectorService { get { return inspectorService; } }
+        public RecentInspectionsService? RecentInspectionsService { get { return recentInspectionsService; } }
 
         public DravaFen.Services.AccessCodeService? AccessCodeService
         {
@@ -252,6 +255,7 @@ namespace DravaFen
                 var frameGrab = (FrameGrabService)ioc.CreateInstance(key, typeof(FrameGrabService), new object[] { id });
                 var mediaCapture = (MediaCaptureService)ioc.CreateInstance(key, typeof(MediaCaptureService), new object[] { id });
                 var streaming = (SoldeNiaMultiStreamingVM)ioc.CreateInstance(key, typeof(SoldeNiaMultiStreamingVM), new object[] { new VideoScalingService() });
+                mediaCapture.MediaCaptureTransitionerService = new SoldeNia.Core.Desktop.Services.TransitionerService();
                 var rtspConnectionService = new RTSPConnectionService(ethernetInputVM);
                 RTSPConnectionServices.Add(rtspConnectionService);
                 var video = new PriorityVideo
@@ -290,9 +294,15 @@ namespace DravaFen
             directoryVM = new DravaFen.Features.Rayfin.DirectoryVM(0, frameGrabs, recordings);
             dataLoggingService = (DataLoggingService)ioc.CreateInstance(null, typeof(DataLoggingService), new object[] { 0, multiRecordingService, inputRelay });
             audioService = new InspectorAudioService(new MFileClass(), new MWriterClass());
-            var inspectionLogger = new DebugLogger();
-            inspectionRecordingService = new InspectionRecordingService(encoders, clipEncoders, new InspectionDataLoggingService(inspectionLogger), audioService, inspectionLogger, inspectionLogger, TimeSpan.FromMinutes(30));
+            // Each log goes to the open inspection's file it is given; this one only gets the data log's failures.
+            var inspectionLogger = new FileLoggingService(new FileInfo(Path.Combine(appData, "inspection.log")), true);
+            var inspectionDataLog = new InspectionDataLoggingService(inspectionLogger);
+            inputRelay.DataReceived += inspectionDataLog.DataReceived;
+            inspectionRecordingService = new InspectionRecordingService(encoders, clipEncoders, inspectionDataLog, audioService, inspectionLogger, inspectionLogger, TimeSpan.FromMinutes(30));
             inspectorService = new InspectorService(0, new MultiFramegrabService(frameGrabs), inspectorOutputs.ToArray(), streamingVMs.ToArray(), inspectionRecordingService);
+            var inspectionWizardVM = new SoldeNia.Standard.Inspections.ViewModels.InspectionWizardVM();
+            recentInspectionsService = new RecentInspectionsService(new JsonCRUD(Path.Combine(appData, "recentinspections.json")), f => new SymeBex.FenreRia.Helpers.MFileThumbnailGrabber(f), inspectionWizardVM, dispatcher);
+            inspectorService.EventsLoaded += (s, e) => inspectionWizardVM.OpenInspection(new DirectoryInfo(inspectorService.CurrentInspection));
             eventsVM = new SoldeNia.Inspector.WPF.UI.ViewModels.EventsVM(inspectorService, snackbarService);
             divePlanVM = new SoldeNia.Inspector.WPF.ViewModels.DivePlanVM(new DirectoryService(), inspectorService);
             globalSettings = new GlobalSettingsVM(audioService, blackboxWriters, inspectorOutputs.Select(o => new SoldeNiaWriter(new MWriterClass())).ToArray(), new PresentationInputVM[0], streamingVMs, settingsCrud);

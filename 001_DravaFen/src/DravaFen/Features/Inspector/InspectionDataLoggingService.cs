@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using SymeBex.Communicators.DataTypes;
 using SymeBex.Interfaces;
 using System;
 using System.IO;
@@ -43,6 +44,11 @@ namespace DravaFen.Features.Inspector
                 await logger.LogAsync($"Inspection data log {path}: {ex.Message}");
             }
         }
+        /// <summary>
+        /// Handler of the data inputs' DataReceived: each line is logged as it arrives.
+        /// </summary>
+        public async void DataReceived(object sender, string line) => await LogAsync(new CommunicationData(line));
+
         /// <summary>
         /// Stop only clears the started flag and leaves the path alone.
         /// </summary>

@@ -41,6 +41,10 @@ namespace DravaFen.Features.Inspector
         private TimeSpan recordingDuration;
         private RecordingStates recordingState;
         private bool showInspectionInProgressOverlay;
+        private RelayCommand? startClipCmd;
+        private RelayCommand? startCmd;
+        private RelayCommand? stopClipCmd;
+        private RelayCommand? stopCmd;
 
         /// <param name="splitInterval">Length of each recorded file; zero keeps one file per
         /// recording.</param>
@@ -77,6 +81,14 @@ namespace DravaFen.Features.Inspector
         public bool IsRecording => RecordingState == RecordingStates.Recording;
         [JsonIgnore]
         public RelayCommand HideOverlayCmd => (hideOverlayCmd ??= new RelayCommand(() => ShowInspectionInProgressOverlay = false));
+        [JsonIgnore]
+        public RelayCommand StartCmd => (startCmd ??= new RelayCommand(async () => await StartAsync()));
+        [JsonIgnore]
+        public RelayCommand StopCmd => (stopCmd ??= new RelayCommand(async () => await StopAsync()));
+        [JsonIgnore]
+        public RelayCommand StartClipCmd => (startClipCmd ??= new RelayCommand(async () => await StartClipAsync()));
+        [JsonIgnore]
+        public RelayCommand StopClipCmd => (stopClipCmd ??= new RelayCommand(async () => await StopClipAsync()));
         public bool IsClipRecording
         {
             get; private set;

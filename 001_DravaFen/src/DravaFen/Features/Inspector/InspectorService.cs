@@ -7,6 +7,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows.Threading;
 using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Ioc;
 using GalaSoft.MvvmLight.Messaging;
 using MPLATFORMLib;
@@ -35,7 +36,7 @@ namespace DravaFen.Features.Inspector
     /// Excluded from renaming so that its members keep their names for JSON persistence.
     /// </summary>
     [Obfuscation(Exclude = true)]
-    public class InspectorService : ISetting, IId, IEventsService, IInspectionDirectoryService
+    public class InspectorService : ObservableObject, ISetting, IId, IEventsService, IInspectionDirectoryService
     {
         private readonly MultiFramegrabService framegrabService;
         /// <summary>
@@ -45,6 +46,9 @@ namespace DravaFen.Features.Inspector
         private readonly (PreviewVM preview, InspectorSRTOutput inspectorOutput)[] previews;
         private readonly SoldeNiaMultiStreamingVM[] streamingVMs;
         private List<string> events;
+        private string currentInspection;
+        private string inspectionDirectory;
+        private RelayCommand<string>? openInspectionCmd;
 
         /// <summary>
         /// The list of an inspection's events is kept in this file of its folder.
@@ -77,7 +81,38 @@ namespace DravaFen.Features.Inspector
             events = new List<string>();
         }
 
-        public string InspectionDirectory { get; set; }
+        /// <summary>
+        /// The folder the inspections are kept in; its subfolders are the previous inspections.
+        /// </summary>
+        public string InspectionDirectory
+        {
+            get => inspectionDirectory;
+            set
+            {
+                if (Set(nameof(InspectionDirectory), ref inspectionDirectory, value))
+                {
+                    RaisePropertyChanged(nameof(PreviousInspections));
+                }
+            }
+        }
+
+        /// <summary>
+        /// The folder of the open inspection.
+        /// </summary>
+        [JsonIgnore]
+        public string CurrentInspection
+        {
+            get => currentInspection;
+            private set => Set(nameof(CurrentInspection), ref currentInspection, value);
+        }
+
+        /// <summary>
+        /// Opens the inspection of the given name in InspectionDirectory, or at the given full path.
+        /// </summary>
+        [JsonIgnore]
+        public RelayCommand<string> OpenInspectionCmd => openInspectionCmd ??= new RelayCommand<string>(
+            async d => await SetDirectoryAsync(Path.Combine(InspectionDirectory, d)),
+            d => !string.IsNullOrEmpty(InspectionDirectory) && !string.IsNullOrEmpty(d));
         public event EventHandler<IEnumerable<string>> EventsLoaded;
 
         [PrimaryKey]
@@ -115,7 +150,8 @@ namespace DravaFen.Features.Inspector
         public async Task SetDirectoryAsync(string directory)
         {
             var folder = Directory.CreateDirectory(directory);
-            InspectionDirectory = folder.FullName;
+            CurrentInspection = folder.FullName;
+            RaisePropertyChanged(nameof(PreviousInspections));
             framegrabService.SetDirectory(folder);
             RecordingService.SetDirectory(folder.FullName);
 
@@ -132,9 +168,9 @@ namespace DravaFen.Features.Inspector
         public async Task CreateEventAsync(string name)
         {
             events.Add(name);
-            if (Directory.Exists(InspectionDirectory))
+            if (Directory.Exists(CurrentInspection))
             {
-                await File.WriteAllTextAsync(Path.Combine(InspectionDirectory, EventsFile), JsonConvert.SerializeObject(events));
+                await File.WriteAllTextAsync(Path.Combine(CurrentInspection, EventsFile), JsonConvert.SerializeObject(events));
             }
         }
 

@@ -6,21 +6,22 @@ using System.Windows.Controls;
 namespace DravaFen.Features.MediaCaptureWizard
 {
 	/// <summary>
-	/// Interaction logic for MediaFoldersFiles.xaml
+	/// Interaction logic for MediaFoldersFiles.xaml. The media capture transitioner builds it by type, with
+	/// nothing to set its flags, so recordings and stills are shown and changeable unless a host says otherwise.
 	/// </summary>
 	public partial class MediaFoldersFiles : UserControl
 	{
 		public static readonly DependencyProperty CanChangeRecordProperty = DependencyProperty.Register(
-			nameof(CanChangeRecord), typeof(bool), typeof(MediaFoldersFiles));
+			nameof(CanChangeRecord), typeof(bool), typeof(MediaFoldersFiles), new PropertyMetadata(true));
 
 		public static readonly DependencyProperty ShowDataProperty = DependencyProperty.Register(
 			nameof(ShowData), typeof(bool), typeof(MediaFoldersFiles));
 
 		public static readonly DependencyProperty ShowRecordingProperty = DependencyProperty.Register(
-			nameof(ShowRecording), typeof(bool), typeof(MediaFoldersFiles));
+			nameof(ShowRecording), typeof(bool), typeof(MediaFoldersFiles), new PropertyMetadata(true));
 
 		public static readonly DependencyProperty ShowStillsProperty = DependencyProperty.Register(
-			nameof(ShowStills), typeof(bool), typeof(MediaFoldersFiles));
+			nameof(ShowStills), typeof(bool), typeof(MediaFoldersFiles), new PropertyMetadata(true));
 
 		public MediaFoldersFiles()
 		{
