@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using MPLATFORMLib;
+using SoldeNia.Standard.Interfaces;
 using SymeBex.FenreRia.Interfaces;
 using SymeBex.Interfaces;
 
@@ -53,5 +56,18 @@ namespace Program.Tests
         public Size GetResolution() => Size.Empty;
         public Task StartAsync() => Task.CompletedTask;
         public Task StopAsync() => Task.CompletedTask;
+    }
+
+    /// <summary>
+    /// Keeps what it is given in memory: JsonCRUD reads every member of a RecentInspection, whose
+    /// thumbnail is a WPF type.
+    /// </summary>
+    internal class MemoryCRUD : ICRUD
+    {
+        private readonly List<object> items = new List<object>();
+
+        public IEnumerable<T> ReadAll<T>() => items.OfType<T>().ToList();
+        public void Update<T>(T item) => items.Add(item);
+        public void Delete<T>(T item) => items.Remove(item);
     }
 }
