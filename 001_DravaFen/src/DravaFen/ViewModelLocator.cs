@@ -261,8 +261,8 @@ namespace DravaFen
                 var mediaCapture = (MediaCaptureService)ioc.CreateInstance(key, typeof(MediaCaptureService), new object[] { id });
                 mediaCapture.FrameGrabService = frameGrab;
                 mediaCapture.SoldeNiaRecordingVM = recording;
-                var streaming = (SoldeNiaMultiStreamingVM)ioc.CreateInstance(key, typeof(SoldeNiaMultiStreamingVM), new object[] { new VideoScalingService() });
                 mediaCapture.MediaCaptureTransitionerService = new SoldeNia.Core.Desktop.Services.TransitionerService();
+                var streaming = (SoldeNiaMultiStreamingVM)ioc.CreateInstance(key, typeof(SoldeNiaMultiStreamingVM), new object[] { new VideoScalingService() });
                 var rtspConnectionService = new RTSPConnectionService(ethernetInputVM);
                 RTSPConnectionServices.Add(rtspConnectionService);
                 var video = new PriorityVideo
