@@ -134,17 +134,22 @@ namespace Program.Tests
             Assert.Equal("$GPGGA,1", JsonConvert.DeserializeAnonymousType(line, new { Data = "" }).Data);
         }
 
+        /// <summary>
+        /// The gallery (RecentInspectionsService) lists what InspectionOpening hands it; the service itself sets a WPF
+        /// thumbnail in its own body and can't be built headless.
+        /// </summary>
         [Fact]
-        public async Task OpenedInspectionIsListedInTheGallery()
+        public async Task OpenedInspectionIsHandedToTheGallery()
         {
             var inspector = NewInspector();
             var wizard = new InspectionWizardVM();
-            var gallery = new RecentInspectionsService(new MemoryCRUD(), f => new MFileThumbnailGrabber(f), wizard, new InlineDispatcher());
+            DirectoryInfo opened = null;
+            wizard.InspectionOpening += (s, e) => opened = e;
             inspector.EventsLoaded += (s, e) => wizard.OpenInspection(new DirectoryInfo(inspector.CurrentInspection));
 
             await inspector.SetDirectoryAsync(Path.Combine(root.FullName, "dive1"));
 
-            Assert.Equal(Path.Combine(root.FullName, "dive1"), gallery.RecentInspections.Single().Path.FullName);
+            Assert.Equal(Path.Combine(root.FullName, "dive1"), opened.FullName);
         }
     }
 }

@@ -1,8 +1,10 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
 using DravaFen.Features.Rayfin;
+using DravaFen.Services;
 using RayfinCameraStandIn;
 using SymeBex.Interfaces;
 using Xunit;
@@ -28,11 +30,17 @@ namespace Program.Tests
 
         static RestHelper Helper(StandInRayfinCamera camera) => new RestHelper { Address = "127.0.0.1", Port = camera.Port };
 
-        static RayfinService Service(StandInRayfinCamera camera)
+        /// <summary>
+        /// A channel's Rayfin as ViewModelLocator.Init joins it: the still goes to the channel's frame grab
+        /// path.
+        /// </summary>
+        static RayfinService Service(StandInRayfinCamera camera, FrameGrabService frameGrab = null)
         {
-            RayfinIPService ip = new RayfinIPService { IPAddress = "127.0.0.1" };
+            RayfinIPService ip = new RayfinIPService();
             ip.RestHelper.Port = camera.Port;
-            return new RayfinService(ip, new RayfinRTSPInputVM(1), null, new InlineDispatcher(), () => "", () => { });
+            RayfinService service = new RayfinService(ip, new RayfinRTSPInputVM(1), null, new InlineDispatcher(), () => frameGrab.GetPath(), () => { });
+            service.RayfinInput.IP = "127.0.0.1";
+            return service;
         }
 
         /// <summary>
@@ -95,6 +103,20 @@ namespace Program.Tests
             multi.ToggleLampCmd.Execute(true);
 
             await WaitFor(() => Read<bool>(first, "led", "lampIsOn") && Read<bool>(second, "led", "lampIsOn"));
+        }
+
+        [Fact]
+        public async Task RayfinStillIsWrittenAsAFileInTheStillFolder()
+        {
+            using StandInRayfinCamera camera = StartCamera();
+            DirectoryInfo folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "rayfin-" + Guid.NewGuid().ToString("N")));
+            FrameGrabService frameGrab = new FrameGrabService(1) { Directory = folder, Filename = "dive-${channel}" };
+            string still = Path.Combine(folder.FullName, "dive-channel1.png");
+
+            Service(camera, frameGrab).RayfinControl.TakeStillCmd.Execute(null);
+
+            await WaitFor(() => File.Exists(still));
+            folder.Delete(true);
         }
 
         [Fact]

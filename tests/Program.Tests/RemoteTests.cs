@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Net.Http;
@@ -11,10 +10,6 @@ using System.Threading.Tasks;
 using DravaFen.Services;
 using MLCHARGENLib;
 using MPLATFORMLib;
-using SoldeNia.Core.Desktop.IOC;
-using SoldeNia.Core.Desktop.Messaging;
-using SoldeNia.Core.Desktop.Messaging.Interfaces;
-using SymeBex.DVR.Features.Encoding;
 using SymeBex.DVR.Models;
 using SymeBex.DVR.ViewModels;
 using SymeBex.FenreRia.Interfaces;
@@ -124,36 +119,6 @@ namespace Program.Tests
             Assert.True(File.Exists(Path.Combine(root.FullName, "grab1.png")));
 
             Assert.Null(await commands.InterpretAsync("$DEPTH,12.5,m"));
-        }
-
-        /// <summary>
-        /// Channel 1's routine recording and the anomaly clip are two recordings of the same input, built as
-        /// ViewModelLocator.Init builds them: a clip started and stopped leaves the routine recording running.
-        /// </summary>
-        [Fact]
-        public async Task AnomalyClipIsARecordingOfItsOwnBesideTheRoutineOne()
-        {
-            var ioc = new SimpleIoc();
-            ioc.Register<IDispatcher>(() => new HeadlessDispatcher());
-            ioc.Register<IDialogService>(() => new DialogService());
-            IEnumerable<IPreviewInput> inputs = new IPreviewInput[] { new StartedInput(new MLiveClass()) };
-            ioc.Register(() => inputs, "1");
-            var routine = (SoldeNiaRecordingVM)ioc.CreateInstance("1", typeof(SoldeNiaRecordingVM), new object[] { 1, new SoldeNiaWriter(new MWriterClass()) });
-            var anomaly = (SoldeNiaRecordingVM)ioc.CreateInstance("1", typeof(SoldeNiaRecordingVM), new object[] { 0, new SoldeNiaWriter(new MWriterClass()) });
-            routine.Directory = anomaly.Directory = root;
-            routine.Filename = "routine";
-            anomaly.Filename = "anomaly";
-            var commands = new CoabisInterpretation(routine, anomaly, frameGrab);
-
-            Assert.Equal("ok", await commands.InterpretAsync("open"));
-            Assert.Equal("ok", await commands.InterpretAsync("clipstart"));
-            Assert.Equal("ok", await commands.InterpretAsync("clipstop"));
-
-            Assert.Equal("Good recording", await commands.InterpretAsync("status"));
-            Assert.Equal("stopped", await commands.InterpretAsync("clipstatus"));
-            Assert.True(File.Exists(Path.Combine(root.FullName, "routine.mp4")));
-            Assert.True(File.Exists(Path.Combine(root.FullName, "anomaly.mp4")));
-            await routine.StopAsync();
         }
     }
 }

@@ -9,10 +9,11 @@ using System.Resources;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
+using DravaFen.Features.Rayfin;
 using DravaFen.Services;
 using SoldeNia.Core.Desktop.Services;
-using SoldeNia.Standard.Interfaces;
 using SoldeNia.Standard.Services;
+using SymeBex.DVR.ViewModels;
 using SymeBex.Encryption;
 using Xunit;
 
@@ -20,17 +21,6 @@ namespace Program.Tests
 {
     public class StartTests
     {
-        public class Choice : ISetting
-        {
-            public string Value { get; set; }
-
-            public Task ApplySettingsAsync(object clone)
-            {
-                Value = ((Choice)clone).Value;
-                return Task.CompletedTask;
-            }
-        }
-
         /// <summary>
         /// App.InitializeComponent loads every dictionary App.xaml merges; one its assembly does not hold ends the
         /// program before any window. WPF looks a component path up lower-cased, as BAML.
@@ -66,21 +56,45 @@ namespace Program.Tests
             Assert.True(validation.IsValidationComplete);
         }
 
+        /// <summary>
+        /// Channels' recordings and frame grabs, the text commands' anomaly recording (id 0, last), then the
+        /// shared folder, in the settings list as ViewModelLocator.Init builds it.
+        /// </summary>
+        private static (TimedSettingsService, SoldeNiaRecordingVM[], FrameGrabService[]) ChannelSettings(string file)
+        {
+            var recordings = new[] { new SoldeNiaRecordingVM(1), new SoldeNiaRecordingVM(2), new SoldeNiaRecordingVM(0) };
+            var frameGrabs = new[] { new FrameGrabService(1), new FrameGrabService(2) };
+            var service = new TimedSettingsService(new JsonCRUD(file), TimeSpan.FromMinutes(1));
+            for (var i = 0; i < 2; i++)
+            {
+                service.Add(recordings[i]);
+                service.Add(frameGrabs[i]);
+            }
+            service.Add(recordings[2]);
+            service.Add(new DirectoryVM(0, frameGrabs, recordings.Take(2)));
+            return (service, recordings, frameGrabs);
+        }
+
         [Fact]
-        public async Task SettingsSavedByTimedSettingsServiceAreRestoredIntoNewObjects()
+        public async Task ChannelsAndTheAnomalyClipKeepTheirOwnFoldersAcrossARestartWithNoSharedFolder()
         {
             var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
-            var saving = new TimedSettingsService(new JsonCRUD(file), TimeSpan.FromMinutes(1));
-            saving.Add(new Choice { Value = "kept" });
+            var (saving, recordings, frameGrabs) = ChannelSettings(file);
+            recordings[0].Directory = new DirectoryInfo(Path.Combine(Path.GetTempPath(), "videos1"));
+            recordings[2].Directory = new DirectoryInfo(Path.Combine(Path.GetTempPath(), "anomalies"));
+            recordings[2].Filename = "anomaly";
+            frameGrabs[1].Directory = new DirectoryInfo(Path.Combine(Path.GetTempPath(), "stills2"));
             saving.Save();
 
-            var restored = new Choice();
-            var loading = new TimedSettingsService(new JsonCRUD(file), TimeSpan.FromMinutes(1));
-            loading.Add(restored);
+            var (loading, restoredRecordings, restoredFrameGrabs) = ChannelSettings(file);
             await loading.LoadAsync();
             File.Delete(file);
 
-            Assert.Equal("kept", restored.Value);
+            Assert.Equal(recordings[0].Directory.FullName, restoredRecordings[0].Directory?.FullName);
+            Assert.Equal(recordings[2].Directory.FullName, restoredRecordings[2].Directory?.FullName);
+            Assert.Equal("anomaly", restoredRecordings[2].Filename);
+            Assert.NotEqual("anomaly", restoredRecordings[0].Filename);
+            Assert.Equal(frameGrabs[1].Directory.FullName, restoredFrameGrabs[1].Directory?.FullName);
         }
 
         [Fact]

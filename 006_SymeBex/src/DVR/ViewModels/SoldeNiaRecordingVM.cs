@@ -312,9 +312,17 @@ namespace SymeBex.DVR.ViewModels
 
             if (Directory == null)
             {
+                var folderDialog = new System.Windows.Forms.FolderBrowserDialog();
+
                 // The folder dialog must be shown on the UI thread because StartCmd resumes off
                 // it.
-                dispatcher.Invoke(() => SelectDirectoryCmd.Execute(null));
+                dispatcher.Invoke(() =>
+                     {
+                         if (folderDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                         {
+                             Directory = new DirectoryInfo(folderDialog.SelectedPath);
+                         }
+                     });
             }
 
             if (Directory == null)

@@ -77,9 +77,13 @@ namespace DravaFen.Features.Rayfin
             });
         }
 
+        /// <summary>
+        /// Restores the shared folder only; each frame grab service and recording keeps the folder it
+        /// restored itself.
+        /// </summary>
         public Task ApplySettingsAsync(object clone)
         {
-            ShareDirectory(((DirectoryVM)clone).Directory);
+            Directory = ((DirectoryVM)clone).Directory;
             return Task.CompletedTask;
         }
 

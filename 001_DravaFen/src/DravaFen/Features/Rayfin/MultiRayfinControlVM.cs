@@ -161,7 +161,10 @@ namespace DravaFen.Features.Rayfin
             this.recordingVMs = recordingVMs;
         }
 
-        Task ForAll(Func<RayfinService, Task> command) => Task.WhenAll(rayfinControlServices.Select(command));
+        /// <summary>
+        /// Runs the command on the channels that have a Rayfin, that is an address.
+        /// </summary>
+        Task ForAll(Func<RayfinService, Task> command) => Task.WhenAll(rayfinControlServices.Where(r => !string.IsNullOrWhiteSpace(r.RayfinInput.IP)).Select(command));
 
         Task ExposureUp() => ForAll(r => r.RayfinControl.ExposureUp());
         Task ExposureDown() => ForAll(r => r.RayfinControl.ExposureDown());

@@ -58,7 +58,7 @@ namespace DravaFen.Features.Rayfin
 			Network = new RayfinNetworkVM(restHelper);
 			AuxDevicesVM = new AuxDevicesVM(restHelper);
 			LaserSettings = new LaserSettingsVM(restHelper, dispatcher);
-			LEDSettings = new LEDSettingsVM(restHelper);
+			LEDSettings = new LEDSettingsVM(restHelper, dialog);
 			RayfinControl = new RayfinControlVM(rayfinInput.Id, restHelper, dialog, dispatcher, pathGrabber, takeFramegrab);
 			rayfinInput.PropertyChanged += (_, e) =>
 			{

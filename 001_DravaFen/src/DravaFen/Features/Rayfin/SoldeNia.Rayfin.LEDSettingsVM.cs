@@ -4,12 +4,15 @@ using System;
 using System.Text.Json.Serialization;
 using System.Threading.Tasks;
 using DravaFen.Features.Rayfin.Models;
+using SoldeNia.Core.Desktop.Messaging.Interfaces;
 
 namespace DravaFen.Features.Rayfin
 {
 	public class LEDSettingsVM : ObservableObject
 	{
 		private readonly RestHelper restHelper;
+
+		private readonly IDialogService dialogService;
 
 		private int lampBrightness;
 
@@ -83,9 +86,10 @@ namespace DravaFen.Features.Rayfin
 			return LampBrightness < 100;
 		}
 
-		public LEDSettingsVM(RestHelper restHelper)
+		public LEDSettingsVM(RestHelper restHelper, IDialogService dialogService)
 		{
 			this.restHelper = restHelper;
+			this.dialogService = dialogService;
 			lampBrightnessUpCmd = new RelayCommand(async () => await LampBrightnessUp(), CanLampBrightnessUp);
 			lampBrightnessDownCmd = new RelayCommand(async () => await LampBrightnessDown(), CanLampBrightnessDown);
 			strobeBrightnessUpCmd = new RelayCommand(async () => await StrobeBrightnessUp(), CanStrobeBrightnessUp);
@@ -113,7 +117,14 @@ namespace DravaFen.Features.Rayfin
 
 		private async Task Send(string route, object value)
 		{
-			Apply(await restHelper.PostAsync<LEDState>(route, new { value }));
+			try
+			{
+				Apply(await restHelper.PostAsync<LEDState>(route, new { value }));
+			}
+			catch (Exception e)
+			{
+				dialogService?.Show($"The Rayfin did not take the command: {e.Message}", "Rayfin");
+			}
 		}
 
 		private void Apply(LEDState state)

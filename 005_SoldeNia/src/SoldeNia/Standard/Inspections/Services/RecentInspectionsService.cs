@@ -75,7 +75,7 @@ namespace SoldeNia.Standard.Inspections.Services
                 var t = thumbnailBitmap;
                 // The thumbnail feeds a bound property, so it is set on the UI thread; the loop
                 // itself resumes off it after ConfigureAwait(false).
-                dispatcher.Invoke(() => { item.Thumbnail = BitmapHelpers.BitmapToImageSource(t); });
+                _ = dispatcher.Invoke(() => item.Thumbnail = BitmapHelpers.BitmapToImageSource(t));
             }
         }
 
