@@ -40,7 +40,10 @@ namespace SymeBex.Overlay.ViewModels
         /// </summary>
         private const string remoteOverlayID = "RemoteOverlay";
         private readonly CoMLCharGenClass charGen;
-        private readonly ISettingsService matcherProperties = new SubCXDoc("MatcherProperties.xml", false);
+        /// <summary>
+        /// The data overlays' matcher settings, one file per channel (id), as each keeps its layout.
+        /// </summary>
+        private readonly ISettingsService matcherProperties;
         private readonly DataIOCollectionVM dataCollection;
         private readonly Interfaces.IDispatcher dispatcher;
         private RelayCommand<Type> addCmd;
@@ -63,6 +66,7 @@ namespace SymeBex.Overlay.ViewModels
         {
             charGen = overlay;
             this.settings = settings;
+            matcherProperties = new SubCXDoc($"MatcherProperties{id}.xml", false);
             this.dispatcher = dispatcher;
             this.dataCollection = dataCollection;
             // Starts on the first overlay type's name, so changing SelectedOverlay does not add an

@@ -13,6 +13,7 @@ using Newtonsoft.Json;
 using SoldeNia.Standard.Inspections.Services;
 using SoldeNia.Standard.Inspections.ViewModels;
 using SymeBex.Communicators.DataTypes;
+using SymeBex.DVR.Features.Encoding;
 using SymeBex.DVR.Models;
 using SymeBex.FenreRia.Interfaces;
 using SymeBex.FenreRia.Helpers;
@@ -132,6 +133,29 @@ namespace Program.Tests
             }
             var line = File.ReadAllLines(file).Single();
             Assert.Equal("$GPGGA,1", JsonConvert.DeserializeAnonymousType(line, new { Data = "" }).Data);
+        }
+
+        /// <summary>
+        /// The gallery takes an inspection's thumbnail from a video in its "video" subfolder.
+        /// </summary>
+        [Fact]
+        public async Task InspectionRecordingAndClipAreWrittenIntoTheInspectionsVideoFolder()
+        {
+            var preview = new SoldeNiaPreview(1);
+            preview.ObjectStart(new MLiveClass());
+            var logger = new FileLoggingService(new FileInfo(Path.Combine(root.FullName, "app.log")), true);
+            var recording = new InspectionRecordingService(
+                new[] { ((IEncoder)new SoldeNiaWriter(new MWriterClass()), preview, (Action<string>)null) },
+                new[] { ((IEncoder)new SoldeNiaWriter(new MWriterClass()), preview) },
+                new InspectionDataLoggingService(logger), null, logger, logger, TimeSpan.Zero);
+            recording.SetDirectory(Path.Combine(root.FullName, "dive1"));
+
+            await recording.StartAsync();
+            await recording.StartClipAsync();
+            await recording.StopAsync();
+
+            var videos = Directory.GetFiles(Path.Combine(root.FullName, "dive1", "video")).Select(Path.GetFileName).OrderBy(n => n.Length);
+            Assert.Collection(videos, v => Assert.EndsWith("-channel1.mp4", v), v => Assert.EndsWith("-channel1-clip.mp4", v));
         }
 
         /// <summary>

@@ -52,7 +52,7 @@ namespace Program.Tests
 
         public void Dispose()
         {
-            foreach (var file in new[] { template, $"Settings\\{channel}A.xml", $"Settings\\{channel}B.xml", "MatcherProperties.xml" })
+            foreach (var file in new[] { template, $"Settings\\{channel}A.xml", $"Settings\\{channel}B.xml", $"MatcherProperties{channel}A.xml", $"MatcherProperties{channel}B.xml" })
                 File.Delete(file);
         }
 
@@ -65,10 +65,10 @@ namespace Program.Tests
             return (vm, charGen);
         }
 
-        /// <summary>A start of the program: channel 1's overlays made as ViewModelLocator.Init makes them, then loaded.</summary>
-        private async Task<SoldeNiaOverlayVM> StartAsync()
+        /// <summary>A start of the program: a channel's overlays made as ViewModelLocator.Init makes them, then loaded.</summary>
+        private async Task<SoldeNiaOverlayVM> StartAsync(int id = 1)
         {
-            var vm = OverlayVMFactory.Create(new SimpleIoc(), "1", "Settings\\Overlay1.xml", new CoMLCharGenClass(), "Overlay1", new IMPlugins[] { new SoldeNiaPreview(1) }, new IPreviewInput[] { new SoldeNiaFileClass(), new SoldeNiaFileClass() }, new InlineDispatcher(), data);
+            var vm = OverlayVMFactory.Create(new SimpleIoc(), id.ToString(), $"Settings\\Overlay{id}.xml", new CoMLCharGenClass(), "Overlay" + id, new IMPlugins[] { new SoldeNiaPreview(id) }, new IPreviewInput[] { new SoldeNiaFileClass(), new SoldeNiaFileClass() }, new InlineDispatcher(), data);
             await vm.LoadAsync();
             return vm;
         }
@@ -165,6 +165,32 @@ namespace Program.Tests
                 second.SaveSettings();
 
                 Assert.Equal("Dive 2", ((TextVM)(await StartAsync()).Overlays.Single()).TextOverlay);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = start;
+                folder.Delete(true);
+            }
+        }
+
+        [Fact]
+        public async Task TwoChannelsDataOverlaysKeepTheirOwnMatchersAcrossARestart()
+        {
+            var start = Environment.CurrentDirectory;
+            var folder = Directory.CreateTempSubdirectory();
+            Environment.CurrentDirectory = folder.FullName;
+            try
+            {
+                var channels = new[] { await StartAsync(1), await StartAsync(2) };
+                var headers = new[] { "$DEPTH", "$HDG" };
+                for (var i = 0; i < 2; i++)
+                    (await AddAsync<DataVM>(channels[i])).Matcher.HeaderToMatch = headers[i];
+                foreach (var channel in channels)
+                    channel.SaveSettings();
+
+                var restarted = new[] { await StartAsync(1), await StartAsync(2) };
+
+                Assert.Equal(headers, restarted.Select(c => ((DataVM)c.Overlays.Single()).Matcher.HeaderToMatch));
             }
             finally
             {

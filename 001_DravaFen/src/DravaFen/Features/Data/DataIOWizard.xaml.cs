@@ -24,13 +24,22 @@ namespace DravaFen.Features.Data
 
 		/// <summary>
 		/// Connects the input the form edits and adds it through AddCmd, which takes connected inputs
-		/// only; once it is added, the form edits a new input of the same kind.
+		/// only; once it is added, the form edits a new input of the same kind. A missing or out of
+		/// range address, port or port name is shown in the hint and nothing is added.
 		/// </summary>
 		private async void Add_Click(object sender, RoutedEventArgs e)
 		{
 			var form = (FrameworkElement)((FrameworkElement)sender).Parent;
 			var communicator = (ICommunicator)form.DataContext;
-			await communicator.ConnectAsync();
+			try
+			{
+				await communicator.ConnectAsync();
+			}
+			catch (ArgumentException mistake)
+			{
+				((DataIOCollectionVM)DataContext).HintText = mistake.Message;
+				return;
+			}
 			((DataIOCollectionVM)DataContext).AddCmd.Execute(communicator);
 			if (communicator.IsConnected)
 			{

@@ -122,7 +122,7 @@ namespace DravaFen.Features.Inspector
         public void SetPrefix(string prefix) => this.prefix = prefix;
 
         /// <summary>
-        /// After StartDelay, records every started channel into the inspection folder, starts the
+        /// After StartDelay, records every started channel into the inspection's video folder, starts the
         /// JSON data log there and shows the "inspection in progress" overlay.
         /// </summary>
         public async Task StartAsync()
@@ -134,7 +134,7 @@ namespace DravaFen.Features.Inspector
 
             SetRecordingState(RecordingStates.Starting);
             await Task.Delay(StartDelay);
-            Directory.CreateDirectory(directory);
+            Directory.CreateDirectory(VideoDirectory);
 
             foreach (var (encoder, preview, outputDirectorySetter) in recordings)
             {
@@ -207,7 +207,7 @@ namespace DravaFen.Features.Inspector
                 return;
             }
 
-            Directory.CreateDirectory(directory);
+            Directory.CreateDirectory(VideoDirectory);
             foreach (var (encoder, preview) in clipRecorders)
             {
                 if (preview.GetSource() is not IMObject source)
@@ -249,10 +249,15 @@ namespace DravaFen.Features.Inspector
         private FileInfo GetLogFile(string name) => new FileInfo(Path.Combine(directory ?? string.Empty, $"{prefix}{name}.log"));
 
         /// <summary>
+        /// The "video" subfolder of the inspection, where the gallery looks for its thumbnail.
+        /// </summary>
+        private string VideoDirectory => Path.Combine(directory, "video");
+
+        /// <summary>
         /// Evaluated for every new file, so each split file gets the time it was started.
         /// </summary>
         private string GetPath(int channel, string suffix) =>
-            Path.Combine(directory, $"{prefix}{FilesFolders.ParseFilename("${yyyy}${MM}${dd}-${hh}${mm}${ss}")}-channel{channel}{suffix}.mp4");
+            Path.Combine(VideoDirectory, $"{prefix}{FilesFolders.ParseFilename("${yyyy}${MM}${dd}-${hh}${mm}${ss}")}-channel{channel}{suffix}.mp4");
 
         private void SetRecordingState(RecordingStates state)
         {

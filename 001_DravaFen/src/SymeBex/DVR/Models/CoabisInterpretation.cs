@@ -111,7 +111,7 @@ namespace SymeBex.DVR.Models
 					case anom:
 					case clipstart:
 						await anomRecording.StartAsync();
-						AnomalyStatus = $"recording {anomRecording.GetFilename()}";
+						AnomalyStatus = anomRecording.IsRecording ? $"recording {anomRecording.GetFilename()}" : "stopped";
 						break;
 					case clipstop:
 						await anomRecording.StopAsync();
