@@ -149,22 +149,15 @@ namespace Program.Tests
             Assert.Contains(">dive1.mp4</text>", desc);
         }
 
-        [Fact]
-        public async Task ALayoutChangedAfterARestartIsStillThereAfterTheNext()
+        /// <summary>Runs the starts of the program in a working folder of their own.</summary>
+        private static async Task InNewWorkingFolderAsync(Func<Task> run)
         {
             var start = Environment.CurrentDirectory;
             var folder = Directory.CreateTempSubdirectory();
             Environment.CurrentDirectory = folder.FullName;
             try
             {
-                var first = await StartAsync();
-                (await AddAsync<TextVM>(first)).TextOverlay = "Dive 1";
-                first.SaveSettings();
-                var second = await StartAsync();
-                ((TextVM)second.Overlays.Single()).TextOverlay = "Dive 2";
-                second.SaveSettings();
-
-                Assert.Equal("Dive 2", ((TextVM)(await StartAsync()).Overlays.Single()).TextOverlay);
+                await run();
             }
             finally
             {
@@ -174,30 +167,32 @@ namespace Program.Tests
         }
 
         [Fact]
-        public async Task TwoChannelsDataOverlaysKeepTheirOwnMatchersAcrossARestart()
+        public Task ALayoutChangedAfterARestartIsStillThereAfterTheNext() => InNewWorkingFolderAsync(async () =>
         {
-            var start = Environment.CurrentDirectory;
-            var folder = Directory.CreateTempSubdirectory();
-            Environment.CurrentDirectory = folder.FullName;
-            try
-            {
-                var channels = new[] { await StartAsync(1), await StartAsync(2) };
-                var headers = new[] { "$DEPTH", "$HDG" };
-                for (var i = 0; i < 2; i++)
-                    (await AddAsync<DataVM>(channels[i])).Matcher.HeaderToMatch = headers[i];
-                foreach (var channel in channels)
-                    channel.SaveSettings();
+            var first = await StartAsync();
+            (await AddAsync<TextVM>(first)).TextOverlay = "Dive 1";
+            first.SaveSettings();
+            var second = await StartAsync();
+            ((TextVM)second.Overlays.Single()).TextOverlay = "Dive 2";
+            second.SaveSettings();
 
-                var restarted = new[] { await StartAsync(1), await StartAsync(2) };
+            Assert.Equal("Dive 2", ((TextVM)(await StartAsync()).Overlays.Single()).TextOverlay);
+        });
 
-                Assert.Equal(headers, restarted.Select(c => ((DataVM)c.Overlays.Single()).Matcher.HeaderToMatch));
-            }
-            finally
-            {
-                Environment.CurrentDirectory = start;
-                folder.Delete(true);
-            }
-        }
+        [Fact]
+        public Task TwoChannelsDataOverlaysKeepTheirOwnMatchersAcrossARestart() => InNewWorkingFolderAsync(async () =>
+        {
+            var channels = new[] { await StartAsync(1), await StartAsync(2) };
+            var headers = new[] { "$DEPTH", "$HDG" };
+            for (var i = 0; i < 2; i++)
+                (await AddAsync<DataVM>(channels[i])).Matcher.HeaderToMatch = headers[i];
+            foreach (var channel in channels)
+                channel.SaveSettings();
+
+            var restarted = new[] { await StartAsync(1), await StartAsync(2) };
+
+            Assert.Equal(headers, restarted.Select(c => ((DataVM)c.Overlays.Single()).Matcher.HeaderToMatch));
+        });
 
         [Fact]
         public async Task ADataOverlayShowsTheFieldItsCommunicatorsLineMatches()
