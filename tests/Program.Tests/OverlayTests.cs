@@ -194,8 +194,11 @@ namespace Program.Tests
             Assert.Equal(headers, restarted.Select(c => ((DataVM)c.Overlays.Single()).Matcher.HeaderToMatch));
         });
 
-        [Fact]
-        public async Task ADataOverlayShowsTheFieldItsCommunicatorsLineMatches()
+        /// <summary>
+        /// A data overlay fed by a UDP data input as the program joins them, with the matcher's
+        /// cells and format; gives what its item and text show once the item shows expected.
+        /// </summary>
+        private async Task<(string, string)> FeedDataOverlayAsync(string cells, string format, string expected, params string[] lines)
         {
             int port;
             using (var probe = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
@@ -212,21 +215,33 @@ namespace Program.Tests
                 await b.LoadAsync(template);
                 var overlay = (DataVM)b.Overlays.Single();
                 overlay.Matcher.HeaderToMatch = "$DEPTH";
-                overlay.Matcher.CellsToMatch = "1";
+                overlay.Matcher.CellsToMatch = cells;
+                overlay.Matcher.Format = format;
 
                 using var sender = new UdpClient();
-                foreach (var line in new[] { "$HDG,90\n", "$DEPTH,12.5,m\n" })
+                foreach (var line in lines)
                     await sender.SendAsync(Encoding.ASCII.GetBytes(line), line.Length, new IPEndPoint(IPAddress.Loopback, port));
-                for (var i = 0; i < 100 && Text(charGen, overlay.ID) != "12.5"; i++)
+                for (var i = 0; i < 100 && Text(charGen, overlay.ID) != expected; i++)
                     await Task.Delay(50);
 
-                Assert.Equal("12.5", Text(charGen, overlay.ID));
-                Assert.Equal("12.5", overlay.TextOverlay.TextOverlay);
+                return (Text(charGen, overlay.ID), overlay.TextOverlay.TextOverlay);
             }
             finally
             {
                 await udp.DisconnectAsync();
             }
+        }
+
+        [Fact]
+        public async Task ADataOverlayShowsTheFieldItsCommunicatorsLineMatches()
+        {
+            Assert.Equal(("12.5", "12.5"), await FeedDataOverlayAsync("1", null, "12.5", "$HDG,90\n", "$DEPTH,12.5,m\n"));
+        }
+
+        [Fact]
+        public async Task ALineCutShortIsPassedOverAndTheNextGoodLineIsShown()
+        {
+            Assert.Equal(("Depth 12.5 m", "Depth 12.5 m"), await FeedDataOverlayAsync("1,2", "Depth {0} {1}", "Depth 12.5 m", "$DEPTH\n", "$DEPTH,12.5,m\n"));
         }
     }
 }

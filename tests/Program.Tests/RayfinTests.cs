@@ -38,7 +38,7 @@ namespace Program.Tests
         {
             RayfinIPService ip = new RayfinIPService();
             ip.RestHelper.Port = camera.Port;
-            RayfinService service = new RayfinService(ip, new RayfinRTSPInputVM(1), null, new InlineDispatcher(), () => frameGrab.GetPath(), () => { });
+            RayfinService service = new RayfinService(ip, new RayfinRTSPInputVM(1), null, new InlineDispatcher(), () => frameGrab.GetPath(".jpg"), () => { });
             service.RayfinInput.IP = "127.0.0.1";
             return service;
         }
@@ -111,11 +111,14 @@ namespace Program.Tests
             using StandInRayfinCamera camera = StartCamera();
             DirectoryInfo folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "rayfin-" + Guid.NewGuid().ToString("N")));
             FrameGrabService frameGrab = new FrameGrabService(1) { Directory = folder, Filename = "dive-${channel}" };
-            string still = Path.Combine(folder.FullName, "dive-channel1.png");
+            string still = Path.Combine(folder.FullName, "dive-channel1.jpg");
+            RayfinService service = Service(camera, frameGrab);
 
-            Service(camera, frameGrab).RayfinControl.TakeStillCmd.Execute(null);
-
+            service.RayfinControl.TakeStillCmd.Execute(null);
             await WaitFor(() => File.Exists(still));
+            service.RayfinControl.TakeStillCmd.Execute(null);
+
+            await WaitFor(() => folder.GetFiles("dive-channel1*.jpg").Length == 2);
             folder.Delete(true);
         }
 

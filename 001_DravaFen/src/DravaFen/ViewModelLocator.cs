@@ -276,7 +276,7 @@ namespace DravaFen
                     BlackboxService = (BlackboxService)ioc.CreateInstance(key, typeof(BlackboxService), new object[] { id, blackboxWriter, new FolderWatcherService() }),
                     SoldeNiaStreamingVM = streaming,
                     InputMonitorService = new InputMonitorService(new IPreviewInputVM[] { ethernetInputVM, rayfinInputVM, captureSourceVM }, ethernetInputVM),
-                    RayfinService = new RayfinService(new RayfinIPService(), rayfinInputVM, dialog, dispatcher, () => frameGrab.GetPath(), () => frameGrab.TakeFrameGrabCmd.Execute(null)),
+                    RayfinService = new RayfinService(new RayfinIPService(), rayfinInputVM, dialog, dispatcher, () => frameGrab.GetPath(".jpg"), () => frameGrab.TakeFrameGrabCmd.Execute(null)),
                     NetworkStatsService = new NetworkStatsService(),
                     SoldeNiaOverlayVM = OverlayVMFactory.Create(ioc, key, $"Settings\\Overlay{id}.xml", new CoMLCharGenClass(), "Overlay" + id, new IMPlugins[] { preview }, inputs, dispatcher, dataIOCollectionVM),
                     RayfinConnectionService = new RayfinConnectionService(rayfinInputVM, rayfinUpdateService),

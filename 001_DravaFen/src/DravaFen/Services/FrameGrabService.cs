@@ -115,12 +115,13 @@ namespace DravaFen.Services
         }
 
         /// <summary>
-        /// The next free file in Directory named by Filename, date and channel tokens expanded.
+        /// The next free file in Directory named by Filename, date and channel tokens expanded, with
+        /// the given extension (the frame grab's when none is given).
         /// </summary>
-        public string GetPath()
+        public string GetPath(string extension = null)
         {
             var name = string.IsNullOrEmpty(Filename) ? $"${{yyyy}}${{MM}}${{dd}}-${{hh}}${{mm}}${{ss}}-channel{Id}" : Filename.Replace("${channel}", $"channel{Id}");
-            return new ParsedFile(new FileInfo(Path.Combine(Directory.FullName, name + GetFileExtension()))).ToString();
+            return new ParsedFile(new FileInfo(Path.Combine(Directory.FullName, name + (extension ?? GetFileExtension())))).ToString();
         }
 
         /// <summary>

@@ -39,7 +39,7 @@ namespace SoldeNia.Core.Desktop.ViewModels
             public event EventHandler<string> MatchUpdated;
 
             /// <summary>
-            /// Null when the line does not match.
+            /// Null when the line does not match or can't be put into Format.
             /// </summary>
             public string Parse(string data)
             {
@@ -47,11 +47,19 @@ namespace SoldeNia.Core.Desktop.ViewModels
                 if (!string.IsNullOrEmpty(owner.HeaderToMatch) && cells[0] != owner.HeaderToMatch)
                     return null;
 
-                var wanted = string.IsNullOrWhiteSpace(owner.CellsToMatch)
-                    ? cells
-                    : owner.CellsToMatch.Split(',').Select(c => int.Parse(c.Trim())).Where(i => i < cells.Length).Select(i => cells[i]).ToArray();
+                try
+                {
+                    var wanted = string.IsNullOrWhiteSpace(owner.CellsToMatch)
+                        ? cells
+                        : owner.CellsToMatch.Split(',').Select(c => int.Parse(c.Trim())).Where(i => i < cells.Length).Select(i => cells[i]).ToArray();
 
-                return string.IsNullOrEmpty(owner.Format) ? string.Join(",", wanted) : string.Format(owner.Format, wanted);
+                    return string.IsNullOrEmpty(owner.Format) ? string.Join(",", wanted) : string.Format(owner.Format, wanted);
+                }
+                catch (FormatException)
+                {
+                    // A cells entry that is no number, or fewer cells than Format names.
+                    return null;
+                }
             }
 
             public Task ParseAsync(string data)
