@@ -49,6 +49,12 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void SubjectParserReadsTheOrganizationUnit()
+        {
+            Assert.Equal("Video", CertificateSubjectParser.GetOrganizationUnit("CN=Cam, OU=Video, O=Acme, C=US"));
+        }
+
+        [Fact]
         public void SessionRefusesWithoutTheNativeLibrary()
         {
             var error = Assert.Throws<Exception>(() => RuntimeSession.GetInstance());

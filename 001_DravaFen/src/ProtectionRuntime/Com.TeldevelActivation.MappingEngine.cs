@@ -67,9 +67,7 @@ namespace ProtectionRuntime
 			Abbreviations = new Dictionary<string, string>();
 			Abbreviations.Add("CountryCode", "C");
 			Abbreviations.Add("Organization", "O");
-			// The organization unit key is stored in lower case, and matching is case-sensitive,
-			// so a subject written with "OU=" never yields a value here.
-			Abbreviations.Add("OrganizationUnit", "ou");
+			Abbreviations.Add("OrganizationUnit", "OU");
 			Abbreviations.Add("CommonName", "CN");
 		}
 
