@@ -31,7 +31,10 @@ namespace SoldeNia.Inspector.WPF.UI.Models
             get
             {
                 if (Parent == null)
-                    return FullName.Replace("\\" + Name, string.Empty);
+                {
+                    int last = FullName.LastIndexOf("\\" + Name);
+                    return last < 0 ? FullName : FullName.Remove(last, Name.Length + 1);
+                }
                 else
                     return Parent.FullName;
             }

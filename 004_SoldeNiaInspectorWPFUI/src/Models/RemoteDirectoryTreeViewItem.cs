@@ -44,10 +44,9 @@ namespace SoldeNia.Inspector.WPF.UI.Models
         }
         public void SetSubdirectories(IEnumerable<string> dirs)
         {
-            // The sequence is lazy, so the folder model gets newly built objects rather than the
-            // ones held by the tree items.
+            // Built once, so the folder model holds the same objects as the tree items.
             var sorted = dirs.OrderBy(d => d)
-                .Select(d => new RemoteDirectoryTreeViewItem(new RemoteDirectoryInfo { Name = d, Parent = Directory }));
+                .Select(d => new RemoteDirectoryTreeViewItem(new RemoteDirectoryInfo { Name = d, Parent = Directory })).ToList();
             SubDirectories.MakeEqualTo(sorted);
             RaisePropertyChanged(nameof(SubDirectories));
             Directory.SetSubdirectories(sorted.Select(d => d.Directory));

@@ -47,12 +47,15 @@ namespace SoldeNia.Inspector.WPF.ViewModels
                     async (d) =>
                     {
                         DirectoryInfo dir = new(d);
+                        var parent = Selected;
                         await directoryService.CreateDirectoryAsync(d);
                         // Expands the current selection before selection moves to the new child,
                         // so the parent stays open in the tree.
-                        Selected.IsExpanded = true;
+                        parent.IsExpanded = true;
                         // Assigning Selected also sends the new path to the recording service.
-                        Selected = new RemoteDirectoryTreeViewItem(new RemoteDirectoryInfo() { Name = dir.Name, Parent = Selected.Directory });
+                        Selected = new RemoteDirectoryTreeViewItem(new RemoteDirectoryInfo() { Name = dir.Name, Parent = parent.Directory });
+                        // The new child joins the parent's children, in place of one of the same name.
+                        parent.SetSubdirectories(new[] { Selected }.Union(parent.SubDirectories, new RemoteDirectoryTreeViewItemComparer()).ToList());
                         Selected.IsSelected = true;
                     },
                     _ => Selected != null
@@ -68,14 +71,15 @@ namespace SoldeNia.Inspector.WPF.ViewModels
                     {
                         if (Selected != null)
                         {
+                            var item = Selected;
                             // Builds the path with a forward slash; GetFullPath joins with
                             // backslashes, so the two separators can appear in one path.
                             string name = Selected.Directory.FullName + "/" + d;
                             await directoryService.CreateDirectoryAsync(name);
-                            // Re-reads the children of the selection so the new folder shows up in
-                            // the tree.
-                            var items = await directoryService.GetDirectoriesAsync(Selected.Directory.FullName);
-                            Selected.SetSubdirectories(items);
+                            // Re-reads the children of the folder it was made in so the new folder
+                            // shows up in the tree.
+                            var items = await directoryService.GetDirectoriesAsync(item.Directory.FullName);
+                            item.SetSubdirectories(items);
                         }
                     },
                     _ => Selected != null
@@ -92,12 +96,12 @@ namespace SoldeNia.Inspector.WPF.ViewModels
             get
             {
                 return setRootCmd ??= new RelayCommand(
-                    () =>
+                    async () =>
                     {
                         // The selected folder becomes the top of the tree, and the refresh lists
                         // its children instead of the drives.
                         Root = Selected.Directory;
-                        Refresh();
+                        await Refresh();
                     },
                     () => Selected != null
                 );
@@ -129,10 +133,10 @@ namespace SoldeNia.Inspector.WPF.ViewModels
                         if (i == null) return;
                         Selected = i;
                         var items = await directoryService.GetDirectoriesAsync(i.Directory.FullName);
-                        Selected.SetSubdirectories(items);
+                        i.SetSubdirectories(items);
                         // Expands only after the children are loaded, so the node never opens
                         // empty.
-                        Selected.IsExpanded = true;
+                        i.IsExpanded = true;
                     }
                 );
             }
@@ -157,7 +161,7 @@ namespace SoldeNia.Inspector.WPF.ViewModels
             if (Root.Parent == null)
             {
                 // Each drive name gets the root as parent, so full paths start at the drive.
-                var drives = (await directoryService.GetAllDrives()).Select(d => new RemoteDirectoryInfo { Name = d, Parent = Root });
+                var drives = (await directoryService.GetAllDrives()).Select(d => new RemoteDirectoryInfo { Name = d, Parent = Root }).ToList();
                 Root.SetSubdirectories(drives);
                 Directories.MakeEqualTo(drives.Select(d => new RemoteDirectoryTreeViewItem(d)));
             }
