@@ -35,6 +35,25 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void NmeaFieldsKeepTheirTypesThroughSavingAndLoading()
+        {
+            var saved = JsonConvert.SerializeObject(new NmeaDefinition("GPVTG", new[] { new NmeaField("speed", typeof(double)), new NmeaField("time", typeof(DateTime)), new NmeaField("unit", "([A-Z])") }));
+            var loaded = JsonConvert.DeserializeObject<NmeaDefinition>(saved);
+
+            Assert.Equal(new[] { typeof(double), typeof(DateTime), typeof(string) }, loaded.Fields.Select(f => f.Type));
+            Assert.True(loaded.Fields[0].TryParseData("5.5", out var speed));
+            Assert.Equal(5.5, speed);
+        }
+
+        [Fact]
+        public void SoldeNiaAppThatCannotStartSaysSo()
+        {
+            var app = new SoldeNiaApp(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".exe")) { Instance = 1 };
+
+            Assert.Throws<InvalidOperationException>(() => app.Run());
+        }
+
+        [Fact]
         public async Task SavableObjectIsSavedAndLoadedBackThroughSubCXDoc()
         {
             var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");

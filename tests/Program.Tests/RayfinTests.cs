@@ -6,6 +6,8 @@ using System.Threading.Tasks;
 using DravaFen.Features.Rayfin;
 using DravaFen.Services;
 using RayfinCameraStandIn;
+using SoldeNia.Core.Desktop.Communicators;
+using SoldeNia.Core.Desktop.Updaters;
 using SymeBex.Interfaces;
 using Xunit;
 
@@ -120,6 +122,30 @@ namespace Program.Tests
 
             await WaitFor(() => folder.GetFiles("dive-channel1*.jpg").Length == 2);
             folder.Delete(true);
+        }
+
+        /// <summary>
+        /// adb answers a refused connect with a message and exit code 0, as the stand-in script here does.
+        /// </summary>
+        [Fact]
+        public void UpdatesReportACameraThatRefusesTheConnection()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "adb-" + Guid.NewGuid().ToString("N"))).FullName;
+            string adb = Path.Combine(folder, "adb"), package = Path.Combine(folder, "update.zip");
+            File.WriteAllText(adb, "#!/bin/sh\necho \"failed to connect to '$2': Connection refused\"\n");
+            File.SetUnixFileMode(adb, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+            File.WriteAllText(package, "");
+            ADB.Executable = adb;
+            try
+            {
+                Assert.Throws<WebException>(() => RayfinUpdater.UpdateRayfin(IPAddress.Loopback, () => { }, new FileInfo(package)));
+                Assert.Throws<WebException>(() => RayfinUpdater.UpdateRayfinFirmware(IPAddress.Loopback, new FileInfo(package)));
+            }
+            finally
+            {
+                ADB.Executable = "adb";
+                Directory.Delete(folder, true);
+            }
         }
 
         [Fact]

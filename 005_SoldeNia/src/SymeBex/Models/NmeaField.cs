@@ -64,9 +64,9 @@ namespace SymeBex.Models
         }
 
         /// <summary>
-        /// Type is not saved to JSON; after loading, the constructor sets it to int.
+        /// Saved to JSON by its type name; a field saved without one loads as int, the constructor's
+        /// default.
         /// </summary>
-        [JsonIgnore]
         public Type? Type
         {
             get => this.type;

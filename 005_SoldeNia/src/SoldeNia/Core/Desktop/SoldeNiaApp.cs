@@ -54,7 +54,10 @@ namespace SoldeNia.Core.Desktop
             {
                 myProc.Start();
             }
-            catch { }
+            catch (Exception e)
+            {
+                throw new InvalidOperationException("Could not start " + Filename, e);
+            }
         }
 
         public void Kill()

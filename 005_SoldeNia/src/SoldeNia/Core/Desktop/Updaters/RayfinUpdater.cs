@@ -29,9 +29,8 @@ namespace SoldeNia.Core.Desktop.Updaters
             }
             catch (Exception e)
             {
-                // A connection that is refused returns without raising anything, so the caller
-                // cannot tell this apart from success.
-                if (e is WebException) return;
+                // A connection that is refused is passed on to the caller as it is.
+                if (e is WebException) throw;
                 throw new InvalidOperationException("Could not connect to camera, is Rayfin Control Software installed?");
             }
 
@@ -143,7 +142,7 @@ namespace SoldeNia.Core.Desktop.Updaters
             }
             catch (Exception e)
             {
-                if (e is WebException) return;
+                if (e is WebException) throw;
                 throw new InvalidOperationException("Could not connect to camera, is Rayfin Control Software installed?");
             }
 

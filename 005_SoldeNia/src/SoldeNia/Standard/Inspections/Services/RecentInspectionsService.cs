@@ -56,6 +56,13 @@ namespace SoldeNia.Standard.Inspections.Services
             foreach (RecentInspection item in RecentInspections.ToList())
             {
                 _ = item.Path;
+                // A folder deleted or moved since it was listed is skipped, so the rest still get
+                // their thumbnails.
+                if (!item.Path.Exists)
+                {
+                    continue;
+                }
+
                 // Takes the first subfolder whose name contains "video" in any case; a folder
                 // without one gets no thumbnail.
                 DirectoryInfo videoFolder = item.Path.GetDirectories().FirstOrDefault(d => d.Name.ToLower().Contains("video"));
@@ -76,6 +83,8 @@ namespace SoldeNia.Standard.Inspections.Services
                 // The thumbnail feeds a bound property, so it is set on the UI thread; the loop
                 // itself resumes off it after ConfigureAwait(false).
                 _ = dispatcher.Invoke(() => item.Thumbnail = BitmapHelpers.BitmapToImageSource(t));
+                // The image is a copy decoded on load, so the GDI+ bitmap is no longer needed.
+                t.Dispose();
             }
         }
 
