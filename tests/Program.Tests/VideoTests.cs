@@ -8,11 +8,13 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using SoldeNia.Core.Desktop.Interfaces;
 using SymeBex.FenreRia.Interfaces;
 using SymeBex.FenreRia.Models;
 using SymeBex.FenreRia.Services;
 using SymeBex.FenreRia.ViewModels;
 using SymeBex.Interfaces;
+using SymeBex.Settings;
 using Xunit;
 
 namespace Program.Tests
@@ -103,12 +105,13 @@ namespace Program.Tests
             var vm = new OnvifCameraControlVM(new OnvifCamera("Acme Dome", $"127.0.0.1:{port}"), new OnvifCoreRTSPGrabber())
             {
                 Username = "user",
-                Password = "pass"
+                Password = "p@ss/word"
             };
 
             var uri = await vm.GetRTSPAddress();
 
-            Assert.Equal(new Uri("rtsp://user:pass@127.0.0.1:554/stream1"), uri);
+            Assert.Equal("127.0.0.1", uri.Host);
+            Assert.Equal(new Uri("rtsp://user:p%40ss%2Fword@127.0.0.1:554/stream1"), uri);
             Assert.Equal(uri, vm.RTSPAddress);
         }
 
@@ -188,6 +191,62 @@ namespace Program.Tests
             finally
             {
                 HttpClient.DefaultProxy = before;
+            }
+        }
+
+        /// <summary>A finder that reports one camera while it starts.</summary>
+        private class StartingFinder : IOnvifCameraFinder
+        {
+            public event EventHandler<IOnvifCamera> CameraFound;
+
+            public event EventHandler SearchComplete;
+
+            public void Start() => CameraFound?.Invoke(this, new OnvifCamera("Acme Dome", "127.0.0.1"));
+        }
+
+        private class FixedGrabber : IRTSPGrabber
+        {
+            public Task<Uri> GetRTSPUriAsync(string username, string password, string ipAddress) =>
+                ipAddress == "unreachable" ? throw new TimeoutException() : Task.FromResult(new Uri($"rtsp://{ipAddress}/ch1"));
+        }
+
+        [Fact]
+        public async Task CameraFoundAsTheFinderStartsIsListedWithItsAddressLookup()
+        {
+            var service = new OnvifCameraService(new StartingFinder(), new FixedGrabber(), new InlineDispatcher());
+
+            var camera = Assert.Single(service.Cameras);
+            Assert.Equal(new Uri("rtsp://127.0.0.1/ch1"), await camera.GetRTSPAddress());
+        }
+
+        [Fact]
+        public async Task FailedAddressLookupEndsFetching()
+        {
+            var onvif = new OnvifCameraControlVM(new OnvifCamera("Acme Dome", "unreachable"), new FixedGrabber());
+            var rayfin = new RayfinCameraControlVM(new RayfinCamera("Acme Dome", "unreachable", false), new FixedGrabber());
+
+            await Assert.ThrowsAsync<TimeoutException>(onvif.GetRTSPAddress);
+            await Assert.ThrowsAsync<TimeoutException>(rayfin.GetRTSPAddress);
+
+            Assert.False(onvif.IsFetchingAddress);
+            Assert.False(rayfin.IsFetchingAddress);
+        }
+
+        [Fact]
+        public void SavedListIndexPastTheEndFallsBackToTheFirst()
+        {
+            string file = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid()}.xml");
+            try
+            {
+                var settings = new SubCXDoc(file, false);
+                settings.Update("Input", 5);
+
+                Assert.Equal(0, SymeBex.FenreRia.Helpers.Helpers.ValidateListIndex("Input", new[] { "SDI 1", "SDI 2" }, settings));
+                Assert.Equal(5, SymeBex.FenreRia.Helpers.Helpers.ValidateListIndex("Input", new[] { "SDI 1", "SDI 2", "SDI 3", "SDI 4", "SDI 5", "SDI 6" }, settings));
+            }
+            finally
+            {
+                File.Delete(file);
             }
         }
     }

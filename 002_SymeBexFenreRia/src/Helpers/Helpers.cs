@@ -30,8 +30,8 @@ namespace SymeBex.FenreRia.Helpers
             {
                 // This wraps the frame's memory without copying it. The scaled copy on the next
                 // line detaches the result from that memory before the frame can be freed.
-                btmp = new Bitmap(_avProps.vidProps.nWidth, Math.Abs(_avProps.vidProps.nHeight), _avProps.vidProps.nRowBytes, PixelFormat.Format32bppRgb, new IntPtr(_bytePointer));
-                btmp = new Bitmap(btmp, new Size(width, height));
+                using (Bitmap wrapped = new Bitmap(_avProps.vidProps.nWidth, Math.Abs(_avProps.vidProps.nHeight), _avProps.vidProps.nRowBytes, PixelFormat.Format32bppRgb, new IntPtr(_bytePointer)))
+                    btmp = new Bitmap(wrapped, new Size(width, height));
             }
             catch (Exception)
             {
@@ -76,9 +76,9 @@ namespace SymeBex.FenreRia.Helpers
         {
             int index = 0;
             settings.TryLoad(entry, out int output);
-            // The single & evaluates both sides, so index is always assigned. The saved index is
-            // not checked against Count. An empty collection returns -1.
-            if (collection.Count > 0 & (index = output) >= 0)
+            // The single & evaluates every side, so index is always assigned. A saved index past
+            // the end falls back to 0. An empty collection returns -1.
+            if (collection.Count > 0 & (index = output) >= 0 & index < collection.Count)
             {
                 return index;
             }

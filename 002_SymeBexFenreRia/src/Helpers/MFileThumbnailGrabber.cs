@@ -45,8 +45,10 @@ namespace SymeBex.FenreRia.Helpers
             {
                 mFile.FileFrameGet(0, 0, out MFrame frame);
                 // 160x90 is a 16:9 thumbnail; source frames of another aspect ratio are stretched
-                // to fit.
-                return Helpers.MFrame2Bitmap(ref frame, out M_VID_PROPS _vidProps, 160, 90);
+                // to fit. The bitmap is a copy, so the frame is released.
+                Bitmap thumbnail = Helpers.MFrame2Bitmap(ref frame, out M_VID_PROPS _vidProps, 160, 90);
+                frame.FrameRelease();
+                return thumbnail;
             }
             return default;
         }

@@ -46,6 +46,7 @@ namespace SymeBex.FenreRia.Helpers
                 {
                     playlist.PlaylistGetByIndex(0, out double _, out string _, out MItem item);
                     item.FileFrameGet(0, 0, out frame);
+                    Helpers.ReleaseComObj(item);
                 }
                 else
                 {
@@ -55,8 +56,12 @@ namespace SymeBex.FenreRia.Helpers
                         return default;
                     var itemTime = MPlayer.TimecodeToPosition(item, timecode);
                     item.FileFrameGet(itemTime.TotalSeconds, 0, out frame);
+                    Helpers.ReleaseComObj(item);
                 }
-                return Helpers.MFrame2Bitmap(ref frame, out M_VID_PROPS _vidProps, 160, 90);
+                // The bitmap is a copy, so the frame is released.
+                Bitmap thumbnail = Helpers.MFrame2Bitmap(ref frame, out M_VID_PROPS _vidProps, 160, 90);
+                frame.FrameRelease();
+                return thumbnail;
             });
         }
     }

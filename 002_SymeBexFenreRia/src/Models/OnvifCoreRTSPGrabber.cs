@@ -33,11 +33,11 @@ namespace SymeBex.FenreRia.Models
 
             var url = (await camera.Media.GetStreamUriAsync(srtSetup, profile.token)).Uri;
 
-            // The credentials are inserted after the scheme; an address without exactly one rtsp
-            // prefix gives null.
+            // The credentials are escaped and inserted after the scheme; an address without exactly
+            // one rtsp prefix gives null.
             var rtsp = Regex.Split(url, "rtsp://");
             if (rtsp.Length == 2)
-                return new Uri("rtsp://" + username + ":" + password + "@" + rtsp[1]);
+                return new Uri("rtsp://" + Uri.EscapeDataString(username ?? string.Empty) + ":" + Uri.EscapeDataString(password ?? string.Empty) + "@" + rtsp[1]);
 
             return null;
         });

@@ -250,13 +250,14 @@ namespace SymeBex.FenreRia.ViewModels
 
             try
             {
-                // A failed DeviceSet is swallowed, and the start goes ahead with whatever device
-                // the source already had.
                 _ = livesource.DeviceSet("video", device, string.Empty);
             }
-            catch
+            catch (Exception e)
             {
-                // ignored
+                // A device that cannot be set is logged and not started, so the source does not
+                // start on whatever device it already had.
+                await logger.LogAsync("Setting failed: " + e.Message);
+                return;
             }
 
             // The window handle is only passed for window capture. The check uses the label, not

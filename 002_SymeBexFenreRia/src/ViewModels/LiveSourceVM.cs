@@ -239,18 +239,17 @@ namespace SymeBex.FenreRia.ViewModels
             }
 
             // Changing device invalidates the previous input and format lists and choices; an
-            // empty device clears them and leaves VideoDevice unchanged.
+            // empty device clears them and VideoDevice.
             VideoInputs.Clear();
             VideoInput = null;
             VideoFormats.Clear();
             VideoFormat = null;
+            VideoDevice = device;
 
             if (string.IsNullOrEmpty(device))
             {
                 return;
             }
-
-            VideoDevice = device;
 
             try
             {
@@ -258,6 +257,9 @@ namespace SymeBex.FenreRia.ViewModels
             }
             catch (Exception)
             {
+                // A device that cannot be set is not chosen, so its lists stay empty.
+                VideoDevice = null;
+                return;
             }
 
             VideoInputs.AddRange(livesource.GetVideoInputs());
@@ -391,8 +393,9 @@ namespace SymeBex.FenreRia.ViewModels
 
         private void AudioGainTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            // Gain is copied only while running; transition and stopped states are skipped.
-            if (IsStarted != true)
+            // Gain is copied only while running with the separate audio input in use; transition
+            // and stopped states are skipped.
+            if (IsStarted != true || !UseAudioInput)
             {
                 return;
             }

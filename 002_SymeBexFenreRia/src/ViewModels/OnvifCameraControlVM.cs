@@ -60,18 +60,23 @@ namespace SymeBex.FenreRia.ViewModels
             }
 
             IsFetchingAddress = true;
-            // Credentials are read from the backing fields as entered; a null result leaves the
-            // previous RTSPAddress in place.
-            Uri uri = await rtspGrabber.GetRTSPUriAsync(username, password, Camera.IPAddress).ConfigureAwait(false);
-            if (uri != null)
+            try
             {
-                RTSPAddress = uri;
-            }
+                // Credentials are read from the backing fields as entered; a null result leaves the
+                // previous RTSPAddress in place.
+                Uri uri = await rtspGrabber.GetRTSPUriAsync(username, password, Camera.IPAddress).ConfigureAwait(false);
+                if (uri != null)
+                {
+                    RTSPAddress = uri;
+                }
 
-            // Not reset when the lookup throws, so IsFetchingAddress can stay true after a
-            // failure.
-            IsFetchingAddress = false;
-            return uri;
+                return uri;
+            }
+            finally
+            {
+                // Reset also when the lookup throws.
+                IsFetchingAddress = false;
+            }
         }
     }
 }

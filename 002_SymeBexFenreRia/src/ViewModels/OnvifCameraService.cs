@@ -31,12 +31,12 @@ namespace SymeBex.FenreRia.ViewModels
         public OnvifCameraService(IOnvifCameraFinder cameraFinder, IRTSPGrabber rtspGrabber, IDispatcher dispatcher)
         {
             this.cameraFinder = cameraFinder;
+            this.rtspGrabber = rtspGrabber;
+            this.dispatcher = dispatcher;
             // Handlers are attached before Start so that no early CameraFound events are missed.
             cameraFinder.CameraFound += CameraFinder_CameraFound;
             cameraFinder.SearchComplete += CameraFinder_SearchComplete;
             cameraFinder.Start();
-            this.rtspGrabber = rtspGrabber;
-            this.dispatcher = dispatcher;
         }
 
         [SuppressMessage("Usage", "CA2227:Collection properties should be read only", Justification = "<Pending>")]

@@ -161,7 +161,7 @@ namespace SymeBex.FenreRia.ViewModels
 
         /// <summary>
         /// Each call opens a new window and replaces fullScreenWindow, and a UserClosed handler is
-        /// added per window. Earlier windows keep their handlers.
+        /// added per window. Closing an earlier window leaves the full-screen state to the newest.
         /// </summary>
         private void FullScreen(OutputWindow window)
         {
@@ -173,6 +173,8 @@ namespace SymeBex.FenreRia.ViewModels
                 fullScreenWindow.WindowState = WindowState.Maximized;
                 fullScreenWindow.UserClosed += delegate (object s, EventArgs e)
                 {
+                    if (window != fullScreenWindow)
+                        return;
                     IsFullScreen = false;
                     IsFullScreenChanged?.Invoke(this, IsFullScreen);
                 };
@@ -189,7 +191,7 @@ namespace SymeBex.FenreRia.ViewModels
             return previewObject.GetMObject();
         }
 
-        public IPreviewInput GetStartedInput() => Inputs.FirstOrDefault(i => i.IsStarted == true);
+        public IPreviewInput GetStartedInput() => Inputs.FirstOrDefault(i => i?.IsStarted == true);
         /// <summary>
         /// Clearing the back buffer with a null pointer and then setting it again forces the
         /// D3DImage to rebind after the front buffer is lost. Failures are swallowed so a lost
@@ -235,11 +237,16 @@ namespace SymeBex.FenreRia.ViewModels
             {
                 try
                 {
-                    // The frame is only released on success. An exception after ObjectFrameGet
-                    // returns false without releasing it.
+                    // The frame is released whether or not it could be saved.
                     captureObject.ObjectFrameGet(out MPLATFORMLib.MFrame frame, string.Empty);
-                    frame.FrameVideoSaveToFile(path);
-                    frame.FrameRelease();
+                    try
+                    {
+                        frame.FrameVideoSaveToFile(path);
+                    }
+                    finally
+                    {
+                        frame.FrameRelease();
+                    }
                     return true;
                 }
                 catch

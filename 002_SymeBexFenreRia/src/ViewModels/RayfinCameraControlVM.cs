@@ -60,14 +60,20 @@ namespace SymeBex.FenreRia.ViewModels
             if (Camera.CameraName.ToLower().Contains("rayfin"))
                 return new Uri("rtsp://" + Camera.IPAddress + ":5540/ch0"); //Known static RTSP address for Rayfin cameras DO NOT CHANGE
             IsFetchingAddress = true;
-            // ConfigureAwait(false) means the property sets after this line may run off the UI
-            // thread.
-            Uri uri = await rtspGrabber.GetRTSPUriAsync(username, password, Camera.IPAddress).ConfigureAwait(false);
-            // A null result keeps the previous RTSPAddress, but the method still returns null.
-            if (uri != null)
-                RTSPAddress = uri;
-            IsFetchingAddress = false;
-            return uri;
+            try
+            {
+                // ConfigureAwait(false) means the property sets after this line may run off the UI
+                // thread.
+                Uri uri = await rtspGrabber.GetRTSPUriAsync(username, password, Camera.IPAddress).ConfigureAwait(false);
+                // A null result keeps the previous RTSPAddress, but the method still returns null.
+                if (uri != null)
+                    RTSPAddress = uri;
+                return uri;
+            }
+            finally
+            {
+                IsFetchingAddress = false;
+            }
         }
         #endregion
     }
