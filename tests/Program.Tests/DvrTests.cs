@@ -1,11 +1,15 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using DravaFen.Features.Data;
 using MPLATFORMLib;
 using SoldeNia.Core.Desktop.Messaging;
 using SymeBex.DVR.Features.Encoding;
+using SymeBex.DVR.Models;
 using SymeBex.DVR.Services;
 using SymeBex.DVR.ViewModels;
 using SymeBex.Enums;
@@ -92,6 +96,87 @@ namespace Program.Tests
 
             Assert.False(File.Exists(oldest));
             Assert.True(File.Exists(newest));
+        }
+
+        [Fact]
+        public async Task BlackBoxStartThatFailsIsReportedAsItsError()
+        {
+            var blackbox = new BlackboxService(new SoldeNiaWriter(new MWriterClass()), new[] { new StartedInput(new MLiveClass()) }, 1, new FolderWatcherService(), new DialogService());
+            try
+            {
+                await blackbox.ApplySettingsAsync(new BlackboxService(1) { BlackBoxDirectory = new DirectoryInfo(Path.Combine(folder.FullName, "unplugged")) });
+
+                Assert.StartsWith("Error: Cannot start recording", blackbox.Error);
+            }
+            finally
+            {
+                blackbox.IsBlackBoxEnabled = false;
+            }
+        }
+
+        /// <summary>
+        /// Settings applied while recording, and an input reported started twice while the encoder is still
+        /// starting, each leave one recording running.
+        /// </summary>
+        [Fact]
+        public async Task BlackBoxRestartedBySettingsOrInputsKeepsOneRecording()
+        {
+            var encoder = new WriterPerStart();
+            var input = new StartedInput(new MLiveClass());
+            var blackbox = new BlackboxService(encoder, new[] { input }, 1, new FolderWatcherService(), new DialogService());
+            int Running() => encoder.Started.Count(t => t.GetState() == eMState.eMS_Running);
+            try
+            {
+                await blackbox.ApplySettingsAsync(new BlackboxService(1) { BlackBoxDirectory = folder });
+                await blackbox.ApplySettingsAsync(new BlackboxService(1) { BlackBoxDirectory = folder, GBLimit = 50 });
+
+                Assert.Equal(2, encoder.Started.Count);
+                Assert.Equal(1, Running());
+
+                var slowStart = new TaskCompletionSource<bool>();
+                encoder.Gate = slowStart.Task;
+                input.RaiseStarted();
+                input.RaiseStarted();
+                slowStart.SetResult(true);
+                for (var i = 0; i < 50 && encoder.Started.Count < 4; i++)
+                {
+                    await Task.Delay(100);
+                }
+
+                Assert.Equal(4, encoder.Started.Count);
+                Assert.Equal(1, Running());
+            }
+            finally
+            {
+                blackbox.IsBlackBoxEnabled = false;
+                foreach (var transport in encoder.Started)
+                {
+                    await transport.StopAsync();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Hands each recording a writer of its own, once Gate has completed.
+        /// </summary>
+        private class WriterPerStart : IEncoder
+        {
+            public List<ITransport> Started { get; } = new List<ITransport>();
+
+            public Task Gate { get; set; } = Task.CompletedTask;
+
+            public async Task<ITransport> StartAsync(Func<string> path, IMObject source)
+            {
+                await Gate;
+                var transport = await new SoldeNiaWriter(new MWriterClass()).StartAsync(path, source);
+                lock (Started)
+                {
+                    Started.Add(transport);
+                }
+                return transport;
+            }
+
+            public Task<ITransport> StartAsync(Func<string> path, IMObject source, string codec, string bitrate, Size resolution, int frameRate, string options) => StartAsync(path, source);
         }
     }
 }

@@ -32,5 +32,10 @@ namespace Program.Tests
         public Size GetResolution() => Size.Empty;
         public Task StartAsync() => Task.CompletedTask;
         public Task StopAsync() => Task.CompletedTask;
+
+        /// <summary>
+        /// Reports a (re)start, as an input does when it comes up.
+        /// </summary>
+        public void RaiseStarted() => IsStartedChanged?.Invoke(this, true);
     }
 }

@@ -19,6 +19,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Timers;
 using System.Windows;
@@ -156,7 +157,7 @@ namespace SymeBex.DVR.ViewModels
         public RelayCommand OpenFolderCmd =>
             openFolderCmd ?? (openFolderCmd = new RelayCommand(() =>
             {
-                if (Directory.Exists(BlackBoxDirectory.FullName))
+                if (Directory.Exists(BlackBoxDirectory?.FullName))
                 {
                     var processInfo = new ProcessStartInfo { Arguments = BlackBoxDirectory.FullName, FileName = "explorer.exe" };
                     try
@@ -170,7 +171,7 @@ namespace SymeBex.DVR.ViewModels
                 }
                 else
                 {
-                    dialog.Show($"{BlackBoxDirectory.FullName} Directory does not exist!");
+                    dialog.Show($"{BlackBoxDirectory?.FullName} Directory does not exist!");
                 }
             }));
 
@@ -192,20 +193,28 @@ namespace SymeBex.DVR.ViewModels
                 // A null directory means the user turned the black box off.
                 IsBlackBoxEnabled = d != null;
 
-                if (d == null)
+                await startStop.WaitAsync();
+                try
                 {
-                    await StopAsync();
-                    return;
-                }
-
-                // Always true here because null was handled above.
-                if (IsBlackBoxEnabled)
-                {
-                    SetApproxTimeLimit();
-                    if (!IsStarted)
+                    if (d == null)
                     {
-                        await StartAsync();
+                        await StopAsync();
+                        return;
                     }
+
+                    // Always true here because null was handled above.
+                    if (IsBlackBoxEnabled)
+                    {
+                        SetApproxTimeLimit();
+                        if (!IsStarted)
+                        {
+                            await StartAsync();
+                        }
+                    }
+                }
+                finally
+                {
+                    startStop.Release();
                 }
 
                 // Path.Combine with one argument returns it unchanged; this repoints the size
@@ -240,7 +249,18 @@ namespace SymeBex.DVR.ViewModels
                     return;
                 }
 
-                await StartAsync();
+                // A running recording is stopped first, as on an input change, so that only one
+                // transport records.
+                await startStop.WaitAsync();
+                try
+                {
+                    await StopAsync();
+                    await StartAsync();
+                }
+                finally
+                {
+                    startStop.Release();
+                }
             }
         }
 
@@ -259,22 +279,30 @@ namespace SymeBex.DVR.ViewModels
             // changed.
             SetApproxTimeLimit();
 
-            if (e == true)
+            await startStop.WaitAsync();
+            try
             {
-                if (!(sender is IPreviewInput input))
+                if (e == true)
                 {
-                    Error = "Could not find input. (2)";
-                    return;
-                }
+                    if (!(sender is IPreviewInput input))
+                    {
+                        Error = "Could not find input. (2)";
+                        return;
+                    }
 
-                // Any running recording is stopped first so the newly started input gets a fresh
-                // file and transport.
-                await StopAsync();
-                await StartAsync();
+                    // Any running recording is stopped first so the newly started input gets a
+                    // fresh file and transport.
+                    await StopAsync();
+                    await StartAsync();
+                }
+                else
+                {
+                    await StopAsync();
+                }
             }
-            else
+            finally
             {
-                await StopAsync();
+                startStop.Release();
             }
         }
 
@@ -302,7 +330,16 @@ namespace SymeBex.DVR.ViewModels
                 return;
             }
 
-            var drive = new DriveInfo(BlackBoxDirectory.Root.FullName);
+            DriveInfo drive = null;
+            try
+            {
+                drive = new DriveInfo(BlackBoxDirectory.Root.FullName);
+            }
+            catch (ArgumentException)
+            {
+                // Only a drive letter or its root is taken; a network share's root (\\server\share\)
+                // is reported below instead of ending this async void handler.
+            }
 
             if (drive == null)
             {
@@ -372,8 +409,21 @@ namespace SymeBex.DVR.ViewModels
             // recording is restarted.
             Error = "Unknown Error.";
 
-            await StopAsync();
-            await StartAsync();
+            // Skipped while an input change, a settings change or an earlier tick is stopping or
+            // starting the recording.
+            if (!startStop.Wait(0))
+            {
+                return;
+            }
+            try
+            {
+                await StopAsync();
+                await StartAsync();
+            }
+            finally
+            {
+                startStop.Release();
+            }
         }
 
         private void SetApproxTimeLimit()
@@ -389,6 +439,12 @@ namespace SymeBex.DVR.ViewModels
         }
 
         private bool isStartInProgress;
+
+        /// <summary>
+        /// Held by each stop/start sequence, so that the timer, input changes, settings and the
+        /// folder command never run two of them on the shared transport at once.
+        /// </summary>
+        private readonly SemaphoreSlim startStop = new SemaphoreSlim(1, 1);
 
 
         private async Task StartAsync()
@@ -412,15 +468,17 @@ namespace SymeBex.DVR.ViewModels
                 // it needs it.
                 transport = await encoder.StartAsync(() => Path.FullName, input.GetMObject());
              }
-            catch
-            { }
+            catch (Exception ex)
+            {
+                // Nothing was started, so nothing is subscribed; the next health check tries again.
+                Error = $"Error: Cannot start recording to {Path}. {ex.Message}";
+                return;
+            }
              finally
             {
                 isStartInProgress = false;
             }
 
-            // If the encoder threw, transport keeps its previous value or is null, and this
-            // subscription runs on it or throws.
             transport.DiskFull += Writer_DiskFull;
         }
 
@@ -455,6 +513,7 @@ namespace SymeBex.DVR.ViewModels
 
                 if (file == null)
                 {
+                    watcher.LimitExceeded += Watcher_LimitExceeded;
                     return;
                 }
 

@@ -182,7 +182,19 @@ namespace SymeBex.DVR.ViewModels
             }));
 
         [JsonIgnore]
-        public RelayCommand StartCmd => startCmd ?? (startCmd = new RelayCommand(async () => await StartAsync().ConfigureAwait(false),
+        public RelayCommand StartCmd => startCmd ?? (startCmd = new RelayCommand(async () =>
+            {
+                try
+                {
+                    await StartAsync().ConfigureAwait(false);
+                }
+                catch (NullReferenceException)
+                {
+                    // StartAsync throws when no input is started or the name is empty; the user is
+                    // told instead of the exception leaving this async lambda.
+                    dialog.Show("Recording failed to start. Start the input and give the recording a file name.");
+                }
+            },
             () => RecordingState == RecordingStates.Ready && Inputs.Any(i => i.IsStarted == true)));
 
         [JsonIgnore]
@@ -254,13 +266,12 @@ namespace SymeBex.DVR.ViewModels
             
             if(!string.IsNullOrEmpty(file.Extension))
             {
-                // Replace strips every occurrence of the extension text in the name, not only the
-                // final suffix.
-                Filename = file.Name.Replace(file.Extension, string.Empty);
+                // Only the final suffix is removed.
+                Filename = System.IO.Path.GetFileNameWithoutExtension(file.Name);
             }
             else
             {
-                Filename = filename;
+                Filename = file.Name;
             }
 
             // The path is pushed to the transport only when the folder had to be created; an
@@ -278,7 +289,7 @@ namespace SymeBex.DVR.ViewModels
             var file = new FileInfo(prefix);
             if (!string.IsNullOrEmpty(file.Extension))
             {
-                Filename = file.Name.Replace(file.Extension, string.Empty);
+                Filename = System.IO.Path.GetFileNameWithoutExtension(file.Name);
             }
             else
             {
@@ -297,7 +308,7 @@ namespace SymeBex.DVR.ViewModels
 
             if (input == null)
             {
-                // Thrown to the caller; StartCmd cannot run without a started input.
+                // Thrown to the caller; StartCmd tells the user.
                 throw new NullReferenceException(nameof(input));
             }
 
