@@ -275,23 +275,25 @@ namespace SymeBex.Overlay.ViewModels
             var defaultFile = "Settings\\" + (string)SettingsID + ".xml";
             VerifyLoadFiles(defaultFile);
 
-            // Any path other than the per-feed default file replaces the current layout: existing
-            // overlays are removed and the chosen file is copied over the default before it is
-            // opened. If the copy fails, loading stops and the overlays already removed stay
-            // removed.
+            // Any path other than the per-feed default file replaces the current layout: the
+            // chosen file is read, existing overlays are removed and the file is written over the
+            // default before it is opened. If the file cannot be read, loading stops and the
+            // current overlays stay.
             if (path != defaultFile)
             {
-                if (Overlays.Any())
-                    RemoveAll();
-
+                byte[] template;
                 try
                 {
-                    File.Copy(path, defaultFile, true);
+                    template = File.ReadAllBytes(path);
                 }
                 catch
                 {
                     return;
                 }
+
+                if (Overlays.Any())
+                    RemoveAll();
+                File.WriteAllBytes(defaultFile, template);
             }
             ((SubCXDoc)settings).Open(defaultFile, false);
             await LoadAsync(settings);
@@ -307,7 +309,8 @@ namespace SymeBex.Overlay.ViewModels
             // first save, so it is created here, before it is listed.
             fileInfo.Directory.Create();
             // Only files whose name starts with "Overlay" and whose extension is exactly ".xml"
-            // are counted; the count decides how many shifts the loop below makes.
+            // are looked at; the highest number among them decides how many shifts the loop
+            // below makes, and a name with no number counts for none.
             IEnumerable<FileInfo> files = fileInfo.Directory.GetFiles().Where(s => s.Name.StartsWith("Overlay") && s.Extension == ".xml");
 
             if (files != null)
@@ -315,14 +318,16 @@ namespace SymeBex.Overlay.ViewModels
                 {
                     // Shifts each OverlayN.xml up to OverlayN+1.xml, working from the highest
                     // index down so no file is overwritten before it has been copied on; for
-                    // example with Overlay0 and Overlay1 present, count is 2, so 1 is copied to 2,
-                    // then 0 to 1, then Overlay0 is deleted. It only runs when Overlay0.xml
+                    // example with Overlay0 and Overlay1 present, 1 is copied to 2, then 0 to 1,
+                    // then Overlay0 is deleted. A missing number is skipped, so Overlay0 and
+                    // Overlay2 become Overlay1 and Overlay3. It only runs when Overlay0.xml
                     // exists, so after one pass it does nothing until a new Overlay0.xml appears.
-                    for (int i = files.Count(); i > 0; i--)
+                    for (int i = files.Max(f => int.TryParse(Path.GetFileNameWithoutExtension(f.Name).Substring(7), out int n) ? n + 1 : 0); i > 0; i--)
                     {
                         if (File.Exists($"{fileInfo.DirectoryName}\\Overlay{i}.xml"))
                             File.Delete($"{fileInfo.DirectoryName}\\Overlay{i}.xml");
-                        File.Copy($"{fileInfo.DirectoryName}\\Overlay{i - 1}.xml", $"{fileInfo.DirectoryName}\\Overlay{i}.xml");
+                        if (File.Exists($"{fileInfo.DirectoryName}\\Overlay{i - 1}.xml"))
+                            File.Copy($"{fileInfo.DirectoryName}\\Overlay{i - 1}.xml", $"{fileInfo.DirectoryName}\\Overlay{i}.xml");
                     }
                     File.Delete($"{fileInfo.DirectoryName}\\Overlay0.xml");
                 }

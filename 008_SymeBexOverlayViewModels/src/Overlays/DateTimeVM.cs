@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Timers;
 using SymeBex.Communicators.Interfaces;
 using SymeBex.Interfaces;
@@ -109,6 +110,11 @@ namespace SymeBex.Overlay.ViewModels.Overlays
             base.Reset();
         }
 
+        /// <summary>
+        /// Ticks come on pool threads and can overlap each other and the ShowDate and ShowTime
+        /// setters, so they take turns with Update.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         private void Timer_Tick(object sender, EventArgs e)
         {
             // A bad format string throws; the old value is kept and the overlay goes on showing
@@ -122,6 +128,7 @@ namespace SymeBex.Overlay.ViewModels.Overlays
             Update();
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         private void Update()
         {
             // Starts the timer when at least one part is shown and stops it when neither is.

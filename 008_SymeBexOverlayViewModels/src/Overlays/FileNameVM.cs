@@ -52,6 +52,12 @@ namespace SymeBex.Overlay.ViewModels.Overlays
         }
 
 
+        public override void Close()
+        {
+            fileWriter.LastWrittenFileChanged -= FileWriter_LastWrittenFileChanged;
+            base.Close();
+        }
+
         private void FileWriter_LastWrittenFileChanged(object sender, string e)
         {
             // A null, empty or whitespace path shows the not-set text and stops there.

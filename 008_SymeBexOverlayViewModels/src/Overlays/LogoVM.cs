@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Security;
 using GalaSoft.MvvmLight.CommandWpf;
 using SymeBex.Interfaces;
 using SymeBex.Overlay.Attributes;
@@ -130,8 +131,8 @@ namespace SymeBex.Overlay.ViewModels.Overlays
             if (File.Exists(path))
             {
                 Scale = 100;
-                // If the file cannot be read as an image the old size is kept, yet the name is
-                // still set and true is returned.
+                // If the file cannot be read as an image the old size and name are kept and false
+                // is returned, as for a missing file.
                 try
                 {
                     using (var image = new Bitmap(path))
@@ -142,7 +143,7 @@ namespace SymeBex.Overlay.ViewModels.Overlays
                         OverlayHeight = height;
                     }
                 }
-                catch { }
+                catch { return false; }
                 LogoName = new FileInfo(path).Name;
                 return true;
             }
@@ -166,7 +167,7 @@ namespace SymeBex.Overlay.ViewModels.Overlays
         public override string ToString()
         {
             // Markup handed to the overlay renderer; size and path come from the current values.
-            return $"<img show='yes' in='2' out='20' width='{overlayWidth}' height ='{overlayHeight.ToString()}' scale='fit-ar' path='{LogoPath}'/>";
+            return $"<img show='yes' in='2' out='20' width='{overlayWidth}' height ='{overlayHeight.ToString()}' scale='fit-ar' path='{SecurityElement.Escape(LogoPath)}'/>";
         }
     }
 }

@@ -38,8 +38,8 @@ namespace SymeBex.Overlay.ViewModels.Overlays
 
         private void Timer_RecordingSecondsUpdated(object sender, TimeSpan e)
         {
-            // The hh format keeps only the hours within a day, so 25 hours shows as 01:00:00.
-            TextOverlay = e.ToString(@"hh\:mm\:ss");
+            // The hours count on past a day, so 25 hours shows as 25:00:00.
+            TextOverlay = ((int)e.TotalHours).ToString("00") + e.ToString(@"\:mm\:ss");
         }
     }
 }
