@@ -172,6 +172,74 @@ namespace Program.Tests
             Assert.Equal(IPStatus.Unknown, stats.Status);
         }
 
+        /// <summary>A capture source that counts how often its SDK object is asked for: once for each mix built on it.</summary>
+        private class CountingSource : FenreRiaSource, IPreviewInput
+        {
+            public int ObjectRequests;
+
+            MPLATFORMLib.IMObject IPreviewInput.GetMObject()
+            {
+                Interlocked.Increment(ref ObjectRequests);
+                return this;
+            }
+        }
+
+        [Fact]
+        public async Task MixStartsItsVideoOnceAndStopsTheMixer()
+        {
+            var video = new CountingSource();
+            var mix = new MixedInput(new FenreRiaSource(), video);
+
+            await mix.StartAsync();
+            await Task.Delay(500);
+
+            Assert.Equal(1, video.ObjectRequests);
+            await mix.StopAsync();
+            ((MPLATFORMLib.MMixerClass)mix.GetMObject()).ObjectStateGet(out var state);
+            Assert.Equal(MPLATFORMLib.eMState.eMS_Closed, state);
+        }
+
+        [Fact]
+        public async Task SrtStreamRestartedOnceAndStoppedAfterAnAbortStaysStopped()
+        {
+            var writer = new MPLATFORMLib.MWriterClass();
+            var streamer = new SRTStreamer(writer);
+            int connected = 0;
+            streamer.Connected += (_, __) => Interlocked.Increment(ref connected);
+
+            await streamer.StartAsync(null);
+            await streamer.StopAsync();
+            await streamer.StartAsync(null);
+            // The writer aborts (the stand-in raises no abort of its own), then the user stops.
+            typeof(SRTStreamer).GetMethod("Writer_OnEventSafe", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(streamer, new object[] { string.Empty, "error-abort", string.Empty, null });
+            await streamer.StopAsync();
+            await Task.Delay(3500);
+
+            Assert.Equal(2, connected);
+            writer.ObjectStateGet(out var state);
+            Assert.Equal(MPLATFORMLib.eMState.eMS_Closed, state);
+        }
+
+        [Fact]
+        public async Task WebRtcOutputStoppedAfterADisconnectStaysStopped()
+        {
+            var output = new SoldeNiaWebRTCOutput(new MPLATFORMLib.MWebRTC_PluginClass(), new NullLogger());
+            output.PropsSet("soldenia:address", "https://127.0.0.1/room");
+            var disconnected = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+            output.Disconnected += (_, __) => disconnected.TrySetResult();
+            await output.StartAsync(new MPLATFORMLib.MMixerClass());
+            // The session drops (the stand-in raises no disconnect of its own), then the user stops.
+            typeof(SoldeNiaWebRTCOutput).GetMethod("WebRtc_OnEventSafe", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(output, new object[] { string.Empty, "disconnected", string.Empty, null });
+            await disconnected.Task;
+            await Task.Delay(100);
+            await output.StopAsync();
+            await Task.Delay(3500);
+
+            Assert.False(output.IsStarted);
+        }
+
         [Fact]
         public async Task ProxySettingReachesHttpClient()
         {

@@ -134,7 +134,7 @@ namespace SymeBex.FenreRia.Models
                 if (retryCount >= 10)
                 {
                     retryCount = 0;
-                    logger.LogAsync($"Failed to connected to {address} {retryCount++}, hard reset.");
+                    logger.LogAsync($"Failed to connected to {address} {retryCount}, hard reset.");
                     HardReset?.Invoke(this, EventArgs.Empty);
                     return;
                 }
@@ -207,6 +207,7 @@ namespace SymeBex.FenreRia.Models
                 // Resolution changes skip logging and are reported from the output format.
                 FormatVideoGet(MPLATFORMLib.eMFormatType.eMFT_Output, out MPLATFORMLib.M_VID_PROPS props, out var buff_length, out var format);
                 ResolutionChanged?.Invoke(this, new Size(props.nWidth, props.nHeight));
+                Helpers.Helpers.ReleaseComObj(pEventObject);
                 return;
             }
 

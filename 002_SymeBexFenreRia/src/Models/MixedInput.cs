@@ -12,6 +12,7 @@ namespace SymeBex.FenreRia.Models
         private MMixerClass mixer = new MMixerClass();
         private bool? isStarted;
         private bool isMixed;
+        private bool isStartingVideo;
 
         public MixedInput(FenreRiaSource audioInput, Interfaces.IPreviewInput videoInput)
         {
@@ -42,7 +43,17 @@ namespace SymeBex.FenreRia.Models
             // Starts the video input only if it is not already running, so starting the mix never
             // restarts it.
             if (videoInput.IsStarted != true)
-                await videoInput.StartAsync();
+            {
+                isStartingVideo = true;
+                try
+                {
+                    await videoInput.StartAsync();
+                }
+                finally
+                {
+                    isStartingVideo = false;
+                }
+            }
 
             M_VID_PROPS vprop = new M_VID_PROPS();
 
@@ -112,11 +123,12 @@ namespace SymeBex.FenreRia.Models
 
 
         /// <summary>
-        /// Follows the video input, so the mix starts and stops with it; a null state is ignored.
+        /// Follows the video input, so the mix starts and stops with it; a null state is ignored,
+        /// and so is the start that StartAsync itself gives the video input.
         /// </summary>
         private void VideoInput_IsStartedChanged(object sender, bool? e)
         {
-            if (e == true)
+            if (e == true && !isStartingVideo)
                 StartAsync();
             else
             if (e == false)

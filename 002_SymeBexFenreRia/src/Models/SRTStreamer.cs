@@ -33,7 +33,7 @@ namespace SymeBex.FenreRia.Models
         /// </summary>
         private readonly Timer reconnectedTimer = new Timer(TimeSpan.FromSeconds(12).TotalMilliseconds) { AutoReset = false };
         /// <summary>
-        /// Repeats every 3 seconds, restarting the writer until a "start" event stops it.
+        /// Repeats every 3 seconds, restarting the writer until a "start" event or StopAsync stops it.
         /// </summary>
         private readonly Timer reconnectionTimer = new Timer(TimeSpan.FromSeconds(3).TotalMilliseconds);
         [JsonIgnore]
@@ -262,6 +262,8 @@ namespace SymeBex.FenreRia.Models
 
         public Task StopAsync()
         {
+            reconnectionTimer.Stop();
+            reconnectedTimer.Stop();
             return Task.Run(() => this.writer.ObjectClose());
         }
 
@@ -280,6 +282,7 @@ namespace SymeBex.FenreRia.Models
                 writer.ConfigGetByIndex("format::video", i, out value);
                 videoOptions.Add(value);
             }
+            Helpers.Helpers.ReleaseComObj(writer);
 
             if (videoOptions.Any(e => e.Contains("NVEnc H.265")))
             {

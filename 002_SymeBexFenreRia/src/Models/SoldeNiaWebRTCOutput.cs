@@ -212,6 +212,7 @@ namespace SymeBex.FenreRia.Models
 
         public Task StopAsync()
         {
+            reconnectionTimer.Stop();
             return Task.Run(() =>
             {
                 IsStarted = false;
@@ -222,8 +223,8 @@ namespace SymeBex.FenreRia.Models
         }
 
         /// <summary>
-        /// Runs on the reconnection timer until a "logged_in" event stops it. Each tick runs a full
-        /// StartAsync with the last plugin.
+        /// Runs on the reconnection timer until a "logged_in" event or StopAsync stops it. Each tick
+        /// runs a full StartAsync with the last plugin.
         /// </summary>
         async void ReconnectionTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
@@ -255,6 +256,7 @@ namespace SymeBex.FenreRia.Models
 
             if (!IsStarted)
             {
+                Helpers.Helpers.ReleaseComObj(pEventObject);
                 return;
             }
             if (bsEventName == "error-abort" || bsEventName.ToLower().Contains("disconnected"))

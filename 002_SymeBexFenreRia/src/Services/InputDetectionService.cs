@@ -117,12 +117,12 @@ namespace SymeBex.FenreRia.Services
                 catch { }
                 if (hasVideo)
                 {
-                    await UpdateCameraAsync(item.Value, item.Key)
+                    await dispatcher.Invoke(() => UpdateCameraAsync(item.Value, item.Key))
                         .ConfigureAwait(false);
                 }
                 else
                 {
-                    // Removal runs on the UI thread because Cameras is bound to the UI.
+                    // Removal, like adding, runs on the UI thread because Cameras is bound to the UI.
                     await dispatcher.Invoke(() => RemoveCameraAsync(item.Key));
                 }
             }

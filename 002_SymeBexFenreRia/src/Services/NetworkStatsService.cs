@@ -102,19 +102,27 @@ namespace SymeBex.FenreRia.Services
                     }
                     Status = reply.Status;
 
+                    // A failed ping has no round trip, so it leaves latency and jitter as they were.
                     if (reply.Status != IPStatus.Success)
+                    {
                         ++failedPings;
+                    }
+                    else
+                    {
+                        var replyTime = reply.RoundtripTime;
+                        // Held here, so a Reset on another thread swaps in a new list instead of
+                        // emptying this one between the add and the jitter.
+                        var measurements = latencyMeasurements;
+                        measurements.Add((replyTime, DateTime.Now));
+                        // Keeps only samples from the last 15 seconds, so jitter is the latency spread
+                        // over that window.
+                        measurements.RemoveAll(m => m.tickCount < DateTime.Now - jitterSpan);
 
-                    var replyTime = reply.RoundtripTime;
-                    latencyMeasurements.Add((replyTime, DateTime.Now));
-                    // Keeps only samples from the last 15 seconds, so jitter is the latency spread
-                    // over that window.
-                    latencyMeasurements.RemoveAll(m => m.tickCount < DateTime.Now - jitterSpan);
-
-                    // Jitter is the largest minus the smallest round trip in the window, for
-                    // example samples 40, 55 and 48 ms give 15 ms.
-                    Jitter = latencyMeasurements.Max().Item1 - latencyMeasurements.Min().Item1;
-                    Latency = replyTime;
+                        // Jitter is the largest minus the smallest round trip in the window, for
+                        // example samples 40, 55 and 48 ms give 15 ms.
+                        Jitter = measurements.Max().Item1 - measurements.Min().Item1;
+                        Latency = replyTime;
+                    }
                     // Loss is a percentage of all attempts since the last reset, rounded to one
                     // decimal; 3 failures in 200 pings gives 1.5.
                     PacketLoss = Math.Round((double)failedPings / pingCount * 100, 1);

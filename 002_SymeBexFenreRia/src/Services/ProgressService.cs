@@ -53,8 +53,8 @@ namespace SymeBex.FenreRia.Services
         public void EvaluateTriggers()
         {
             // Iterates a copy because matching triggers are removed from the collection during the
-            // loop.
-            foreach (var item in Triggers.ToList())
+            // loop; the copy is taken on the UI thread, where triggers are added.
+            foreach (var item in dispatcher.Invoke(() => Triggers.ToList()))
             {
                 if (item.Item1())
                     dispatcher.Invoke(() => Triggers.Remove(item));
