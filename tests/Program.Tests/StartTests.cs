@@ -33,7 +33,7 @@ namespace Program.Tests
             {
                 root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
             }
-            var app = File.ReadAllText(Path.Combine(root, "001_DravaFen", "src", "DravaFen", "App.xaml"));
+            var app = File.ReadAllText(Path.Combine(root, "DravaFen", "src", "DravaFen", "App.xaml"));
             var sources = Regex.Matches(app, @"Source=""pack://application:,,,/([^;]+);component/([^""]+)\.xaml""");
 
             Assert.NotEmpty(sources);
