@@ -20,7 +20,7 @@ namespace DravaFen.API.Controllers
 
         [Route(HttpVerbs.Get, "/clearremoteovelay")]
         [Route(HttpVerbs.Get, "/clear")]
-        public void ClearRemoteOvelay()
+        public void ClearRemoteOverlay()
         {
             overlayer.ClearOverlays();
         }
