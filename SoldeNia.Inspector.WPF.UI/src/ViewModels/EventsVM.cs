@@ -24,7 +24,7 @@ namespace SoldeNia.Inspector.WPF.UI.ViewModels
         {
             this.eventsService = eventsService;
             this.snackbarService = snackbarService;
-            eventsService.EventsLoaded += EventLoader_EventsLoaded;
+            eventsService.EventsLoaded += EventsService_EventsLoaded;
         }
 
         public RelayCommand<string> CreateEventCmd
@@ -72,7 +72,7 @@ namespace SoldeNia.Inspector.WPF.UI.ViewModels
         /// Replaces the whole list with the loaded events, so any events added locally beforehand
         /// are dropped.
         /// </summary>
-        private void EventLoader_EventsLoaded(object sender, IEnumerable<string> e)
+        private void EventsService_EventsLoaded(object sender, IEnumerable<string> e)
         {
             Events.Clear();
             Events.AddRange(e);
