@@ -27,7 +27,7 @@ namespace SymeBex.Overlay.ViewModels
         /// <summary>
         /// Each line received, after Matcher has parsed it.
         /// </summary>
-        public event EventHandler<string> DataRecieved;
+        public event EventHandler<string> DataReceived;
 
         public MatcherVM Matcher { get; }
 
@@ -48,11 +48,11 @@ namespace SymeBex.Overlay.ViewModels
         /// <summary>
         /// Passes the line on and starts the timeout again.
         /// </summary>
-        protected void InvokeDataRecieved(string data)
+        protected void InvokeDataReceived(string data)
         {
             timeoutTimer.Stop();
             timeoutTimer.Start();
-            DataRecieved?.Invoke(this, data);
+            DataReceived?.Invoke(this, data);
         }
 
         protected abstract void Matcher_MatchUpdated(object sender, string e);

@@ -162,11 +162,11 @@ namespace SymeBex.Overlay.ViewModels
             {
                 return saveCmd ?? (saveCmd = new RelayCommand(() =>
                 {
-                    SaveFileDialog ofd = new SaveFileDialog();
-                    ofd.Filter = "SoldeNia Template files (*.xml;*.xml)|*.xml;*.xml";
-                    if (ofd.ShowDialog() == true)
+                    SaveFileDialog sfd = new SaveFileDialog();
+                    sfd.Filter = "SoldeNia Template files (*.xml;*.xml)|*.xml;*.xml";
+                    if (sfd.ShowDialog() == true)
                     {
-                        Save(ofd.FileName);
+                        Save(sfd.FileName);
                     }
                 }));
             }
@@ -260,8 +260,7 @@ namespace SymeBex.Overlay.ViewModels
 
         public Task LoadAsync()
         {
-            var filename = (settings as SubCXDoc)?.FileName;
-            return LoadAsync(filename);
+            return LoadAsync((settings as SubCXDoc)?.FileName);
         }
         /// <summary>
         /// Loads a template into this feed; the overlays are rebuilt from the "SoldeNia" entries of
@@ -431,18 +430,12 @@ namespace SymeBex.Overlay.ViewModels
                             return;
                         break;
                     case OverlayPropertyTypes.FontSize:
-                        CoMLCharGenClass x = charGen;
-                        string text = id;
                         CG_TEXT_PROPS tp;
-                        x.TextGetProps(text, out tp);
+                        charGen.TextGetProps(id, out tp);
                         // The font size value must fit a short, or Convert.ToInt16 throws and the
                         // change is lost in the catch below.
-                        tp.nFontHeight = (short)Convert.ToInt16(e.Value);
-                        x = charGen;
-                        text = id;
-                        int attr = 1;
-                        int zOrder = 0;
-                        x.TextSetProps(text, ref tp, attr, zOrder);
+                        tp.nFontHeight = Convert.ToInt16(e.Value);
+                        charGen.TextSetProps(id, ref tp, 1, 0);
                         charGen.ShowItem(id, 1, 0);
                         break;
                     case OverlayPropertyTypes.Shape:
@@ -495,11 +488,9 @@ namespace SymeBex.Overlay.ViewModels
         public void UpdateText(string id, string desc)
         {
             // The text is passed through ToLiteral before it is set on the char-gen item.
-            string newString = desc.ToLiteral();
-
             CG_TEXT_PROPS tp;
             charGen.TextGetProps(id, out tp);
-            tp.bsTextString = newString;
+            tp.bsTextString = desc.ToLiteral();
             charGen.TextSetProps(id, ref tp, 1, 0);
         }
 
@@ -554,7 +545,7 @@ new Dictionary<string, string>
         {
             // Rectangle and Ellipse are both shown by ShapeVM.
             var stringType = overlayType == "RectangleVM" || overlayType == "EllipseVM" ? "ShapeVM" : overlayType;
-            var type = OverlayTypes.FirstOrDefault(o => o.Name.ToString() == stringType);
+            var type = OverlayTypes.FirstOrDefault(o => o.Name == stringType);
             if (type != null)
                 await AddAsync(type, id, settings);
         }
@@ -600,7 +591,7 @@ new Dictionary<string, string>
         }
         private Type GetOverlayType(string overlayType)
         {
-            return OverlayTypes.FirstOrDefault(o => o.Name.ToString() == overlayType);
+            return OverlayTypes.FirstOrDefault(o => o.Name == overlayType);
         }
         private CG_ITEM_PROPS GetProps(string id)
         {           
@@ -698,7 +689,6 @@ new Dictionary<string, string>
         {
             var overlay = sender as BaseOverlayVM;
             RemoveOverlay(overlay);
-            sender = null;
         }
 
         private void Plugin_IsStartedChanged(object sender, bool? e)

@@ -154,7 +154,7 @@ namespace SymeBex.Overlay.ViewModels.Overlays
         private async void SenderReceiver_DataReceived(object sender, string e)
         {
             await Matcher.ParseAsync(e);
-            InvokeDataRecieved(e);
+            InvokeDataReceived(e);
         }
     }
 }

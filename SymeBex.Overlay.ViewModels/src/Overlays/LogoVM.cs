@@ -69,9 +69,8 @@ namespace SymeBex.Overlay.ViewModels.Overlays
             {
                 System.Windows.Forms.OpenFileDialog dlg = new System.Windows.Forms.OpenFileDialog();
                 dlg.Filter = "Image files (*.png;*.jpeg;*.jpg;*.bmp;*.gif)|*.png;*.jpeg;*.jpg;*.bmp;*.gif";
-                bool? result = dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK;
 
-                if (result == true)
+                if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     LogoPath = dlg.FileName;
                 }
@@ -167,7 +166,7 @@ namespace SymeBex.Overlay.ViewModels.Overlays
         public override string ToString()
         {
             // Markup handed to the overlay renderer; size and path come from the current values.
-            return $"<img show='yes' in='2' out='20' width='{overlayWidth}' height ='{overlayHeight.ToString()}' scale='fit-ar' path='{SecurityElement.Escape(LogoPath)}'/>";
+            return $"<img show='yes' in='2' out='20' width='{overlayWidth}' height ='{overlayHeight}' scale='fit-ar' path='{SecurityElement.Escape(LogoPath)}'/>";
         }
     }
 }
