@@ -85,7 +85,6 @@ namespace SymeBex.DVR.ViewModels
             this.encoder = encoder;
             this.inputs = inputs;
             this.watcher = watcher;
-            this.dialog = dialog;
 
             // The watcher raises LimitExceeded when the folder grows past GBLimit, and the handler
             // deletes the oldest file.
