@@ -11,7 +11,7 @@ namespace SoldeNia.Core.Desktop.ViewModels
         public MatcherVM(ISettingsService settings, string id, IDispatcher dispatcher) : base(settings, id, dispatcher)
         {
             matcher = new CellMatcher(this);
-            matcher.MatchUpdated += dv;
+            matcher.MatchUpdated += Matcher_MatchUpdated;
         }
 
         /// <summary>
@@ -19,7 +19,7 @@ namespace SoldeNia.Core.Desktop.ViewModels
         /// </summary>
         public void Close()
         {
-            matcher.MatchUpdated -= dv;
+            matcher.MatchUpdated -= Matcher_MatchUpdated;
         }
 
         /// <summary>

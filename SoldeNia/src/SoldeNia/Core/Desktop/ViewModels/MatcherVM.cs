@@ -81,7 +81,7 @@ namespace SoldeNia.Core.Desktop.ViewModels
             await matcher.ParseAsync(data);
         }
 
-        private void dv(object s, string e)
+        private void Matcher_MatchUpdated(object s, string e)
         {
             LatestMatch = e;
         }
