@@ -90,9 +90,9 @@ namespace SymeBex.ViewModels
 
         public Task ApplySettingsAsync(object clone)
         {
-            var clonedDataIOCollectionVM = (DataRoutingVM)clone;
+            var clonedDataRoutingVM = (DataRoutingVM)clone;
 
-            foreach (var item in clonedDataIOCollectionVM.Communicators)
+            foreach (var item in clonedDataRoutingVM.Communicators)
             {
                 if (item is ICommunicator c)
                 {

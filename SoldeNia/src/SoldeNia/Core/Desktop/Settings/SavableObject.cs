@@ -57,8 +57,8 @@ namespace SoldeNia.Core.Desktop.Settings
             void addToSave(PropertyInfo property)
             {
                 // Only public properties carrying Savable are written.
-                var getProperty = property.GetCustomAttributes(true).OfType<Savable>();
-                if (getProperty.FirstOrDefault() != null)
+                var attributes = property.GetCustomAttributes(true).OfType<Savable>();
+                if (attributes.FirstOrDefault() != null)
                 {
                     Save(property.Name, property.GetValue(this));
                 }
@@ -73,8 +73,8 @@ namespace SoldeNia.Core.Desktop.Settings
         protected void Save<T>(string propertyName, T value)
         {
             // GetProperty returns null for an unknown name, which throws here before any check.
-            var property = GetType().GetProperty(propertyName).GetCustomAttributes(true).OfType<Savable>();
-            var attribute = property.FirstOrDefault();
+            var attributes = GetType().GetProperty(propertyName).GetCustomAttributes(true).OfType<Savable>();
+            var attribute = attributes.FirstOrDefault();
             if (settings == null || attribute == null)
                 return;
             // SaveAsName, when set, replaces the property name in the key.
