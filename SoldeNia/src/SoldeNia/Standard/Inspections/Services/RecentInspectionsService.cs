@@ -55,7 +55,6 @@ namespace SoldeNia.Standard.Inspections.Services
             // break the enumeration.
             foreach (RecentInspection item in RecentInspections.ToList())
             {
-                _ = item.Path;
                 // A folder deleted or moved since it was listed is skipped, so the rest still get
                 // their thumbnails.
                 if (!item.Path.Exists)
@@ -79,12 +78,11 @@ namespace SoldeNia.Standard.Inspections.Services
                 }
 
                 System.Drawing.Bitmap thumbnailBitmap = await thumbnailGrabberFactory.Invoke(video).GetThumbnailAsync().ConfigureAwait(false);
-                var t = thumbnailBitmap;
                 // The thumbnail feeds a bound property, so it is set on the UI thread; the loop
                 // itself resumes off it after ConfigureAwait(false).
-                _ = dispatcher.Invoke(() => item.Thumbnail = BitmapHelpers.BitmapToImageSource(t));
+                _ = dispatcher.Invoke(() => item.Thumbnail = BitmapHelpers.BitmapToImageSource(thumbnailBitmap));
                 // The image is a copy decoded on load, so the GDI+ bitmap is no longer needed.
-                t.Dispose();
+                thumbnailBitmap.Dispose();
             }
         }
 
