@@ -56,9 +56,9 @@ namespace SymeBex.FenreRia.Helpers
             // present falls back to the first item.
             if (collection.Count > 0)
             {
-                if (settings.TryLoad(entry, out T index))
+                if (settings.TryLoad(entry, out T savedValue))
                 {
-                    if (collection.Contains(value = index))
+                    if (collection.Contains(value = savedValue))
                     {
                         return value;
                     }

@@ -62,11 +62,11 @@ namespace SymeBex.FenreRia.Models
                 throw new ArgumentOutOfRangeException($"{format} doesn't exit");
             }
 
-            DeviceGet("video", out var name, out var formatx, out var length);
+            DeviceGet("video", out var name, out _, out _);
             // The index lists formats with "Auto" entries removed; for Decklink devices the driver
             // index is one higher, e.g. list position 2 maps to driver index 3.
             index += name.IndexOf("decklink", StringComparison.OrdinalIgnoreCase) >= 0 ? 1 : 0;
-            FormatVideoGetByIndex(MPLATFORMLib.eMFormatType.eMFT_Input, index, out var props, out formatx);
+            FormatVideoGetByIndex(MPLATFORMLib.eMFormatType.eMFT_Input, index, out var props, out _);
             FormatVideoSet(MPLATFORMLib.eMFormatType.eMFT_Input, ref props);
             FormatChanged?.Invoke(this, format);
         }

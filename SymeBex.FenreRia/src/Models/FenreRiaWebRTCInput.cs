@@ -31,7 +31,7 @@ namespace SymeBex.FenreRia.Models
             defaultWaitForSignal = TimeSpan.FromSeconds(5);
             maxWaitForSignal = TimeSpan.FromSeconds(15);
             WaitForSignal = defaultWaitForSignal;
-            OnEventSafe += FenreRiaSource_OnEventSafe;
+            OnEventSafe += FenreRiaWebRTCInput_OnEventSafe;
         }
 
         public event EventHandler Connected;
@@ -200,7 +200,7 @@ namespace SymeBex.FenreRia.Models
             });
         }
 
-        private void FenreRiaSource_OnEventSafe(string bsChannelID, string bsEventName, string bsEventParam, object pEventObject)
+        private void FenreRiaWebRTCInput_OnEventSafe(string bsChannelID, string bsEventName, string bsEventParam, object pEventObject)
         {
             if (bsEventName == "format_changed")
             {

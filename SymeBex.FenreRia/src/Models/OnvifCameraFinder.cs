@@ -7,11 +7,11 @@ namespace SymeBex.FenreRia.Models
 {
     public class OnvifCameraFinder : IOnvifCameraFinder
     {
-        private const int TickTime = 10;
+        private const int SearchTime = 10;
         /// <summary>
         /// Ticks one second longer than each ten-second search, so searches do not overlap.
         /// </summary>
-        private readonly DispatcherTimer timer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(TickTime+1) };
+        private readonly DispatcherTimer timer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(SearchTime+1) };
         private readonly Discovery discovery = new Discovery();
 
         public OnvifCameraFinder()
@@ -33,7 +33,7 @@ namespace SymeBex.FenreRia.Models
         {
             try
             {
-                var discoveryResult = await discovery.Discover(TickTime, new System.Threading.CancellationToken());
+                var discoveryResult = await discovery.Discover(SearchTime, new System.Threading.CancellationToken());
 
                 foreach (var discovered in discoveryResult)
                 {

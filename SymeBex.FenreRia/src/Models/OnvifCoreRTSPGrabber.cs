@@ -21,7 +21,7 @@ namespace SymeBex.FenreRia.Models
             var camera = Camera.Create(account, (ex) => { });
             if (camera == null) return null;
 
-            var srtSetup = new StreamSetup()
+            var streamSetup = new StreamSetup()
             {
                 Stream = StreamType.RTPUnicast,
                 Transport = new Transport() { Protocol = TransportProtocol.UDP }
@@ -31,7 +31,7 @@ namespace SymeBex.FenreRia.Models
             // Only the first media profile is used for the stream address.
             var profile = profiles.Profiles.FirstOrDefault();
 
-            var url = (await camera.Media.GetStreamUriAsync(srtSetup, profile.token)).Uri;
+            var url = (await camera.Media.GetStreamUriAsync(streamSetup, profile.token)).Uri;
 
             // The credentials are escaped and inserted after the scheme; an address without exactly
             // one rtsp prefix gives null.

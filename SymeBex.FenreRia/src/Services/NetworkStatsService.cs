@@ -12,7 +12,7 @@ namespace SymeBex.FenreRia.Services
     {
         private readonly Ping ping;
         private readonly TimeSpan jitterSpan = TimeSpan.FromSeconds(15);
-        private List<(long latency, DateTime tickCount)> latencyMeasurements = new List<(long latency, DateTime tickCount)>();
+        private List<(long latency, DateTime time)> latencyMeasurements = new List<(long latency, DateTime time)>();
         private long failedPings;
         private long jitter;
         private long latency;
@@ -72,7 +72,7 @@ namespace SymeBex.FenreRia.Services
 
         public void Reset()
         {
-            latencyMeasurements = new List<(long latency, DateTime tickCount)>();
+            latencyMeasurements = new List<(long latency, DateTime time)>();
             pingCount = 0;
             failedPings = 0;
         }
@@ -116,7 +116,7 @@ namespace SymeBex.FenreRia.Services
                         measurements.Add((replyTime, DateTime.Now));
                         // Keeps only samples from the last 15 seconds, so jitter is the latency spread
                         // over that window.
-                        measurements.RemoveAll(m => m.tickCount < DateTime.Now - jitterSpan);
+                        measurements.RemoveAll(m => m.time < DateTime.Now - jitterSpan);
 
                         // Jitter is the largest minus the smallest round trip in the window, for
                         // example samples 40, 55 and 48 ms give 15 ms.

@@ -85,7 +85,7 @@ namespace SymeBex.FenreRia.Services
             if (this.previewVm.IsStarted)
             {
                 IsPopoutEnabled = e;
-                ScreenName = this.previewVm.GetFullScreenDispalyName();
+                ScreenName = this.previewVm.GetFullScreenDisplayName();
             }
             else
             {

@@ -36,7 +36,7 @@ namespace SymeBex.FenreRia.ViewModels
         /// while it runs.
         /// </summary>
         private Timer audioGainTimer = new Timer(TimeSpan.FromMilliseconds(100).TotalMilliseconds);
-        private RelayCommand<string> setDeviceCmd;
+        private RelayCommand<string> setVideoDeviceCmd;
         private RelayCommand<string> setVideoFormatCmd;
         private RelayCommand<string> setVideoInputCmd;
         private RelayCommand startCmd;
@@ -135,7 +135,7 @@ namespace SymeBex.FenreRia.ViewModels
         }
 
         [JsonIgnore]
-        public RelayCommand<string> SetVideoDeviceCmd => setDeviceCmd ?? (setDeviceCmd = new RelayCommand<string>(SetVideoDevice));
+        public RelayCommand<string> SetVideoDeviceCmd => setVideoDeviceCmd ?? (setVideoDeviceCmd = new RelayCommand<string>(SetVideoDevice));
 
         [JsonIgnore]
         public RelayCommand<string> SetVideoFormatCmd => setVideoFormatCmd ?? (setVideoFormatCmd = new RelayCommand<string>(SetVideoFormat));
@@ -334,14 +334,14 @@ namespace SymeBex.FenreRia.ViewModels
             {
                 // The external audio device and gain are copied from the separate audio source
                 // only when it has a device set.
-                audioInput.DeviceGet("ext_audio", out string audioDevice, out string audioInput1, out int _);
+                audioInput.DeviceGet("ext_audio", out string audioDevice, out _, out int _);
                 if (!string.IsNullOrEmpty(audioDevice))
                 {
                     livesource?.DeviceSet("ext_audio", audioDevice, string.Empty);
-                    audioInput.PropsGet("object::audio_gain", out string audio_gain);
-                    if (double.TryParse(audio_gain, out double resdouble))
+                    audioInput.PropsGet("object::audio_gain", out string audioGain);
+                    if (double.TryParse(audioGain, out double audioGainDouble))
                     {
-                        livesource.PropsSet("object::audio_gain", resdouble.ToString());
+                        livesource.PropsSet("object::audio_gain", audioGainDouble.ToString());
                     }
                 }
             }

@@ -15,7 +15,7 @@ namespace SymeBex.FenreRia.ViewModels
         private readonly SymeBex.FenreRia.Interfaces.IRTSPGrabber rtspGrabber;
         private bool isFetchingAddress;
         private string password;
-        private Uri rtspPAddress;
+        private Uri rtspAddress;
         private string username;
 
         public OnvifCameraControlVM(IOnvifCamera camera, SymeBex.FenreRia.Interfaces.IRTSPGrabber rtspGrabber)
@@ -40,8 +40,8 @@ namespace SymeBex.FenreRia.ViewModels
 
         public Uri RTSPAddress
         {
-            get => rtspPAddress;
-            private set => Set(nameof(RTSPAddress), ref rtspPAddress, value);
+            get => rtspAddress;
+            private set => Set(nameof(RTSPAddress), ref rtspAddress, value);
         }
 
         public string Username

@@ -20,7 +20,7 @@ namespace SymeBex.FenreRia.ViewModels
     /// </summary>
     public class PreviewVM : ObservableObject, IFramegrabbable
     {
-        private readonly SoldeNiaImage preview = new SoldeNiaImage();
+        private readonly SoldeNiaImage previewImage = new SoldeNiaImage();
         private readonly IDispatcher dispatcher;
         private int id;
         private bool wasPreviewing;
@@ -64,7 +64,7 @@ namespace SymeBex.FenreRia.ViewModels
             }
             preview.IsStartedChanged += Preview_IsStartedChanged;
             preview.OnEventSafe += Preview_OnEventSafe;
-            this.preview.IsFrontBufferAvailableChanged += PreviewSource_IsFrontBufferAvailableChanged;
+            previewImage.IsFrontBufferAvailableChanged += PreviewSource_IsFrontBufferAvailableChanged;
         }
         /// <summary>
         /// The finalizer unhooks input events so the inputs stop calling back into a collected view
@@ -137,8 +137,8 @@ namespace SymeBex.FenreRia.ViewModels
                                                             // Flips the stored flag, then reads it back, so
                                                             // wasPreviewing holds what the preview actually
                                                             // reports.
-                                                            Preview.PropsSet("wpf_preview", (!isPreviewing()).ToString());
-                                                            wasPreviewing = isPreviewing();
+                                                            Preview.PropsSet("wpf_preview", (!IsPreviewing()).ToString());
+                                                            wasPreviewing = IsPreviewing();
                                                         }));
         #endregion
 
@@ -183,7 +183,7 @@ namespace SymeBex.FenreRia.ViewModels
             });
         }
 
-        public string GetFullScreenDispalyName() => fullScreenWindow?.MyScreen ?? string.Empty;
+        public string GetFullScreenDisplayName() => fullScreenWindow?.MyScreen ?? string.Empty;
 
         public MPLATFORMLib.IMObject GetMObject()
         {
@@ -201,11 +201,11 @@ namespace SymeBex.FenreRia.ViewModels
         {
             try
             {
-                preview.Lock();
-                preview.SetBackBuffer(D3DResourceType.IDirect3DSurface9, IntPtr.Zero, true);
-                preview.SetBackBuffer(D3DResourceType.IDirect3DSurface9, pSavedSurfaceIUnk, true);
-                preview.Unlock();
-                previewSource = preview;
+                previewImage.Lock();
+                previewImage.SetBackBuffer(D3DResourceType.IDirect3DSurface9, IntPtr.Zero, true);
+                previewImage.SetBackBuffer(D3DResourceType.IDirect3DSurface9, pSavedSurfaceIUnk, true);
+                previewImage.Unlock();
+                previewSource = previewImage;
                 RaisePropertyChanged(nameof(PreviewSource));
             }
             catch
@@ -272,7 +272,7 @@ namespace SymeBex.FenreRia.ViewModels
             }
         }
 
-        private bool isPreviewing()
+        private bool IsPreviewing()
         {
             Preview.PropsGet("wpf_preview", out string s);
             // Throws if the property is missing or not "True" or "False"; the constructor writes
@@ -287,16 +287,16 @@ namespace SymeBex.FenreRia.ViewModels
             if (IsStarted = e ?? false)
             {
                 InputIsStartedChanged?.Invoke(this, IsStarted);
-                wasPreviewing = isPreviewing();
+                wasPreviewing = IsPreviewing();
                 Preview.PropsSet("wpf_preview", IsStarted.ToString());
                 // Lock and Unlock must run on the UI thread that owns the D3DImage, so they are
                 // marshalled through the dispatcher.
-                dispatcher.Invoke(() => preview.Lock());
+                dispatcher.Invoke(() => previewImage.Lock());
             }
             else
             {
                 InputIsStartedChanged?.Invoke(this, IsStarted);
-                dispatcher.Invoke(() => preview.Unlock());
+                dispatcher.Invoke(() => previewImage.Unlock());
             }
         }
 
@@ -317,10 +317,10 @@ namespace SymeBex.FenreRia.ViewModels
                 dispatcher.Invoke(RefreshPreview);
         }
 
-        private void StartPreview(IPreviewInput preview)
+        private void StartPreview(IPreviewInput input)
         {
-            previewObject = preview;
-            Preview.StartAsync(preview.GetMObject());
+            previewObject = input;
+            Preview.StartAsync(input.GetMObject());
         }
 
         private void Stop()

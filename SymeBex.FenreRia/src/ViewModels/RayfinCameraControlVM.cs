@@ -13,7 +13,7 @@ namespace SymeBex.FenreRia.ViewModels
 
         private bool isFetchingAddress;
         private string password;
-        private Uri rtspPAddress;
+        private Uri rtspAddress;
         private string username;
 
         #region Constructors
@@ -41,8 +41,8 @@ namespace SymeBex.FenreRia.ViewModels
 
         public Uri RTSPAddress
         {
-            get => rtspPAddress;
-            private set => Set(ref rtspPAddress, value);
+            get => rtspAddress;
+            private set => Set(ref rtspAddress, value);
         }
 
         public string Username
