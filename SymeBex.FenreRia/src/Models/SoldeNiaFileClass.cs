@@ -171,8 +171,7 @@ namespace SymeBex.FenreRia.Models
 
         private async void SoldeNiaFileClass_OnEventSafe(string bsChannelID, string bsEventName, string bsEventParam, object pEventObject)
         {
-            var v = $"Information FileClass {bsChannelID} {bsEventName} {bsEventParam}";
-            await logger?.LogAsync(v);
+            await logger?.LogAsync($"Information FileClass {bsChannelID} {bsEventName} {bsEventParam}");
             switch (bsEventName)
             {
                 case "start":

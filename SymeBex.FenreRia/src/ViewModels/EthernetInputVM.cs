@@ -292,9 +292,8 @@ namespace SymeBex.FenreRia.ViewModels
                     await fileClass.StartAsync(startAddress, netValue);
                     return true;
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
-                    _ = e;
                     await logger.LogAsync($"Failed {address}");
                     return false;
                 }
@@ -353,8 +352,7 @@ namespace SymeBex.FenreRia.ViewModels
         private void StatsTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
             // Runs on a timer thread; Buffer raises change notification from there.
-            double fileBuffer = fileClass.GetBuffer();
-            Buffer = fileBuffer;
+            Buffer = fileClass.GetBuffer();
         }
     }
 }

@@ -60,8 +60,7 @@ namespace SymeBex.FenreRia.ViewModels
                     // existing view model.
                     if (Cameras.FirstOrDefault(c => c.Camera.IPAddress == e.IPAddress) == null)
                     {
-                        OnvifCameraControlVM control = new OnvifCameraControlVM(e, rtspGrabber);
-                        Cameras.Add(control);
+                        Cameras.Add(new OnvifCameraControlVM(e, rtspGrabber));
                     }
                 }
             });
