@@ -2,7 +2,7 @@ using System.Windows.Data;
 
 namespace DravaFen.Features.VideoOutput
 {
-	internal partial class VideoFormatConverter : IValueConverter
+	internal partial class VideoFormatsConverter : IValueConverter
 	{
 	}
 }

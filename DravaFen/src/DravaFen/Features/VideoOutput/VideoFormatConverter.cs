@@ -1,9 +1,0 @@
-namespace DravaFen.Features.VideoOutput
-{
-	/// <summary>
-	/// The same converter under its other name: it converts as VideoFormatsConverter does.
-	/// </summary>
-	internal partial class VideoFormatConverter : VideoFormatsConverter
-	{
-	}
-}
