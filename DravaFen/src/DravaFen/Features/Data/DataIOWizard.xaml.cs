@@ -35,9 +35,9 @@ namespace DravaFen.Features.Data
 			{
 				await communicator.ConnectAsync();
 			}
-			catch (ArgumentException mistake)
+			catch (ArgumentException ex)
 			{
-				((DataIOCollectionVM)DataContext).HintText = mistake.Message;
+				((DataIOCollectionVM)DataContext).HintText = ex.Message;
 				return;
 			}
 			((DataIOCollectionVM)DataContext).AddCmd.Execute(communicator);

@@ -38,7 +38,7 @@ namespace DravaFen.Features.DataSync
         /// <summary>
         /// The decoder is nullable because it is only created once it is needed.
         /// </summary>
-        private QRCodeDecoderLibrary.QRDecoder? qRCodeDecoder;
+        private QRCodeDecoderLibrary.QRDecoder? qrCodeDecoder;
 
         /// <summary>
         /// Fixed for the lifetime of the object, since it has no setter.
@@ -124,10 +124,10 @@ namespace DravaFen.Features.DataSync
                 var file = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid()}.png");
                 frame.FrameVideoSaveToFile(file);
                 frame.FrameRelease();
-                qRCodeDecoder ??= new QRCodeDecoderLibrary.QRDecoder();
+                qrCodeDecoder ??= new QRCodeDecoderLibrary.QRDecoder();
                 using (var image = new Bitmap(file))
                 {
-                    foreach (var data in qRCodeDecoder.ImageDecoder(image) ?? Array.Empty<byte[]>())
+                    foreach (var data in qrCodeDecoder.ImageDecoder(image) ?? Array.Empty<byte[]>())
                     {
                         DataReceived?.Invoke(this, QRCodeDecoderLibrary.QRDecoder.ByteArrayToStr(data));
                     }

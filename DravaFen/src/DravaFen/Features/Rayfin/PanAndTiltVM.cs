@@ -15,7 +15,7 @@ namespace DravaFen.Features.Rayfin
         private RelayCommand? panLeftCmd;
         private RelayCommand? panRightCmd;
         private RestHelper restHelper;
-        private string rotationSelected;
+        private string selectedRotation;
         private RelayCommand? stopAllCmd;
         private int tilt;
         private RelayCommand? tiltDownCmd;
@@ -42,8 +42,8 @@ namespace DravaFen.Features.Rayfin
         public RelayCommand? PanLeftCmd { get; }
         public string? SelectedRotation
         {
-            get => rotationSelected;
-            set => Set(nameof(SelectedRotation), ref rotationSelected, value);
+            get => selectedRotation;
+            set => Set(nameof(SelectedRotation), ref selectedRotation, value);
         }
         public RelayCommand? TiltDownCmd { get; }
         public int Pan => pan;
@@ -52,7 +52,7 @@ namespace DravaFen.Features.Rayfin
         {
             this.restHelper = restHelper;
             RotationDegrees = new List<string> { "1", "5", "10", "45", "90" };
-            rotationSelected = RotationDegrees[1];
+            selectedRotation = RotationDegrees[1];
             PanLeftCmd = panLeftCmd = new RelayCommand(async () => await Move(-Step, 0));
             PanRightCmd = panRightCmd = new RelayCommand(async () => await Move(Step, 0));
             TiltUpCmd = tiltUpCmd = new RelayCommand(async () => await Move(0, Step));

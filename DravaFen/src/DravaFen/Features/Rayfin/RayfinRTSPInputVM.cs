@@ -62,7 +62,7 @@ namespace DravaFen.Features.Rayfin
         private RelayCommand mediumCmd;
         private string parameters;
         private string rtspResolution;
-        private string rtspRTSPAddress;
+        private string rtspAddress;
         private KeyValuePair<string, Size> selectedResolution;
         private RelayCommand setQualityCmd;
         private RelayCommand stopCmd;
@@ -189,8 +189,8 @@ namespace DravaFen.Features.Rayfin
 
         public string RTSPAddress
         {
-            get => rtspRTSPAddress;
-            set => Set(nameof(RTSPAddress), ref rtspRTSPAddress, value);
+            get => rtspAddress;
+            set => Set(nameof(RTSPAddress), ref rtspAddress, value);
         }
 
         /// <summary>

@@ -22,7 +22,7 @@ namespace DravaFen.Features.Reconnection
 		}
 
 		// Private
-		private RelayCommand dropoutCmd;
+		private RelayCommand resetDropoutCmd;
 		/// <summary>
 		/// Starts at zero and only changes through the private setter, so outside code can reset it
 		/// but never set an arbitrary count.
@@ -30,7 +30,7 @@ namespace DravaFen.Features.Reconnection
 		private int dropouts;
 
 		// Public
-		public RelayCommand ResetDropoutCmd => dropoutCmd ??= new RelayCommand(()=>Dropouts = 0);
+		public RelayCommand ResetDropoutCmd => resetDropoutCmd ??= new RelayCommand(()=>Dropouts = 0);
 		/// <summary>
 		/// Raises a property-change notification through Set, so bound views refresh when the count
 		/// changes.
