@@ -3,7 +3,6 @@ using SymeBex.Settings;
 using MaterialDesignThemes.Wpf;
 using GalaSoft.MvvmLight.Ioc;
 using DravaFen.Features.Profiles;
-using SymeBex.Settings;
 using SymeBex.FenreRia.Extensions;
 using SymeBex.FenreRia.Services;
 using SymeBex.SubCUI;
