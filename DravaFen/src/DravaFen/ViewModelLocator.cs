@@ -55,7 +55,7 @@ namespace DravaFen
     public partial class ViewModelLocator : ObservableObject
     {
         private readonly SimpleIoc ioc = SimpleIoc.Default;
-        private DravaFen.Services.AccessCodeService? accessCodeServicemyVar;
+        private DravaFen.Services.AccessCodeService? accessCodeService;
         private List<(IEncoder, SoldeNiaPreview)> clipEncoders;
         private DataIOCollectionVM dataIOCollectionVM;
         /// <summary>
@@ -63,7 +63,7 @@ namespace DravaFen
         /// clipEncoders holds the same pairs without the callback.
         /// </summary>
         private List<(IEncoder, SoldeNiaPreview, Action<string>)> encoders;
-        private bool hasStartedLogginIn;
+        private bool hasStartedLoggingIn;
         private DataRelayService inputRelay;
         private InspectionRecordingService inspectionRecordingService;
         private InspectorService inspectorService;
@@ -120,7 +120,7 @@ namespace DravaFen
 
         public DravaFen.Services.AccessCodeService? AccessCodeService
         {
-            get => accessCodeServicemyVar;
+            get => accessCodeService;
         }
 
         public EnvironmentService EnvironmentService { get; private set; }
@@ -405,7 +405,7 @@ namespace DravaFen
         /// <summary>
         /// This is read-only from outside the class; only the locator itself sets the backing flag.
         /// </summary>
-        public bool HasStartedLoggingIn { get => hasStartedLogginIn; }
+        public bool HasStartedLoggingIn { get => hasStartedLoggingIn; }
 
         /// <summary>
         /// Only the main navigation view model is unregistered here. Every other service and view
