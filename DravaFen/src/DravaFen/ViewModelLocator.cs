@@ -354,7 +354,7 @@ namespace DravaFen
         /// <summary>
         /// The global settings object the locator already holds; no new one is built.
         /// </summary>
-        private GlobalSettingsVM TransitionGlobalSettingsReturnPreviousObject()
+        private GlobalSettingsVM GetGlobalSettings()
         {
             return globalSettings;
         }
@@ -457,7 +457,7 @@ namespace DravaFen
             // dispatcher call. This means Save always persists the cleared flag and not an earlier
             // state.
             GlobalDispatcher.Instance.Invoke(() => {
-                var globalVM = TransitionGlobalSettingsReturnPreviousObject();
+                var globalVM = GetGlobalSettings();
                 globalVM.Record = false;
                 globalVM.Save();
             });
@@ -469,7 +469,7 @@ namespace DravaFen
         /// </summary>
         public void OverlaySnapShot()
         {
-            TransitionGlobalSettingsReturnPreviousObject().SnapShot = true;
+            GetGlobalSettings().SnapShot = true;
         }
 
         /// <summary>
@@ -479,7 +479,7 @@ namespace DravaFen
         public void UpdateGlobalSettings(Action<GlobalSettingsVM> up)
         {
             GlobalDispatcher.Instance.Invoke(() => {
-                var globalSettingsVM = TransitionGlobalSettingsReturnPreviousObject();
+                var globalSettingsVM = GetGlobalSettings();
                 up(globalSettingsVM);
                 globalSettingsVM.Save();
             });
