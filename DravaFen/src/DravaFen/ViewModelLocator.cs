@@ -55,7 +55,7 @@ namespace DravaFen
     public partial class ViewModelLocator : ObservableObject
     {
         private readonly SimpleIoc ioc = SimpleIoc.Default;
-        private DravaFen.Services.AccessCodeService? accessCodeServicemyVar;
+        private DravaFen.Services.AccessCodeService? accessCodeService;
         private List<(IEncoder, SoldeNiaPreview)> clipEncoders;
         private DataIOCollectionVM dataIOCollectionVM;
         /// <summary>
@@ -63,7 +63,7 @@ namespace DravaFen
         /// clipEncoders holds the same pairs without the callback.
         /// </summary>
         private List<(IEncoder, SoldeNiaPreview, Action<string>)> encoders;
-        private bool hasStartedLogginIn;
+        private bool hasStartedLoggingIn;
         private DataRelayService inputRelay;
         private InspectionRecordingService inspectionRecordingService;
         private InspectorService inspectorService;
@@ -120,7 +120,7 @@ namespace DravaFen
 
         public DravaFen.Services.AccessCodeService? AccessCodeService
         {
-            get => accessCodeServicemyVar;
+            get => accessCodeService;
         }
 
         public EnvironmentService EnvironmentService { get; private set; }
@@ -354,7 +354,7 @@ namespace DravaFen
         /// <summary>
         /// The global settings object the locator already holds; no new one is built.
         /// </summary>
-        private GlobalSettingsVM TransitionGlobalSettingsReturnPreviousObject()
+        private GlobalSettingsVM GetGlobalSettings()
         {
             return globalSettings;
         }
@@ -405,7 +405,7 @@ namespace DravaFen
         /// <summary>
         /// This is read-only from outside the class; only the locator itself sets the backing flag.
         /// </summary>
-        public bool HasStartedLoggingIn { get => hasStartedLogginIn; }
+        public bool HasStartedLoggingIn { get => hasStartedLoggingIn; }
 
         /// <summary>
         /// Only the main navigation view model is unregistered here. Every other service and view
@@ -457,7 +457,7 @@ namespace DravaFen
             // dispatcher call. This means Save always persists the cleared flag and not an earlier
             // state.
             GlobalDispatcher.Instance.Invoke(() => {
-                var globalVM = TransitionGlobalSettingsReturnPreviousObject();
+                var globalVM = GetGlobalSettings();
                 globalVM.Record = false;
                 globalVM.Save();
             });
@@ -469,7 +469,7 @@ namespace DravaFen
         /// </summary>
         public void OverlaySnapShot()
         {
-            TransitionGlobalSettingsReturnPreviousObject().SnapShot = true;
+            GetGlobalSettings().SnapShot = true;
         }
 
         /// <summary>
@@ -479,7 +479,7 @@ namespace DravaFen
         public void UpdateGlobalSettings(Action<GlobalSettingsVM> up)
         {
             GlobalDispatcher.Instance.Invoke(() => {
-                var globalSettingsVM = TransitionGlobalSettingsReturnPreviousObject();
+                var globalSettingsVM = GetGlobalSettings();
                 up(globalSettingsVM);
                 globalSettingsVM.Save();
             });
