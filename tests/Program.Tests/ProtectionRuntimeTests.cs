@@ -23,8 +23,8 @@ namespace Program.Tests
 
             // A tiny first size makes the builder grow several times on the way.
             var builder = new BufferBuilder(8);
-            builder.omhxgxauit(UnionValue2.PackUnion(builder, reply).Value);
-            UnionValue2 root = UnionValue2.GetRoot(new ByteBuffer(builder.cmcslamvny()));
+            builder.omhxgxauit(ReplyUnionValue.PackUnion(builder, reply).Value);
+            ReplyUnionValue root = ReplyUnionValue.GetRoot(new ByteBuffer(builder.cmcslamvny()));
 
             Assert.Equal(DispatchMode.Stream, root.UnionType());
             RecordBuilder back = root.Unpack().ttnyxaxkfo().GetAs<RecordBuilder>();

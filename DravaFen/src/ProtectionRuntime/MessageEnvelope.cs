@@ -60,25 +60,25 @@ namespace ProtectionRuntime
 			case MessageKind.yhqkzyertd:
 				return ScalarValue.Pack(a, b.GetPayload() as IntValueBox).Value;
 			case MessageKind.sgfwropouv:
-				return ObjectReference2.CreateFromBuffer(a, b.GetPayload() as RuntimeOptions).Value;
+				return RuntimeOptionsTable.CreateFromBuffer(a, b.GetPayload() as RuntimeOptions).Value;
 			}
 		}
 	}
 
 	/// <summary>
-	/// Root table of a request, laid out like the reply root UnionValue2: the message kind in
+	/// Root table of a request, laid out like the reply root ReplyUnionValue: the message kind in
 	/// slot 0 (vtable offset 4) and the message table in slot 1 (vtable offset 6).
 	/// </summary>
-	public struct UnionValue
+	public struct RequestUnionValue
 	{
 		/// <summary>
 		/// A holder without an envelope packs as an empty root.
 		/// </summary>
-		public static Handle<UnionValue> PackUnion(BufferBuilder a, ValueHolder b)
+		public static Handle<RequestUnionValue> PackUnion(BufferBuilder a, ValueHolder b)
 		{
 			if (b == null)
 			{
-				return default(Handle<UnionValue>);
+				return default(Handle<RequestUnionValue>);
 			}
 			MessageEnvelope envelope = b.GetHandle();
 			MessageKind kind = envelope == null ? default(MessageKind) : envelope.GetKind();
@@ -87,7 +87,7 @@ namespace ProtectionRuntime
 			a.StartTable(2);
 			a.AddOffset(1, value, 0);
 			a.AddByte(0, (byte)kind, 0);
-			return new Handle<UnionValue>(a.EndTable());
+			return new Handle<RequestUnionValue>(a.EndTable());
 		}
 	}
 }

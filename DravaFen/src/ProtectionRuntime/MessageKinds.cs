@@ -2,7 +2,7 @@ namespace ProtectionRuntime
 {
     /// <summary>
     /// The kind of value a reply from the native runtime carries, stored as the type byte of the
-    /// reply root (UnionValue2). Idle is the empty kind, 0 as in every FlatBuffers union. The
+    /// reply root (ReplyUnionValue). Idle is the empty kind, 0 as in every FlatBuffers union. The
     /// numbers the native runtime's schema gives the other kinds are not in this repository:
     /// here they follow the order the code lists them in, so only replies written by this code
     /// are sure to read back right.
@@ -22,7 +22,7 @@ namespace ProtectionRuntime
 
     /// <summary>
     /// The kind of message sent to the native runtime, stored as the type byte of the request
-    /// root (UnionValue). 0 is the empty kind of a FlatBuffers union, so the kinds start at 1;
+    /// root (RequestUnionValue). 0 is the empty kind of a FlatBuffers union, so the kinds start at 1;
     /// like DispatchMode, they follow the order RuntimeSession.GetMessageKind lists them in, as
     /// the native schema's numbers are not in this repository.
     /// </summary>

@@ -265,7 +265,7 @@ namespace ProtectionRuntime
             ValueHolder value = holder;
             // 1024 is only the initial capacity of the builder.
             FlatBufferBuilder builder = new FlatBufferBuilder(1024);
-            Handle<UnionValue> root = UnionValue.PackUnion(builder, value);
+            Handle<RequestUnionValue> root = RequestUnionValue.PackUnion(builder, value);
             builder.omhxgxauit(root.Value);
             byte[] request = builder.cmcslamvny();
             return NativeBridge.xvrlebepdc<Res>(request, delegate (IntPtr requestPointer)
@@ -287,7 +287,7 @@ namespace ProtectionRuntime
                 }
                 else
                 {
-                    UnionValue2 response = UnionValue2.GetRoot(new ByteBuffer(data));
+                    ReplyUnionValue response = ReplyUnionValue.GetRoot(new ByteBuffer(data));
                     result = response.Unpack().ttnyxaxkfo().bffwxnxccs<Res>();
                 }
                 return result;

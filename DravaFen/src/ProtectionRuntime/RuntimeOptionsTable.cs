@@ -1,14 +1,14 @@
 using ProtectionRuntime;
 
 namespace ProtectionRuntime {
-	public struct ObjectReference2 : IBinaryRecord {
+	public struct RuntimeOptionsTable : IBinaryRecord {
 		private FlatBufferTable table;
 
 		/// <summary>
 		/// Starts a table with two fields and writes the offset and short into slots 0 and 1 before
 		/// finishing.
 		/// </summary>
-		public static Handle<ObjectReference2> Create( BufferBuilder a, uint b, ushort c ) {
+		public static Handle<RuntimeOptionsTable> Create( BufferBuilder a, uint b, ushort c ) {
 			a.pvgrunutua( 2 );
 			WriteOffset( a, b );
 			WriteShort( a, c );
@@ -68,8 +68,8 @@ namespace ProtectionRuntime {
 			a.eziwghiymj( 1, b, 0 );
 		}
 
-		public static Handle<ObjectReference2> Wrap( BufferBuilder a ) {
-			return new Handle<ObjectReference2>( a.gvwqpwwjay( ) );
+		public static Handle<RuntimeOptionsTable> Wrap( BufferBuilder a ) {
+			return new Handle<RuntimeOptionsTable>( a.gvwqpwwjay( ) );
 		}
 
 		public RuntimeOptions ToBuffer( ) {
@@ -78,7 +78,7 @@ namespace ProtectionRuntime {
 			return options;
 		}
 
-		public static Handle<ObjectReference2> CreateFromBuffer( BufferBuilder a, RuntimeOptions options ) {
+		public static Handle<RuntimeOptionsTable> CreateFromBuffer( BufferBuilder a, RuntimeOptions options ) {
 			// A null options object gives a default handle instead of writing a table.
 			if( options == null ) {
 				return default;
@@ -107,16 +107,16 @@ namespace ProtectionRuntime {
 			SizeConstants.Initialize();
 		}
 
-		public ObjectReference2 WithTable( int a, ByteBuffer b ) {
+		public RuntimeOptionsTable WithTable( int a, ByteBuffer b ) {
 			Init( a, b );
 			return this;
 		}
 
-		public static ObjectReference2 FromTable( ByteBuffer a ) {
+		public static RuntimeOptionsTable FromTable( ByteBuffer a ) {
 			return FromTableAt( a, default );
 		}
 
-		public static ObjectReference2 FromTableAt( ByteBuffer a, ObjectReference2 d2 ) {
+		public static RuntimeOptionsTable FromTableAt( ByteBuffer a, RuntimeOptionsTable d2 ) {
 			// The root offset stored at the buffer position is added to that position to find the
 			// table start.
 			return d2.WithTable( a.flmkbzqxfm( a.czgxshmzii( ) ) + a.czgxshmzii( ), a );

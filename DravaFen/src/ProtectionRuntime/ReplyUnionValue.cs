@@ -1,6 +1,6 @@
 namespace ProtectionRuntime
 {
-	public struct UnionValue2 : IBinaryRecord
+	public struct ReplyUnionValue : IBinaryRecord
 	{
 		private FlatBufferTable table;
 
@@ -128,11 +128,11 @@ namespace ProtectionRuntime
 			return (num == 0) ? DispatchMode.Idle : ((DispatchMode)table.GetBuffer().Get(num + table.GetPosition()));
 		}
 
-		public static Handle<UnionValue2> PackUnion(BufferBuilder a, UnionObject b)
+		public static Handle<ReplyUnionValue> PackUnion(BufferBuilder a, UnionObject b)
 		{
 			if (b == null)
 			{
-				return default(Handle<UnionValue2>);
+				return default(Handle<ReplyUnionValue>);
 			}
 			// A missing context packs as Idle with a zero offset, which writes an empty value
 			// slot.
@@ -146,7 +146,7 @@ namespace ProtectionRuntime
 			SizeConstants.Initialize();
 		}
 
-		public static Handle<UnionValue2> CreateUnion(BufferBuilder a, DispatchMode b, int c)
+		public static Handle<ReplyUnionValue> CreateUnion(BufferBuilder a, DispatchMode b, int c)
 		{
 			// Value is added before type; fields may go in any order, but both must land between
 			// StartTable and EndTable.
@@ -156,12 +156,12 @@ namespace ProtectionRuntime
 			return EndUnion(a);
 		}
 
-		public static UnionValue2 GetRoot(ByteBuffer a)
+		public static ReplyUnionValue GetRoot(ByteBuffer a)
 		{
-			return InitRoot(a, default(UnionValue2));
+			return InitRoot(a, default(ReplyUnionValue));
 		}
 
-		public static UnionValue2 InitRoot(ByteBuffer a, UnionValue2 b)
+		public static ReplyUnionValue InitRoot(ByteBuffer a, ReplyUnionValue b)
 		{
 			// The first int at the buffer position is the root offset, relative to that position:
 			// an int of 12 at position 4 puts the table at 16.
@@ -173,7 +173,7 @@ namespace ProtectionRuntime
 			return table.GetBuffer();
 		}
 
-		public UnionValue2 Wrap(int a, ByteBuffer b)
+		public ReplyUnionValue Wrap(int a, ByteBuffer b)
 		{
 			Init(a, b);
 			return this;
@@ -201,9 +201,9 @@ namespace ProtectionRuntime
 			Init(a, b);
 		}
 
-		public static Handle<UnionValue2> EndUnion(BufferBuilder a)
+		public static Handle<ReplyUnionValue> EndUnion(BufferBuilder a)
 		{
-			return new Handle<UnionValue2>(a.EndTable());
+			return new Handle<ReplyUnionValue>(a.EndTable());
 		}
 	}
 }
