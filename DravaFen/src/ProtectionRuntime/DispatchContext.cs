@@ -56,7 +56,7 @@ namespace ProtectionRuntime
 				return RequestMessage.Serialize(a, b.GetRequestMessage()).Value;
 			case DispatchMode.Response:
 				return RecordBlock.Read(a, b.GetResponseMessage()).Value;
-			case DispatchMode.Text2:
+			case DispatchMode.Text:
 				return TransferMessage.Serialize(a, b.GetTextPayload()).Value;
 			case DispatchMode.Binary:
 				return BinaryHandler.Serialize(a, b.GetBinaryPayload()).Value;
@@ -66,7 +66,7 @@ namespace ProtectionRuntime
 				return RecordEntry.CreateFromBuilder(a, b.GetStreamState()).Value;
 			case DispatchMode.Flag:
 				return BitFlag.ReadFrom(a, b.GetFlag()).Value;
-			case DispatchMode.Count2:
+			case DispatchMode.Count:
 				return FlatTable.CreateRoot(a, b.GetCount()).Value;
 			}
 		}

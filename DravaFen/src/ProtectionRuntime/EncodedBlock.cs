@@ -206,8 +206,8 @@ namespace ProtectionRuntime
 			int offset = table.GetVtableOffset(4);
 			if (offset == 0)
 			{
-				// An absent kind field reads as None2.
-				return ArgumentKind.None2;
+				// An absent kind field reads as None.
+				return ArgumentKind.None;
 			}
 			return (ArgumentKind)table.GetBuffer().GetInt(offset + table.GetPosition());
 		}

@@ -12,12 +12,12 @@ namespace ProtectionRuntime
         Idle = 0,
         Request,
         Response,
-        Text2,
+        Text,
         Binary,
         Header,
         Stream,
         Flag,
-        Count2
+        Count
     }
 
     /// <summary>
@@ -40,12 +40,12 @@ namespace ProtectionRuntime
     }
 
     /// <summary>
-    /// The status of a command reply. None2 is success: it is what an absent status field reads
+    /// The status of a command reply. None is success: it is what an absent status field reads
     /// as, and RuntimeSession.ExecuteCommand takes 0 for success. Any other status comes from the
     /// native runtime as a number.
     /// </summary>
     public enum ArgumentKind
     {
-        None2 = 0
+        None = 0
     }
 }

@@ -5,12 +5,12 @@ namespace ProtectionRuntime
     public class RecordBuilder
     {
         /// <summary>
-        /// Starts with mode None2 and a null label and data, so GetData returns null until SetData
+        /// Starts with mode None and a null label and data, so GetData returns null until SetData
         /// is called.
         /// </summary>
         public RecordBuilder()
         {
-            SetMode(ArgumentKind.None2);
+            SetMode(ArgumentKind.None);
             SetLabel(null);
             SetData(null);
         }

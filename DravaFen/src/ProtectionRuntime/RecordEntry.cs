@@ -124,8 +124,8 @@ namespace ProtectionRuntime {
 		public ArgumentKind ReadType( ) {
 			int ff = table.GetVtableOffset( 4 );
 			if( ff == 0 ) {
-				// A missing type field reads as None2.
-				return ArgumentKind.None2;
+				// A missing type field reads as None.
+				return ArgumentKind.None;
 			}
 			return ( ArgumentKind )table.GetBuffer( ).flmkbzqxfm( ff + table.GetPosition( ) );
 		}

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace ProtectionRuntime
 {
 	/// <summary>
-	/// A status with a name; it starts at None2 with no name.
+	/// A status with a name; it starts at None with no name.
 	/// </summary>
 	public class NamedArgument
 	{

@@ -60,7 +60,7 @@ namespace ProtectionRuntime
 	}
 
 	/// <summary>
-	/// Table of an EndpointConfig (the Text2 kind of a reply), which has no fields.
+	/// Table of an EndpointConfig (the Text kind of a reply), which has no fields.
 	/// </summary>
 	public struct TransferMessage : IBinaryRecord
 	{
@@ -173,7 +173,7 @@ namespace ProtectionRuntime
 	}
 
 	/// <summary>
-	/// Table of a CountHolder (the Count2 kind of a reply): one int in slot 0 (vtable offset 4).
+	/// Table of a CountHolder (the Count kind of a reply): one int in slot 0 (vtable offset 4).
 	/// </summary>
 	public struct FlatTable : IBinaryRecord
 	{

@@ -52,7 +52,7 @@ namespace ProtectionRuntime
 					a.GetContext().SetPayload(null);
 				}
 				break;
-			case DispatchMode.Text2:
+			case DispatchMode.Text:
 				if (this.ReadTable<TransferMessage>().HasValue)
 				{
 					var tableOffset = this.ReadTable<TransferMessage>().Value.ToEncoder();
@@ -107,7 +107,7 @@ namespace ProtectionRuntime
 					a.GetContext().SetPayload(null);
 				}
 				break;
-			case DispatchMode.Count2:
+			case DispatchMode.Count:
 				if (this.ReadTable<FlatTable>().HasValue)
 				{
 					var tableOffset = this.ReadTable<FlatTable>().Value.Serialize();
