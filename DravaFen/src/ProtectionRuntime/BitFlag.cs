@@ -6,7 +6,7 @@ namespace ProtectionRuntime;
 public struct BitFlag : IBinaryRecord
 {
     private FlatBufferTable table;
-    public static void StartReading(BufferBuilder builder)
+    public static void StartTable(BufferBuilder builder)
     {
         // Starts a one-field table. The flag must then be added and the table ended, as
         // CreateHandle does.
@@ -29,7 +29,7 @@ public struct BitFlag : IBinaryRecord
     {
         return table.GetBuffer();
     }
-    public static Handle<BitFlag> ReadFrom(BufferBuilder builder, FlagHolder source)
+    public static Handle<BitFlag> Pack(BufferBuilder builder, FlagHolder source)
     {
         // A null source gives a default handle with Value 0, and nothing is written to the
         // builder.

@@ -81,7 +81,7 @@ namespace ProtectionRuntime
 		public void UnpackTo(SessionState state)
 		{
 			// Fields that are absent unpack to null instead of empty values.
-			state.SetConfig(ReadOptionalSlotFour().HasValue ? ReadOptionalSlotFour().Value.ToByteBuffer() : null);
+			state.SetConfig(ReadOptionalSlotFour().HasValue ? ReadOptionalSlotFour().Value.Unpack() : null);
 			state.SetCommand(ReadOptionalSlotSix().HasValue ? ReadOptionalSlotSix().Value.Save() : null);
 		}
 

@@ -55,7 +55,7 @@ namespace ProtectionRuntime
 			case DispatchMode.Request:
 				return RequestMessage.Serialize(a, b.GetRequestMessage()).Value;
 			case DispatchMode.Response:
-				return RecordBlock.Read(a, b.GetResponseMessage()).Value;
+				return RecordBlock.Pack(a, b.GetResponseMessage()).Value;
 			case DispatchMode.Text:
 				return TransferMessage.Serialize(a, b.GetTextPayload()).Value;
 			case DispatchMode.Binary:
@@ -65,7 +65,7 @@ namespace ProtectionRuntime
 			case DispatchMode.Stream:
 				return RecordEntry.CreateFromBuilder(a, b.GetStreamState()).Value;
 			case DispatchMode.Flag:
-				return BitFlag.ReadFrom(a, b.GetFlag()).Value;
+				return BitFlag.Pack(a, b.GetFlag()).Value;
 			case DispatchMode.Count:
 				return FlatTable.CreateRoot(a, b.GetCount()).Value;
 			}

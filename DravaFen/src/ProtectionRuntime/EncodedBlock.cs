@@ -32,7 +32,7 @@ namespace ProtectionRuntime
 			Initialize(a, b);
 		}
 
-		public VectorData ToByteBuffer()
+		public VectorData Unpack()
 		{
 			VectorData data = new VectorData();
 			WriteTo(data);
@@ -115,7 +115,7 @@ namespace ProtectionRuntime
 			return table.GetBuffer();
 		}
 
-		public static Handle<RecordBlock> Read(BufferBuilder builder, NamedArgument argument)
+		public static Handle<RecordBlock> Pack(BufferBuilder builder, NamedArgument argument)
 		{
 			if (argument == null)
 			{
@@ -186,7 +186,7 @@ namespace ProtectionRuntime
 			return table.GetVectorArray<byte>(6);
 		}
 
-		public static void WriteTag(BufferBuilder builder)
+		public static void StartTable(BufferBuilder builder)
 		{
 			builder.StartTable(2);
 		}
@@ -196,7 +196,7 @@ namespace ProtectionRuntime
 			builder.AddInt(0, (int)kind, 0);
 		}
 
-		public static Handle<RecordBlock> ReadResult(BufferBuilder builder)
+		public static Handle<RecordBlock> EndTable(BufferBuilder builder)
 		{
 			return new Handle<RecordBlock>(builder.EndTable());
 		}
@@ -215,11 +215,11 @@ namespace ProtectionRuntime
 		public static Handle<RecordBlock> WriteRecord(BufferBuilder builder, ArgumentKind kind, ObjectReference name)
 		{
 			// The field order follows the builder's layout rules; the table is closed by
-			// ReadResult, which returns its offset.
+			// EndTable, which returns its offset.
 			builder.StartTable(2);
 			WriteReference(builder, name);
 			WriteKind(builder, kind);
-			return ReadResult(builder);
+			return EndTable(builder);
 		}
 
 		public static RecordBlock ParseFrom(ByteBuffer buffer, RecordBlock record)

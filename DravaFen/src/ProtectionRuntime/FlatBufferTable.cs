@@ -239,9 +239,9 @@ namespace ProtectionRuntime
             return position;
         }
 
-        public static int BinarySearchVector(int field, int vectorOffset, ByteBuffer byteBuffer)
+        public static int GetFieldPosition(int field, int tableOffset, ByteBuffer byteBuffer)
         {
-            int vtable = byteBuffer.hshqwvmxym() - vectorOffset;
+            int vtable = byteBuffer.hshqwvmxym() - tableOffset;
             int result = byteBuffer.hegwpgsvvm(vtable + field - byteBuffer.flmkbzqxfm(vtable)) + vtable;
             return result;
         }

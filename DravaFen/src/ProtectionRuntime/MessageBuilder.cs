@@ -36,7 +36,7 @@ namespace ProtectionRuntime
 			return Read(a, default(MessageBuilder));
 		}
 
-		public static void WriteNestedMessage(BufferBuilder a, ByteBlob b)
+		public static void WritePayload(BufferBuilder a, ByteBlob b)
 		{
 			a.AddOffset(2, b.Value, 0);
 		}
@@ -50,7 +50,7 @@ namespace ProtectionRuntime
 			a.SetSequence(ReadField4());
 			a.SetLength(ReadField6());
 			a.SetPayload(new List<byte>());
-			for (int i = 0; i < GetFieldCount(); i++)
+			for (int i = 0; i < GetPayloadLength(); i++)
 			{
 				a.GetPayload().Add(ReadByteAt(i));
 			}
@@ -74,7 +74,7 @@ namespace ProtectionRuntime
 			a.AddUInt32(1, b, 0u);
 		}
 
-		public int GetFieldCount()
+		public int GetPayloadLength()
 		{
 			int num = table.GetVtableOffset(8);
 			if (num == 0)
@@ -120,7 +120,7 @@ namespace ProtectionRuntime
 		{
 			a.StartTable(4);
 			WriteField3(a, e);
-			WriteNestedMessage(a, d);
+			WritePayload(a, d);
 			WriteField1(a, c);
 			WriteField0(a, b);
 			return WrapResult(a);
@@ -174,7 +174,7 @@ namespace ProtectionRuntime
 		}
 
 		/// <summary>
-		/// Does not check the index against GetFieldCount; callers must keep it below that count.
+		/// Does not check the index against GetPayloadLength; callers must keep it below that count.
 		/// </summary>
 		public byte ReadByteAt(int a)
 		{
@@ -196,7 +196,7 @@ namespace ProtectionRuntime
 			Attach(a, b);
 		}
 
-		public static void WriteInt32(BufferBuilder a, int b)
+		public static void StartBytesVector(BufferBuilder a, int b)
 		{
 			a.StartVector(1, b, 1);
 		}
@@ -226,7 +226,7 @@ namespace ProtectionRuntime
 			return false;
 		}
 
-		public static void WriteEmptyHeader(BufferBuilder a)
+		public static void StartTable(BufferBuilder a)
 		{
 			a.StartTable(4);
 		}

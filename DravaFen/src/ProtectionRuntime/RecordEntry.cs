@@ -14,16 +14,16 @@ namespace ProtectionRuntime {
 		/// </summary>
 		public static Handle<RecordEntry> Create( BufferBuilder builder, ArgumentKind statusOffset, ObjectReference domainOffset, ByteBlob sopipOffset ) {
 			builder.pvgrunutua( 3 );
-			WriteLabel( builder, sopipOffset );
-			WriteHandle( builder, domainOffset );
+			WriteData( builder, sopipOffset );
+			WriteName( builder, domainOffset );
 			WriteType( builder, statusOffset );
 			return Wrap( builder );
 		}
 
 		public RecordBuilder ToBuilder( ) {
-			RecordBuilder cpstrtresultT = new RecordBuilder();
-			WriteTo( cpstrtresultT );
-			return cpstrtresultT;
+			RecordBuilder result = new RecordBuilder();
+			WriteTo( result );
+			return result;
 		}
 
 		public static RecordEntry FromTable( ByteBuffer _bb ) {
@@ -42,8 +42,8 @@ namespace ProtectionRuntime {
 			return builder.bqinimeptl( );
 		}
 
-		public static void WriteHandle( BufferBuilder a, ObjectReference jdt ) {
-			a.hjbjkrfxui( 1, jdt.xfktyfdftx, 0 );
+		public static void WriteName( BufferBuilder a, ObjectReference name ) {
+			a.hjbjkrfxui( 1, name.xfktyfdftx, 0 );
 		}
 
 		public System.Nullable<System.ArraySegment<byte>> ReadBytesSegment( ) {
@@ -83,7 +83,7 @@ namespace ProtectionRuntime {
 			return builder.bqinimeptl( );
 		}
 
-		public static void WriteLabel( BufferBuilder builder, ByteBlob sopipOffset ) {
+		public static void WriteData( BufferBuilder builder, ByteBlob sopipOffset ) {
 			builder.hjbjkrfxui( 2, sopipOffset.lsnprsmchk, 0 );
 		}
 
@@ -156,7 +156,7 @@ namespace ProtectionRuntime {
 			return this;
 		}
 
-		public static void WriteLength( BufferBuilder a, int totalSize ) {
+		public static void StartDataVector( BufferBuilder a, int totalSize ) {
 			a.hkvizyanmj( 1, totalSize, 1 );
 		}
 
@@ -170,7 +170,7 @@ namespace ProtectionRuntime {
 			return true;
 		}
 
-		public static void WriteEmptyMarker( BufferBuilder a ) {
+		public static void StartTable( BufferBuilder a ) {
 			a.pvgrunutua( 3 );
 		}
 

@@ -10,7 +10,7 @@ namespace ProtectionRuntime {
 		/// </summary>
 		public static Handle<RuntimeOptionsTable> Create( BufferBuilder a, uint b, ushort c ) {
 			a.pvgrunutua( 2 );
-			WriteOffset( a, b );
+			WriteTimeout( a, b );
 			WriteShort( a, c );
 			return Wrap( a );
 		}
@@ -23,13 +23,13 @@ namespace ProtectionRuntime {
 			Init( a, b );
 		}
 
-		public static void WriteOffset( BufferBuilder a, uint b ) {
+		public static void WriteTimeout( BufferBuilder a, uint b ) {
 			a.cttgencxoj( 0, b, 0U );
 		}
 
-		public void Write( RuntimeOptions a ) {
+		public void UnpackTo( RuntimeOptions a ) {
 			// Fields that are missing from the table are read back as 0.
-			a.SetTimeout( ReadOffset( ) );
+			a.SetTimeout( ReadTimeout( ) );
 			a.SetPriority( ReadShortField( ) );
 		}
 
@@ -47,7 +47,7 @@ namespace ProtectionRuntime {
 		/// Overwrites the value in place and returns false when the field was not written, since
 		/// there is no slot to change.
 		/// </summary>
-		public bool TryWriteOffset( uint a ) {
+		public bool TryWriteTimeout( uint a ) {
 			int b = table.GetVtableOffset( 4 );
 			if( b != 0 ) {
 				table.GetBuffer( ).fybgardyee( b + table.GetPosition( ), a );
@@ -56,7 +56,7 @@ namespace ProtectionRuntime {
 			return false;
 		}
 
-		public uint ReadOffset( ) {
+		public uint ReadTimeout( ) {
 			int b = table.GetVtableOffset( 4 );
 			if( b != 0 ) {
 				return table.GetBuffer( ).xlntxjbmgz( b + table.GetPosition( ) );
@@ -72,9 +72,9 @@ namespace ProtectionRuntime {
 			return new Handle<RuntimeOptionsTable>( a.gvwqpwwjay( ) );
 		}
 
-		public RuntimeOptions ToBuffer( ) {
+		public RuntimeOptions Unpack( ) {
 			RuntimeOptions options = new RuntimeOptions();
-			Write( options );
+			UnpackTo( options );
 			return options;
 		}
 
@@ -86,7 +86,7 @@ namespace ProtectionRuntime {
 			return Create( a, options.GetTimeout( ), options.GetPriority( ) );
 		}
 
-		public static void WriteNullMarker( BufferBuilder a ) {
+		public static void StartTable( BufferBuilder a ) {
 			a.pvgrunutua( 2 );
 		}
 
