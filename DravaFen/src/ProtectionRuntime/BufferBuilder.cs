@@ -71,7 +71,7 @@ namespace ProtectionRuntime
                 int oldLength = buffer.GetLength();
                 // The storage keeps its bytes at its end, so the free space in front grows by
                 // the amount added.
-                buffer.SetStoragePosition(oldLength << 1);
+                buffer.GrowFront(oldLength << 1);
                 space += buffer.GetLength() - oldLength;
             }
             if (alignSize > 0)

@@ -3,20 +3,20 @@ using System;
 namespace ProtectionRuntime
 {
     /// <summary>
-    /// The byte array under a ByteBuffer. GetOffset is the array's length, the limit every
+    /// The byte array under a ByteBuffer. GetLength is the array's length, the limit every
     /// ByteBuffer access is checked against.
     /// </summary>
     public abstract class BufferedSourceBase
     {
         public abstract byte[] GetBuffer();
 
-        public abstract int GetOffset();
+        public abstract int GetLength();
 
         /// <summary>
         /// Grows the storage to newSize bytes, keeping the present bytes at its end, so that a
         /// message written from the back keeps its place relative to the end.
         /// </summary>
-        public abstract void SetPosition(int newSize);
+        public abstract void GrowFront(int newSize);
     }
 
     /// <summary>
@@ -36,12 +36,12 @@ namespace ProtectionRuntime
             return buffer;
         }
 
-        public override int GetOffset()
+        public override int GetLength()
         {
             return buffer.Length;
         }
 
-        public override void SetPosition(int newSize)
+        public override void GrowFront(int newSize)
         {
             byte[] grown = new byte[newSize];
             Buffer.BlockCopy(buffer, 0, grown, newSize - buffer.Length, buffer.Length);

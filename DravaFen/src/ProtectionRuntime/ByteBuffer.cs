@@ -302,18 +302,18 @@ namespace ProtectionRuntime
         }
 
         /// <summary>
-        /// Moves the storage's own position, not this buffer's position field.
+        /// Grows the storage to newSize bytes, keeping the present bytes at its end.
         /// </summary>
-        public void SetStoragePosition(int newPosition)
+        public void GrowFront(int newSize)
         {
-            storage.SetPosition(newPosition);
+            storage.GrowFront(newSize);
         }
 
         private void CheckBounds(int offset, int length)
         {
-            // The end limit is storage.GetOffset(), the same value GetLength returns. With a
+            // The end limit is storage.GetLength(), the same value GetLength returns. With a
             // length of 16, a 4-byte access passes at offsets 0 to 12 and throws at 13.
-            if (offset < 0 || offset > (storage.GetOffset() - length))
+            if (offset < 0 || offset > (storage.GetLength() - length))
             {
                 throw new ArgumentOutOfRangeException();
             }
@@ -405,7 +405,7 @@ namespace ProtectionRuntime
         public int GetLength()
         {
             // This is also the end limit every CheckBounds call measures against.
-            int length = storage.GetOffset();
+            int length = storage.GetLength();
             return length;
         }
 
