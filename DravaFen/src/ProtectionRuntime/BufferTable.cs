@@ -82,7 +82,7 @@ namespace ProtectionRuntime
 		{
 			// Fields that are absent unpack to null instead of empty values.
 			state.SetConfig(ReadOptionalSlotFour().HasValue ? ReadOptionalSlotFour().Value.Unpack() : null);
-			state.SetCommand(ReadOptionalSlotSix().HasValue ? ReadOptionalSlotSix().Value.Save() : null);
+			state.SetCommand(ReadOptionalSlotSix().HasValue ? ReadOptionalSlotSix().Value.Unpack() : null);
 		}
 
 		public static void InitializeBuilder()
@@ -118,7 +118,7 @@ namespace ProtectionRuntime
 			StartTable(builder);
 			// Both child objects are created before EndObject is reached, inside the open table.
 			AddSlotZeroOffset(builder, EncodedBlock.FromBytes(builder, state.GetConfig()));
-			AddSlotOneOffset(builder, KeyBlock.Load(builder, state.GetCommand()));
+			AddSlotOneOffset(builder, KeyBlock.Pack(builder, state.GetCommand()));
 			return CreateOffset(builder);
 		}
 	}

@@ -12,7 +12,7 @@ namespace ProtectionRuntime
         /// <summary>
         /// A null key gives a default handle rather than an exception.
         /// </summary>
-        public static Handle<KeyBlock> Load(BufferBuilder builder, KeyBuffer key)
+        public static Handle<KeyBlock> Pack(BufferBuilder builder, KeyBuffer key)
         {
             if (key == null)
             {
@@ -22,7 +22,7 @@ namespace ProtectionRuntime
             return LoadFromBytes(builder, array);
         }
 
-        public KeyBuffer Save()
+        public KeyBuffer Unpack()
         {
             KeyBuffer keyBuffer = new KeyBuffer();
             FillBuffer(keyBuffer);
