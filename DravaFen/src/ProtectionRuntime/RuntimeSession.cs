@@ -52,8 +52,7 @@ namespace ProtectionRuntime
         {
             IntValueBox valueBox = new IntValueBox();
             valueBox.SetValue(command);
-            IntValueBox request = valueBox;
-            CommandResponse response = this.Exchange<CommandResponse>(request);
+            CommandResponse response = this.Exchange<CommandResponse>(valueBox);
             bool flag = (int)response.muokdrrhbe() != 0;
             if (flag)
             {
@@ -86,8 +85,7 @@ namespace ProtectionRuntime
             RequestPayload payload = new RequestPayload();
             payload.azwsorgvag(new List<byte>(data));
             message.xstizhbnli(payload);
-            ReferenceObject request = message;
-            this.Exchange<EndpointConfig>(request);
+            this.Exchange<EndpointConfig>(message);
             return IsRegistered();
         }
 
@@ -259,13 +257,11 @@ namespace ProtectionRuntime
             MessageEnvelope envelope = new MessageEnvelope();
             envelope.jocnxokeyv(message);
             envelope.bbagleermq(GetMessageKind(message));
-            MessageEnvelope content = envelope;
             ValueHolder holder = new ValueHolder();
-            holder.Block(content);
-            ValueHolder value = holder;
+            holder.Block(envelope);
             // 1024 is only the initial capacity of the builder.
             FlatBufferBuilder builder = new FlatBufferBuilder(1024);
-            Handle<RequestUnionValue> root = RequestUnionValue.PackUnion(builder, value);
+            Handle<RequestUnionValue> root = RequestUnionValue.PackUnion(builder, holder);
             builder.omhxgxauit(root.Value);
             byte[] request = builder.cmcslamvny();
             return NativeBridge.xvrlebepdc<Res>(request, delegate (IntPtr requestPointer)
