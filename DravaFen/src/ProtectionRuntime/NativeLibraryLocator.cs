@@ -83,9 +83,9 @@ namespace ProtectionRuntime {
 			PlatformInfo info = GetPlatformInfo( );
 			// Both the plain name plus extension and the full platform file name are tried in each
 			// folder.
-			string o = "cpsrt";
-			string prefix = o + info.GetExtension( );
-			string sopip = GetLibraryFileName( o, info );
+			string name = "cpsrt";
+			string plainFileName = name + info.GetExtension( );
+			string fileName = GetLibraryFileName( name, info );
 			List<string> list = GetSubdirectories( );
 			List<string> list3 = GetSearchPaths();
 			// Outer loop over search folders, inner loop over architecture subfolders; each
@@ -93,11 +93,11 @@ namespace ProtectionRuntime {
 			for( int j = 0; j < list3.Count; j++ ) {
 				string path = list3[ j ];
 				foreach( string suffix in list ) {
-					NativeLibrary.NativeLibraryHandle handle = TryLoadFrom( path, prefix, suffix );
+					NativeLibrary.NativeLibraryHandle handle = TryLoadFrom( path, plainFileName, suffix );
 					if( handle != null ) {
 						return handle;
 					}
-					handle = TryLoadFrom( path, sopip, suffix );
+					handle = TryLoadFrom( path, fileName, suffix );
 					if( handle != null ) {
 						return handle;
 					}
