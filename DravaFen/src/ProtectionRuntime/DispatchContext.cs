@@ -55,8 +55,8 @@ namespace ProtectionRuntime
 			case DispatchMode.Request:
 				return RequestMessage.Serialize(a, b.GetRequestMessage()).Value;
 			case DispatchMode.Response:
-				return RecordBlock.Read(a, b.GetResponseMessage()).Value;
-			case DispatchMode.Text2:
+				return RecordBlock.Pack(a, b.GetResponseMessage()).Value;
+			case DispatchMode.Text:
 				return TransferMessage.Serialize(a, b.GetTextPayload()).Value;
 			case DispatchMode.Binary:
 				return BinaryHandler.Serialize(a, b.GetBinaryPayload()).Value;
@@ -65,8 +65,8 @@ namespace ProtectionRuntime
 			case DispatchMode.Stream:
 				return RecordEntry.CreateFromBuilder(a, b.GetStreamState()).Value;
 			case DispatchMode.Flag:
-				return BitFlag.ReadFrom(a, b.GetFlag()).Value;
-			case DispatchMode.Count2:
+				return BitFlag.Pack(a, b.GetFlag()).Value;
+			case DispatchMode.Count:
 				return FlatTable.CreateRoot(a, b.GetCount()).Value;
 			}
 		}

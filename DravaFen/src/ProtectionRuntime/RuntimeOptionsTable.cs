@@ -1,16 +1,16 @@
 using ProtectionRuntime;
 
 namespace ProtectionRuntime {
-	public struct ObjectReference2 : IBinaryRecord {
+	public struct RuntimeOptionsTable : IBinaryRecord {
 		private FlatBufferTable table;
 
 		/// <summary>
 		/// Starts a table with two fields and writes the offset and short into slots 0 and 1 before
 		/// finishing.
 		/// </summary>
-		public static Handle<ObjectReference2> Create( BufferBuilder a, uint b, ushort c ) {
+		public static Handle<RuntimeOptionsTable> Create( BufferBuilder a, uint b, ushort c ) {
 			a.pvgrunutua( 2 );
-			WriteOffset( a, b );
+			WriteTimeout( a, b );
 			WriteShort( a, c );
 			return Wrap( a );
 		}
@@ -23,13 +23,13 @@ namespace ProtectionRuntime {
 			Init( a, b );
 		}
 
-		public static void WriteOffset( BufferBuilder a, uint b ) {
+		public static void WriteTimeout( BufferBuilder a, uint b ) {
 			a.cttgencxoj( 0, b, 0U );
 		}
 
-		public void Write( RuntimeOptions a ) {
+		public void UnpackTo( RuntimeOptions a ) {
 			// Fields that are missing from the table are read back as 0.
-			a.SetTimeout( ReadOffset( ) );
+			a.SetTimeout( ReadTimeout( ) );
 			a.SetPriority( ReadShortField( ) );
 		}
 
@@ -47,7 +47,7 @@ namespace ProtectionRuntime {
 		/// Overwrites the value in place and returns false when the field was not written, since
 		/// there is no slot to change.
 		/// </summary>
-		public bool TryWriteOffset( uint a ) {
+		public bool TryWriteTimeout( uint a ) {
 			int b = table.GetVtableOffset( 4 );
 			if( b != 0 ) {
 				table.GetBuffer( ).fybgardyee( b + table.GetPosition( ), a );
@@ -56,7 +56,7 @@ namespace ProtectionRuntime {
 			return false;
 		}
 
-		public uint ReadOffset( ) {
+		public uint ReadTimeout( ) {
 			int b = table.GetVtableOffset( 4 );
 			if( b != 0 ) {
 				return table.GetBuffer( ).xlntxjbmgz( b + table.GetPosition( ) );
@@ -68,17 +68,17 @@ namespace ProtectionRuntime {
 			a.eziwghiymj( 1, b, 0 );
 		}
 
-		public static Handle<ObjectReference2> Wrap( BufferBuilder a ) {
-			return new Handle<ObjectReference2>( a.gvwqpwwjay( ) );
+		public static Handle<RuntimeOptionsTable> Wrap( BufferBuilder a ) {
+			return new Handle<RuntimeOptionsTable>( a.gvwqpwwjay( ) );
 		}
 
-		public RuntimeOptions ToBuffer( ) {
+		public RuntimeOptions Unpack( ) {
 			RuntimeOptions options = new RuntimeOptions();
-			Write( options );
+			UnpackTo( options );
 			return options;
 		}
 
-		public static Handle<ObjectReference2> CreateFromBuffer( BufferBuilder a, RuntimeOptions options ) {
+		public static Handle<RuntimeOptionsTable> CreateFromBuffer( BufferBuilder a, RuntimeOptions options ) {
 			// A null options object gives a default handle instead of writing a table.
 			if( options == null ) {
 				return default;
@@ -86,7 +86,7 @@ namespace ProtectionRuntime {
 			return Create( a, options.GetTimeout( ), options.GetPriority( ) );
 		}
 
-		public static void WriteNullMarker( BufferBuilder a ) {
+		public static void StartTable( BufferBuilder a ) {
 			a.pvgrunutua( 2 );
 		}
 
@@ -107,16 +107,16 @@ namespace ProtectionRuntime {
 			SizeConstants.Initialize();
 		}
 
-		public ObjectReference2 WithTable( int a, ByteBuffer b ) {
+		public RuntimeOptionsTable WithTable( int a, ByteBuffer b ) {
 			Init( a, b );
 			return this;
 		}
 
-		public static ObjectReference2 FromTable( ByteBuffer a ) {
+		public static RuntimeOptionsTable FromTable( ByteBuffer a ) {
 			return FromTableAt( a, default );
 		}
 
-		public static ObjectReference2 FromTableAt( ByteBuffer a, ObjectReference2 d2 ) {
+		public static RuntimeOptionsTable FromTableAt( ByteBuffer a, RuntimeOptionsTable d2 ) {
 			// The root offset stored at the buffer position is added to that position to find the
 			// table start.
 			return d2.WithTable( a.flmkbzqxfm( a.czgxshmzii( ) ) + a.czgxshmzii( ), a );
