@@ -9,16 +9,14 @@ namespace ProtectionRuntime
         public static ByteBuffer AdvancePastInt(ByteBuffer buffer)
         {
             ByteBuffer clone = buffer.Clone();
-            clone.SetPosition(clone.GetPosition() + (4));
-            ByteBuffer result = clone;
-            return result;
+            clone.SetPosition(clone.GetPosition() + SizeConstants.SizeOfPrefix);
+            return clone;
         }
 
         public static int ReadCurrentInt(ByteBuffer buffer)
         {
             // Reads at the current position without advancing it.
-            int value = buffer.ReadInt(buffer.GetPosition());
-            return value;
+            return buffer.ReadInt(buffer.GetPosition());
         }
     }
 }

@@ -51,8 +51,7 @@ namespace ProtectionRuntime
         public uint ReadUInt(int offset)
         {
             // The cast keeps the low 32 bits that ReadRaw assembled.
-            uint value = (uint)ReadRaw(offset, 4);
-            return value;
+            return (uint)ReadRaw(offset, 4);
         }
 
         public byte[] ToArray()
@@ -83,8 +82,7 @@ namespace ProtectionRuntime
         public byte ReadByte(int offset)
         {
             CheckBounds(offset, 1);
-            byte value = storage.GetBuffer()[offset];
-            return value;
+            return storage.GetBuffer()[offset];
         }
 
         public void SetPosition(int newPosition)
@@ -136,16 +134,14 @@ namespace ProtectionRuntime
         public double ReadDouble(int offset)
         {
             // Reinterprets the eight stored bytes as a double without numeric conversion.
-            double value = BitConverter.Int64BitsToDouble((long)ReadRaw(offset, 8));
-            return value;
+            return BitConverter.Int64BitsToDouble((long)ReadRaw(offset, 8));
         }
 
         public short ReadInt16(int offset)
         {
             // The unchecked narrowing keeps the low 16 bits, so bytes FF 7F read as 32767 on a
             // little-endian host.
-            short value = (short)ReadRaw(offset, 2);
-            return value;
+            return (short)ReadRaw(offset, 2);
         }
 
         /// <summary>
@@ -164,8 +160,7 @@ namespace ProtectionRuntime
         public sbyte ReadSByte(int offset)
         {
             CheckBounds(offset, 1);
-            sbyte value = (sbyte)storage.GetBuffer()[offset];
-            return value;
+            return (sbyte)storage.GetBuffer()[offset];
         }
 
         protected ulong ReadRaw(int offset, int numOfBytes)
@@ -248,8 +243,7 @@ namespace ProtectionRuntime
         public int ReadInt(int offset)
         {
             // Keeps the low 32 bits, so bytes FF FF FF FF read as -1.
-            int value = (int)ReadRaw(offset, 4);
-            return value;
+            return (int)ReadRaw(offset, 4);
         }
 
         public static bool IsSupportedType<T>()
@@ -329,16 +323,14 @@ namespace ProtectionRuntime
             // The result is a copy, so later writes to the buffer do not change it.
             T[] values = new T[length];
             Buffer.BlockCopy(storage.GetBuffer(), offset, values, 0, ByteCount<T>(values));
-            T[] result = values;
-            return result;
+            return values;
         }
 
         public string ReadString(int offset, int length)
         {
             // Length is in bytes, not characters. No CheckBounds is run, so only the backing
             // array's own bounds apply.
-            string value = Encoding.UTF8.GetString(storage.GetBuffer(), offset, length);
-            return value;
+            return Encoding.UTF8.GetString(storage.GetBuffer(), offset, length);
         }
 
         /// <summary>
@@ -368,8 +360,7 @@ namespace ProtectionRuntime
 
         public ushort ReadUInt16(int offset)
         {
-            ushort value = (ushort)ReadRaw(offset, 2);
-            return value;
+            return (ushort)ReadRaw(offset, 2);
         }
 
 
@@ -411,8 +402,7 @@ namespace ProtectionRuntime
 
         public long ReadInt64(int offset)
         {
-            long value = (long)ReadRaw(offset, 8);
-            return value;
+            return (long)ReadRaw(offset, 8);
         }
 
         public static int ByteCount<T>(T[] values)
@@ -458,8 +448,7 @@ namespace ProtectionRuntime
                 throw new NotImplementedException("Big Endian Support not implemented yet for putting typed arrays");
             }
 
-            int result = offset;
-            return result;
+            return offset;
         }
 
         /// <summary>
@@ -469,8 +458,7 @@ namespace ProtectionRuntime
         /// <returns></returns>
         public ulong ReadUInt64(int offset)
         {
-            ulong value = ReadRaw(offset, 8);
-            return value;
+            return ReadRaw(offset, 8);
         }
 
 
@@ -563,8 +551,7 @@ namespace ProtectionRuntime
             // The four stored bytes become the float's bits unchanged, so 0x3F800000 reads as
             // 1.0f.
             union.AsInt = (int)ReadRaw(offset, 4);
-            float value = union.AsFloat;
-            return value;
+            return union.AsFloat;
         }
 
         public byte[] ReadBytes(int offset, int length)

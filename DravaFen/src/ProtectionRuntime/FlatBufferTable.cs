@@ -21,16 +21,14 @@ namespace ProtectionRuntime
         /// </summary>
         public int Indirect(int offset)
         {
-            int result = offset + GetBuffer().flmkbzqxfm(offset);
-            return result;
+            return offset + GetBuffer().flmkbzqxfm(offset);
         }
 
         public T ReadTable<T>(int offset) where T : struct, IFlatTable
         {
             T table = new T();
             table.vixmokonez(Indirect(offset), GetBuffer());
-            T result = table;
-            return result;
+            return table;
         }
 
         /// <summary>
@@ -44,8 +42,7 @@ namespace ProtectionRuntime
             // The characters start right after the length prefix, e.g. a length read at 100 means
             // the text begins at 104.
             int start = offset + SizeConstants.SizeOfLength;
-            string result = GetBuffer().qvxjvdejdi(start, length);
-            return result;
+            return GetBuffer().qvxjvdejdi(start, length);
         }
 
         /// <summary>
@@ -53,8 +50,7 @@ namespace ProtectionRuntime
         /// </summary>
         public static int ResolveIndirect(int offset, ByteBuffer byteBuffer)
         {
-            int result = offset + byteBuffer.flmkbzqxfm(offset);
-            return result;
+            return offset + byteBuffer.flmkbzqxfm(offset);
         }
 
         /// <summary>
@@ -74,8 +70,7 @@ namespace ProtectionRuntime
             {
                 num = GetBuffer().hegwpgsvvm(vtable + field);
             }
-            int result = num;
-            return result;
+            return num;
         }
 
         public ByteBuffer GetBuffer()
@@ -90,9 +85,8 @@ namespace ProtectionRuntime
         public ArraySegment<byte>? GetByteSegment(int field)
         {
             int fieldOffset = GetVtableOffset(field);
-            bool flag = fieldOffset == 0;
             ArraySegment<byte>? result;
-            if (flag)
+            if (fieldOffset == 0)
             {
                 result = default(ArraySegment<byte>?);
             }
@@ -111,8 +105,7 @@ namespace ProtectionRuntime
         /// </summary>
         public static bool BufferHasIdentifier(ByteBuffer byteBuffer, string ident)
         {
-            bool flag = ident.Length != 4;
-            if (flag)
+            if (ident.Length != 4)
             {
                 throw new ArgumentException("FlatBuffers: file identifier must be length " + 4, "ident");
             }
@@ -122,8 +115,7 @@ namespace ProtectionRuntime
             {
                 // Each stored byte is masked to its low eight bits before comparing it with the
                 // character.
-                bool flag2 = ident[i] != (char)((int)byteBuffer.ptmranyhff(byteBuffer.czgxshmzii() + 4 + i) & 255);
-                if (flag2)
+                if (ident[i] != (char)(byteBuffer.ptmranyhff(byteBuffer.czgxshmzii() + 4 + i) & 255))
                 {
                     result = false;
                     return result;
@@ -141,8 +133,7 @@ namespace ProtectionRuntime
 
         public ByteBuffer ReadBuffer()
         {
-            ByteBuffer result = GetBuffer();
-            return result;
+            return GetBuffer();
         }
 
         /// <summary>
@@ -161,12 +152,11 @@ namespace ProtectionRuntime
             while (i < count)
             {
                 byte current = byteBuffer.ptmranyhff(i + start);
-                bool flag2 = current != (int)key[i];
-                if (flag2)
+                if (current != key[i])
                 {
                     // The byte difference at the first mismatch decides the order, e.g. 0x41
                     // against 0x43 gives -2.
-                    result = current - (int)(key[i] & byte.MaxValue);
+                    result = current - (key[i] & byte.MaxValue);
                     return result;
                 }
                 i++;
@@ -183,8 +173,7 @@ namespace ProtectionRuntime
         public int GetVectorStart(int offset)
         {
             offset += GetPosition();
-            int result = offset + GetBuffer().flmkbzqxfm(offset) + SizeConstants.SizeOfLength;
-            return result;
+            return offset + GetBuffer().flmkbzqxfm(offset) + SizeConstants.SizeOfLength;
         }
 
         /// <summary>
@@ -195,23 +184,20 @@ namespace ProtectionRuntime
         {
             offset += GetPosition();
             offset += GetBuffer().flmkbzqxfm(offset);
-            int result = GetBuffer().flmkbzqxfm(offset);
-            return result;
+            return GetBuffer().flmkbzqxfm(offset);
         }
 
         public T[] GetVectorArray<T>(int field) where T : struct
         {
             // The elements are copied without byte swapping, so only little-endian hosts are
             // allowed.
-            bool flag = !BitConverter.IsLittleEndian;
-            if (flag)
+            if (!BitConverter.IsLittleEndian)
             {
                 throw new NotSupportedException("Getting typed arrays on a Big Endian system is not support");
             }
             int fieldOffset = GetVtableOffset(field);
-            bool flag2 = fieldOffset == 0;
             T[] result;
-            if (flag2)
+            if (fieldOffset == 0)
             {
                 // An absent field yields null rather than an empty array.
                 result = null;
@@ -242,8 +228,7 @@ namespace ProtectionRuntime
         public static int GetFieldPosition(int field, int tableOffset, ByteBuffer byteBuffer)
         {
             int vtable = byteBuffer.hshqwvmxym() - tableOffset;
-            int result = byteBuffer.hegwpgsvvm(vtable + field - byteBuffer.flmkbzqxfm(vtable)) + vtable;
-            return result;
+            return byteBuffer.hegwpgsvvm(vtable + field - byteBuffer.flmkbzqxfm(vtable)) + vtable;
         }
 
         /// <summary>
@@ -264,10 +249,9 @@ namespace ProtectionRuntime
             {
                 byte first = byteBuffer.ptmranyhff(i + firstStart);
                 byte second = byteBuffer.ptmranyhff(i + secondStart);
-                bool flag = first != (int)second;
-                if (flag)
+                if (first != second)
                 {
-                    result = first - (int)(second & 255);
+                    result = first - (second & 255);
                     return result;
                 }
                 i++;

@@ -23,17 +23,15 @@ namespace ProtectionRuntime
         /// </summary>
         public static RuntimeSession GetInstance()
         {
-            bool flag = instance != null;
             RuntimeSession result;
-            if (flag)
+            if (instance != null)
             {
                 result = instance;
             }
             else
             {
                 NativeLibrary.NativeLibraryHandle libraryHandle = NativeLibraryLocator.FindCoreLibrary();
-                bool flag2 = libraryHandle == null;
-                if (flag2)
+                if (libraryHandle == null)
                 {
                     throw new Exception("Could not load cpsrt library");
                 }
@@ -53,8 +51,7 @@ namespace ProtectionRuntime
             IntValueBox valueBox = new IntValueBox();
             valueBox.SetValue(command);
             CommandResponse response = this.Exchange<CommandResponse>(valueBox);
-            bool flag = (int)response.muokdrrhbe() != 0;
-            if (flag)
+            if ((int)response.muokdrrhbe() != 0)
             {
                 throw new Exception(response.jhjoojiwvw());
             }
@@ -76,8 +73,7 @@ namespace ProtectionRuntime
         /// </summary>
         private bool SendRegistrationPayload(byte[] data)
         {
-            bool flag = !HasSession();
-            if (flag)
+            if (!HasSession())
             {
                 throw new Exception("Internal error");
             }
@@ -130,8 +126,7 @@ namespace ProtectionRuntime
         /// </summary>
         public bool RegisterSession(IntPtr parentHandle, IntPtr context, string label, byte[] payload, int code, IntPtr userData, uint options)
         {
-            bool flag = HasSession();
-            if (flag)
+            if (HasSession())
             {
                 throw new Exception("Already registered!");
             }
@@ -174,65 +169,56 @@ namespace ProtectionRuntime
         private MessageKind GetMessageKind(object message)
         {
             Type type = message.GetType();
-            bool flag = type == typeof(VoidMessage);
             MessageKind result;
-            if (flag)
+            if (type == typeof(VoidMessage))
             {
                 result = MessageKind.gjzimrngue;
             }
             else
             {
-                bool flag2 = type == typeof(IndexHolder);
-                if (flag2)
+                if (type == typeof(IndexHolder))
                 {
                     result = MessageKind.penwyokxkn;
                 }
                 else
                 {
-                    bool flag3 = type == typeof(ReferenceObject);
-                    if (flag3)
+                    if (type == typeof(ReferenceObject))
                     {
                         result = MessageKind.ifjpmtqokj;
                     }
                     else
                     {
-                        bool flag4 = type == typeof(SessionState);
-                        if (flag4)
+                        if (type == typeof(SessionState))
                         {
                             result = MessageKind.umakhsxnga;
                         }
                         else
                         {
-                            bool flag5 = type == typeof(LicensePayload);
-                            if (flag5)
+                            if (type == typeof(LicensePayload))
                             {
                                 result = MessageKind.dktefdtdmm;
                             }
                             else
                             {
-                                bool flag6 = type == typeof(UIntValueBox);
-                                if (flag6)
+                                if (type == typeof(UIntValueBox))
                                 {
                                     result = MessageKind.osnzmljeqi;
                                 }
                                 else
                                 {
-                                    bool flag7 = type == typeof(IntValueBox);
-                                    if (flag7)
+                                    if (type == typeof(IntValueBox))
                                     {
                                         result = MessageKind.yhqkzyertd;
                                     }
                                     else
                                     {
-                                        bool flag8 = type == typeof(RuntimeOptions);
-                                        if (flag8)
+                                        if (type == typeof(RuntimeOptions))
                                         {
                                             result = MessageKind.sgfwropouv;
                                         }
                                         else
                                         {
-                                            bool flag9 = type == typeof(RuntimeBootstrap);
-                                            if (!flag9)
+                                            if (type != typeof(RuntimeBootstrap))
                                             {
                                                 throw new ArgumentException();
                                             }
@@ -274,9 +260,8 @@ namespace ProtectionRuntime
                     data = new byte[(int)length];
                     Marshal.Copy(responsePointer, data, 0, (int)length);
                 });
-                bool flag = data == null;
                 Res result;
-                if (flag)
+                if (data == null)
                 {
                     // With no reply, the result is null.
                     result = default(Res);
