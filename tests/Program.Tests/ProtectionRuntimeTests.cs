@@ -37,15 +37,15 @@ namespace Program.Tests
         public void SessionStateStructsRoundTripInline()
         {
             var state = new SessionState();
-            state.GetConfig().InitVector(Enumerable.Range(1, 16).Select(i => (byte)i).ToArray());
-            state.GetCommand().Key(Enumerable.Range(0, 64).Select(i => (byte)(200 - i)).ToArray());
+            state.GetInitVector().InitVector(Enumerable.Range(1, 16).Select(i => (byte)i).ToArray());
+            state.GetKey().Key(Enumerable.Range(0, 64).Select(i => (byte)(200 - i)).ToArray());
 
             var builder = new BufferBuilder(64);
             builder.omhxgxauit(BufferTable.Pack(builder, state).Value);
             SessionState back = BufferTable.GetRootAs(new ByteBuffer(builder.cmcslamvny())).Unpack();
 
-            Assert.Equal(state.GetConfig().InitVector(), back.GetConfig().InitVector());
-            Assert.Equal(state.GetCommand().Key(), back.GetCommand().Key());
+            Assert.Equal(state.GetInitVector().InitVector(), back.GetInitVector().InitVector());
+            Assert.Equal(state.GetKey().Key(), back.GetKey().Key());
         }
 
         [Fact]

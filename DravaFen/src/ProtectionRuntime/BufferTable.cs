@@ -81,8 +81,8 @@ namespace ProtectionRuntime
 		public void UnpackTo(SessionState state)
 		{
 			// Fields that are absent unpack to null instead of empty values.
-			state.SetConfig(ReadOptionalSlotFour().HasValue ? ReadOptionalSlotFour().Value.Unpack() : null);
-			state.SetCommand(ReadOptionalSlotSix().HasValue ? ReadOptionalSlotSix().Value.Unpack() : null);
+			state.SetInitVector(ReadOptionalSlotFour().HasValue ? ReadOptionalSlotFour().Value.Unpack() : null);
+			state.SetKey(ReadOptionalSlotSix().HasValue ? ReadOptionalSlotSix().Value.Unpack() : null);
 		}
 
 		public static void InitializeBuilder()
@@ -117,8 +117,8 @@ namespace ProtectionRuntime
 			}
 			StartTable(builder);
 			// Both child objects are created before EndObject is reached, inside the open table.
-			AddSlotZeroOffset(builder, EncodedBlock.FromBytes(builder, state.GetConfig()));
-			AddSlotOneOffset(builder, KeyBlock.Pack(builder, state.GetCommand()));
+			AddSlotZeroOffset(builder, EncodedBlock.FromBytes(builder, state.GetInitVector()));
+			AddSlotOneOffset(builder, KeyBlock.Pack(builder, state.GetKey()));
 			return CreateOffset(builder);
 		}
 	}

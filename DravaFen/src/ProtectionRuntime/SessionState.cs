@@ -1,38 +1,38 @@
 namespace ProtectionRuntime
 {
     /// <summary>
-    /// Holds a config and a command, both created empty by the constructor, so neither getter
+    /// Holds an init vector and a key, both created empty by the constructor, so neither getter
     /// returns null until a setter passes null.
     /// </summary>
     public class SessionState
     {
-        private jbibeqasst config;
-        private KeyBuffer command;
-        public KeyBuffer GetCommand()
+        private jbibeqasst initVector;
+        private KeyBuffer key;
+        public KeyBuffer GetKey()
         {
-            return command;
+            return key;
         }
-        public jbibeqasst GetConfig()
+        public jbibeqasst GetInitVector()
         {
-            return config;
+            return initVector;
         }
         /// <summary>
-        /// Starts with empty config and command objects, never null.
+        /// Starts with empty init vector and key objects, never null.
         /// </summary>
         public SessionState()
         {
-            SetConfig(new jbibeqasst());
-            SetCommand(new KeyBuffer());
+            SetInitVector(new jbibeqasst());
+            SetKey(new KeyBuffer());
         }
 
-        public void SetCommand(KeyBuffer value)
+        public void SetKey(KeyBuffer value)
         {
-            command = value;
+            key = value;
         }
 
-        public void SetConfig(jbibeqasst value)
+        public void SetInitVector(jbibeqasst value)
         {
-            config = value;
+            initVector = value;
         }
     }
 }
