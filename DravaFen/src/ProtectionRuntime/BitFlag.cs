@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 namespace ProtectionRuntime;
 /// <summary>
 /// FlatBuffers-style table with a single bool field in vtable slot 4, which is field index 0.
@@ -24,7 +23,6 @@ public struct BitFlag : IBinaryRecord
         // that position.
         return Wrap(buffer, default(BitFlag));
     }
-    [SpecialName]
     public ByteBuffer Buffer()
     {
         return table.GetBuffer();
@@ -94,7 +92,6 @@ public struct BitFlag : IBinaryRecord
     {
         target.SetFlag(GetFlag());
     }
-    [SpecialName]
     public bool GetFlag()
     {
         int num = table.GetVtableOffset(4);

@@ -1,5 +1,3 @@
-using System.Runtime.CompilerServices;
-
 namespace ProtectionRuntime
 {
     /// <summary>
@@ -65,7 +63,6 @@ namespace ProtectionRuntime
             return new Handle<KeyBlock>(builder.euuzeqbokv());
         }
 
-        [SpecialName]
         public ByteBuffer GetEngine()
         {
             return slice.GetBuffer();

@@ -1,5 +1,3 @@
-using System.Runtime.CompilerServices;
-
 namespace ProtectionRuntime
 {
     public class RuntimeOptions
@@ -8,7 +6,6 @@ namespace ProtectionRuntime
 
         private ushort priority;
 
-        [SpecialName]
         public uint GetTimeout()
         {
             return timeout;
@@ -17,7 +14,6 @@ namespace ProtectionRuntime
         /// <summary>
         /// The setter stores the value as given, with no range check.
         /// </summary>
-        [SpecialName]
         public void SetTimeout(uint value)
         {
             timeout = value;
@@ -32,13 +28,11 @@ namespace ProtectionRuntime
             SetPriority(0);
         }
 
-        [SpecialName]
         public void SetPriority(ushort value)
         {
             priority = value;
         }
 
-        [SpecialName]
         public ushort GetPriority()
         {
             return priority;

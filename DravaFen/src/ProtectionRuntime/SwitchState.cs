@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 namespace ProtectionRuntime;
 /// <summary>
 /// A mutable on/off switch that starts disabled.
@@ -6,12 +5,10 @@ namespace ProtectionRuntime;
 public class SwitchState
 {
     private bool enabled;
-    [SpecialName]
     public void SetEnabled(bool value)
     {
         enabled = value;
     }
-    [SpecialName]
     public bool GetEnabled()
     {
         return enabled;
